@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Announce
+{
+    public int type;
+    public string title;
+    public string content;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using TinyFrameWork;
+
+public class UIEntryRewardListItem : UIListItem
+{
+
+}

@@ -1,0 +1,45 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.IO;
+
+public class JsonHelper
+{
+
+    public JsonHelper()
+    {
+    }
+
+    public static string SerializeObject(object o)
+    {
+        string json = JsonConvert.SerializeObject(o);//这里使用的是Newtonsoft.Json插件
+        return json;
+    }
+    public static T DeserializeJsonToObject<T>(string json) where T : class
+    {
+        JsonSerializer serializer = new JsonSerializer();
+
+        StringReader sr = new StringReader(json);
+        object o = serializer.Deserialize(new JsonTextReader(sr), typeof(T));
+        T t = o as T;
+
+        return t;
+    }
+
+    public static List<T> DeserializeJsonToList<T>(string json) where T : class
+    {
+        JsonSerializer serializer = new JsonSerializer();
+        StringReader sr = new StringReader(json);
+        object o = serializer.Deserialize(new JsonTextReader(sr), typeof(List<T>));
+        List<T> list = o as List<T>;
+        return list;
+    }
+
+    public static T DeserializeAnonymousType<T>(string json, T anonymousTypeObject)
+    {
+
+        T t = JsonConvert.DeserializeAnonymousType(json, anonymousTypeObject);
+        return t;
+    }
+
+
+}
