@@ -1,0 +1,166 @@
+// Stand-in for the Unity engine: the parts with no output here (rendering, audio, particles, animation, Android, IMGUI).
+// They keep their state so that the game reads back what it set; nothing is drawn or played.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        Color[] m_pPixels;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; m_pPixels = new Color[width * height]; }
+        public Color GetPixel(int x, int y) { return m_pPixels[y * width + x]; }
+        public void SetPixel(int x, int y, Color color) { m_pPixels[y * width + x] = color; }
+        public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_pPixels.Length && i < colors.Length; i++) m_pPixels[i] = colors[i]; }
+        public void Apply() { }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_dicProps = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; m_dicProps = new Dictionary<string, object>(source.m_dicProps); }
+        public Shader shader { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return m_dicProps.TryGetValue("_MainTex", out object t) ? (Texture)t : null; } set { m_dicProps["_MainTex"] = value; } }
+        public void SetColor(string name, Color value) { m_dicProps[name] = value; }
+        public Color GetColor(string name) { return m_dicProps.TryGetValue(name, out object c) ? (Color)c : Color.white; }
+        public void SetFloat(string name, float value) { m_dicProps[name] = value; }
+        public float GetFloat(string name) { return m_dicProps.TryGetValue(name, out object f) ? (float)f : 0f; }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] m_pMaterials = { new Material((Shader)null) };
+        public bool enabled = true;
+        public Material material { get { return m_pMaterials[0]; } set { m_pMaterials[0] = value; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return m_pMaterials; } set { m_pMaterials = value; } }
+    }
+    public class MeshRenderer : Renderer { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float orthographicSize = 1f;
+        public bool orthographic;
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
+
+        /// <summary>Screen pixels to world: the camera looks down its forward axis; an orthographic one spans 2*orthographicSize high.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float h = HalfHeight(p.z), w = h * aspect;
+            var local = new Vector3((p.x / Screen.width * 2f - 1f) * w, (p.y / Screen.height * 2f - 1f) * h, p.z);
+            return transform.TransformPoint(Vector3.Scale(local, Inv(transform.lossyScale)));
+        }
+        public Vector3 WorldToScreenPoint(Vector3 world)
+        {
+            Vector3 local = Vector3.Scale(transform.InverseTransformPoint(world), transform.lossyScale);
+            float h = HalfHeight(local.z), w = h * aspect;
+            return new Vector3((local.x / w + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
+        }
+        float HalfHeight(float z) { return orthographic ? orthographicSize : Math.Max(Math.Abs(z), 1e-4f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+        static Vector3 Inv(Vector3 s) { return new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z); }
+    }
+
+    public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }
+
+    public class AudioClip : Object { public float length { get; set; } }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop, mute, playOnAwake = true;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = clip != null; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+    }
+    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public int particleCount { get; private set; }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; particleCount = 0; }
+        public void Emit(int count) { particleCount += count; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_strName;
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) { return m_strName == name; }
+    }
+
+    /// <summary>Keeps the triggers and parameters set; its current state is the last trigger set (or "Idle").</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> m_dicParams = new Dictionary<string, object>();
+        string m_strState = "Idle";
+        float m_fStateStart;
+        public float speed = 1f;
+        public void SetTrigger(string name) { m_strState = name; m_fStateStart = Time.time; }
+        public void ResetTrigger(string name) { }
+        public void SetBool(string name, bool value) { m_dicParams[name] = value; }
+        public bool GetBool(string name) { return m_dicParams.TryGetValue(name, out object v) && (bool)v; }
+        public void SetFloat(string name, float value) { m_dicParams[name] = value; }
+        public void SetInteger(string name, int value) { m_dicParams[name] = value; }
+        public void Play(string stateName) { SetTrigger(stateName); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { m_strName = m_strState, normalizedTime = (Time.time - m_fStateStart) * speed };
+        }
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string animation) { isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public static class Handheld { public static int VibrateCount; public static void Vibrate() { VibrateCount++; } }
+
+    /// <summary>Java calls happen only on Android; here every call does nothing and answers the default.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return default(T); }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+
+    public static class GUILayout
+    {
+        public static void BeginHorizontal(params object[] options) { }
+        public static void EndHorizontal() { }
+        public static bool Button(string text, params object[] options) { return false; }
+    }
+
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    }
+}
