@@ -7,6 +7,8 @@ namespace UnityEngine
 {
     public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 
+    public class Font : Object { }
+
     public class Texture : Object
     {
         public int width { get; protected set; }

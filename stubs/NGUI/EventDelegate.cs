@@ -1,0 +1,103 @@
+// Replaces the NGUI plug-in (EventDelegate): a call kept in a list (a button's onClick, a toggle's onChange, a tween's
+// onFinished...). Either a code delegate, or a target and a method name (public or not) that Instantiate carries over,
+// with the parameters a layout gives for a method that takes some.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+[Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    /// <summary>A parameter for the method: an object, or one of its fields or properties when field is named.</summary>
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public Parameter() { }
+        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
+
+        public object value
+        {
+            get
+            {
+                string name = this.field;
+                if (string.IsNullOrEmpty(name) || obj == null) return obj;
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = obj.GetType().GetField(name, flags);
+                if (f != null) return f.GetValue(obj);
+                return obj.GetType().GetProperty(name, flags)?.GetValue(obj);
+            }
+        }
+    }
+
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    [SerializeField] Parameter[] mParameters;
+    [NonSerialized] Callback mCallback;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { mCallback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName) : this(target, methodName, null) { }
+    public EventDelegate(MonoBehaviour target, string methodName, params Parameter[] parameters)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+        mParameters = parameters;
+    }
+
+    /// <summary>Calls it; false when there is nothing to call (no delegate, a destroyed target or no such method).</summary>
+    public bool Execute()
+    {
+        if (mCallback != null)
+        {
+            if (mCallback.Target is UnityEngine.Object o && o == null) return false;
+            mCallback();
+            return true;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        MethodInfo m = FindMethod(mTarget.GetType(), mMethodName, mParameters == null ? 0 : mParameters.Length);
+        if (m == null)
+        {
+            Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
+            return false;
+        }
+        object[] args = mParameters == null || mParameters.Length == 0 ? null : mParameters.Select(p => p?.value).ToArray();
+        try { m.Invoke(mTarget, args); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        return true;
+    }
+
+    static MethodInfo FindMethod(Type type, string name, int nArgs)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == nArgs);
+            if (m != null) return m;
+        }
+        return null;
+    }
+
+    /// <summary>Calls each delegate of the list; the list may change while it runs.</summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        foreach (EventDelegate d in list.ToArray()) d?.Execute();
+    }
+
+    /// <summary>Makes the callback the list's only delegate.</summary>
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return null;
+        var d = new EventDelegate(callback);
+        list.Clear();
+        list.Add(d);
+        return d;
+    }
+}
