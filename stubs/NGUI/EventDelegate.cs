@@ -1,6 +1,6 @@
 // Replaces the NGUI plug-in (EventDelegate): a call kept in a list (a button's onClick, a toggle's onChange, a tween's
-// onFinished...). Either a code delegate, or a target and a method name (public or not) that Instantiate carries over,
-// with the parameters a layout gives for a method that takes some.
+// onFinished...). Either a code delegate, or a target and a method name (public or not), with the objects to pass when
+// the method takes some, which a prefab holds and Instantiate carries over.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,39 +12,14 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    /// <summary>A parameter for the method: an object, or one of its fields or properties when field is named.</summary>
-    [Serializable]
-    public class Parameter
-    {
-        public UnityEngine.Object obj;
-        public string field;
-
-        public Parameter() { }
-        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-
-        public object value
-        {
-            get
-            {
-                string name = this.field;
-                if (string.IsNullOrEmpty(name) || obj == null) return obj;
-                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                FieldInfo f = obj.GetType().GetField(name, flags);
-                if (f != null) return f.GetValue(obj);
-                return obj.GetType().GetProperty(name, flags)?.GetValue(obj);
-            }
-        }
-    }
-
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    [SerializeField] Parameter[] mParameters;
+    [SerializeField] UnityEngine.Object[] mParameters;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
-    public EventDelegate(MonoBehaviour target, string methodName) : this(target, methodName, null) { }
-    public EventDelegate(MonoBehaviour target, string methodName, params Parameter[] parameters)
+    public EventDelegate(MonoBehaviour target, string methodName, params UnityEngine.Object[] parameters)
     {
         mTarget = target;
         mMethodName = methodName;
@@ -67,7 +42,7 @@ public class EventDelegate
             Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
             return false;
         }
-        object[] args = mParameters == null || mParameters.Length == 0 ? null : mParameters.Select(p => p?.value).ToArray();
+        object[] args = mParameters == null || mParameters.Length == 0 ? null : mParameters.Select(p => p == null ? null : (object)p).ToArray();
         try { m.Invoke(mTarget, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         return true;

@@ -2,6 +2,7 @@
 // into a GameObject asset. First line "Name: Comp1 Comp2", then "path/below/root: Comp Type.field=value ..." lines.
 // Values: numbers, bools, enums, strings ("quoted" when they hold spaces), x,y[,z] vectors, colours as hex,
 // @path for an object or component of the same prefab (@ alone is the root), lists comma-separated.
+// A call kept by the UI (EventDelegate): @path:Type.Method, or @path:Type.Method(@other) to pass an object of the prefab.
 // GameObject.active=false leaves an object inactive.
 using System;
 using System.Collections;
@@ -96,6 +97,22 @@ namespace UnityEngine
             throw new ArgumentException("prefab layout: " + typeName + " has no member " + member);
         }
 
+        static readonly Regex s_call = new Regex(@"^(@[^:]*):([\w.]+)\.(\w+)(?:\((@[^)]*)\))?$");
+        static EventDelegate Call(GameObject root, string value)
+        {
+            Match m = s_call.Match(value);
+            Type t = m.Success ? FindType(m.Groups[2].Value) : null;
+            if (t == null) throw new ArgumentException("prefab layout: bad call " + value);
+            var target = (MonoBehaviour)Convert(root, m.Groups[1].Value, t);
+            if (!m.Groups[4].Success) return new EventDelegate(target, m.Groups[3].Value);
+            MethodInfo method = null;
+            for (Type b = t; b != null && method == null; b = b.BaseType)
+                method = b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == m.Groups[3].Value && x.GetParameters().Length == 1);
+            if (method == null) throw new ArgumentException("prefab layout: " + t.Name + " has no method " + m.Groups[3].Value + " with one parameter");
+            return new EventDelegate(target, m.Groups[3].Value, (Object)Convert(root, m.Groups[4].Value, method.GetParameters()[0].ParameterType));
+        }
+
         static object Convert(GameObject root, string value, Type type)
         {
             CultureInfo inv = CultureInfo.InvariantCulture;
@@ -112,6 +129,7 @@ namespace UnityEngine
                 Color.TryParseHexString(value, out Color c);
                 return c;
             }
+            if (type == typeof(EventDelegate)) return Call(root, value);
             if (typeof(Object).IsAssignableFrom(type))
             {
                 if (value == "null") return null;

@@ -1,0 +1,13 @@
+// Replaces the NGUI plug-in (TweenRotation): turns the object from the Euler angles 'from' to 'to'.
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
+    }
+}
