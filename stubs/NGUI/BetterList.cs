@@ -5,6 +5,6 @@ public class BetterList<T>
 {
     readonly List<T> m_list = new List<T>();
 
-    public T this[int i] { get { return m_list[i]; } set { m_list[i] = value; } }
+    public T this[int i] { get { return m_list[i]; } }
     public void Add(T item) { m_list.Add(item); }
 }

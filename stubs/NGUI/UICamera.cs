@@ -9,13 +9,13 @@ public class UICamera : MonoBehaviour
     public static GameObject hoveredObject;
 
     /// <summary>Sends a message to each script on the object, if it is active.</summary>
-    public static void Notify(GameObject go, string funcName, object obj)
+    static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>True when a touch can reach the object: it is active and has an enabled collider.</summary>
-    public static bool IsTouchable(GameObject go)
+    static bool IsTouchable(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
         Collider c = go.GetComponent<Collider>();

@@ -22,7 +22,7 @@ public class UIGrid : MonoBehaviour
     void Update() { Reposition(); enabled = false; }
 
     /// <summary>The children in the order the grid places them.</summary>
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         var list = new List<Transform>();
         foreach (Transform t in transform)
