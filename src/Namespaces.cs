@@ -1,0 +1,8 @@
+// Namespaces that scripts import but from which they use nothing.
+namespace Global { }
+namespace AssetBundles { }
+namespace SD { }
+namespace Common { }
+namespace Game { }
+namespace API { }
+namespace Message.Protocol { }
