@@ -24,6 +24,13 @@ public class UIMainMenu : UIBaseWindow
         windowData.colliderMode = UIWindowColliderMode.None;
     }
 
+    // the top bar stands over the lobby windows opened from here
+    public override void ShowWindow()
+    {
+        base.ShowWindow();
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar);
+    }
+
     /// <summary>A chat message came: the chat button shows its dot.</summary>
     public void OnUpdateChat()
     {
