@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using TinyFrameWork;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Plays Unity's part: the settings, the first scene's roots, the scenes the game loads, the frames and the
+    /// input a person gives. The program and the tests boot the game through it.
+    /// </summary>
+    public static class GameHost
+    {
+        public const float FRAME_TIME = 1f / 30f;
+
+        /// <summary>Points the names the game calls at the server's HTTP side, and the saves at a folder.</summary>
+        public static void Configure(string strHttpHostPort, string strSaveDir)
+        {
+            lock (EngineLoop.HostMap)
+            {
+                EngineLoop.HostMap["lobby.example"] = strHttpHostPort;
+                EngineLoop.HostMap["res.example"] = strHttpHostPort;
+            }
+            Application.persistentDataPath = strSaveDir;
+            EngineLoop.SceneBuilders["MainMenu"] = BuildMainMenu;
+        }
+
+        /// <summary>The roots the start scene holds: the connection, the global manager, the UI root and the cover.</summary>
+        public static void BuildFirstScene()
+        {
+            new GameObject("NetConnection").AddComponent<NetConnection>();
+            new GameObject("GlobalManager").AddComponent<GlobalManager>();
+            GameObject ui = new GameObject("UIRoot");
+            ui.AddComponent<UIRoot>();
+            GameObject cam = new GameObject("Camera");
+            cam.transform.SetParent(ui.transform, false);
+            cam.AddComponent<Camera>().orthographic = true;
+            cam.AddComponent<UICamera>();
+            ui.AddComponent<UIManager>();
+            GameObject cover = UnityEngine.Object.Instantiate(Resources.Load("UICover"), ui.transform) as GameObject;
+            cover.name = "UICover";
+        }
+
+        // the lobby scene: its camera; the windows live under the kept UI root
+        static void BuildMainMenu()
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        }
+
+        /// <summary>Runs frames for that long, in real time (the server answers in real time).</summary>
+        public static void Run(float fSeconds)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0f; t < fSeconds - 1e-4f && !EngineLoop.QuitRequested; t += FRAME_TIME)
+            {
+                EngineLoop.Step(FRAME_TIME);
+                int nAhead = (int)((t + FRAME_TIME) * 1000f - watch.ElapsedMilliseconds);
+                if (nAhead > 0)
+                    System.Threading.Thread.Sleep(nAhead);
+            }
+        }
+
+        /// <summary>Carries out one command line; what it prints, or null.</summary>
+        public static string Execute(string strLine)
+        {
+            string[] parts = strLine.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#"))
+                return null;
+            string strArg = parts.Length > 1 ? strLine.Trim().Substring(parts[0].Length).Trim() : "";
+            switch (parts[0])
+            {
+                case "screen":
+                    return ScreenPrinter.Print();
+                case "click":
+                    return UICamera.Click(GameObject.Find(strArg)) ? null : "cannot click " + strArg;
+                case "press":
+                case "release":
+                    return UICamera.Press(GameObject.Find(strArg), parts[0] == "press") ? null : "cannot press " + strArg;
+                case "type":
+                    {
+                        if (parts.Length < 3)
+                            return "usage: type PATH TEXT";
+                        GameObject go = GameObject.Find(parts[1]);
+                        UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+                        if (input == null)
+                            return "no input at " + parts[1];
+                        UICamera.Click(go);
+                        input.value = "";
+                        input.Insert(parts[2]);
+                        input.Submit();
+                        return null;
+                    }
+                case "open":
+                    {
+                        WindowID id;
+                        if (!Enum.TryParse(strArg, out id))
+                            return "no window " + strArg;
+                        return UIManager.GetInstance().ShowWindow(id) != null ? null : "cannot open " + strArg;
+                    }
+                case "wait":
+                    Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture));
+                    return null;
+                case "quit":
+                    Application.Quit();
+                    return null;
+                default:
+                    return "commands: screen, click PATH, press PATH, release PATH, type PATH TEXT, open WindowID_X, wait SECONDS, quit";
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Starts the game: the stand-in server in this process on free ports (unless --server HOST:PORT names one),
+    /// the first scene, then about 30 frames a second, carrying out the commands read from standard input or --script FILE.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string strServer = null, strScript = null;
+            string strSaveDir = Path.Combine(Path.GetTempPath(), "c5online");
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--server") strServer = args[i + 1];
+                else if (args[i] == "--script") strScript = args[i + 1];
+            }
+            GameServer.Server server = null;
+            if (strServer == null)
+            {
+                server = GameServer.Server.StartInProcess(0, 0);
+                strServer = "127.0.0.1:" + server.HttpPort;
+            }
+            GameHost.Configure(strServer, strSaveDir);
+            GameHost.BuildFirstScene();
+
+            BlockingCollection<string> commands = new BlockingCollection<string>();
+            TextReader input = strScript != null ? File.OpenText(strScript) : Console.In;
+            new Thread(() =>
+            {
+                string strLine;
+                while ((strLine = input.ReadLine()) != null)
+                    commands.Add(strLine);
+                commands.Add("quit");
+            }) { IsBackground = true }.Start();
+
+            while (!EngineLoop.QuitRequested)
+            {
+                GameHost.Run(GameHost.FRAME_TIME);
+                string strCommand;
+                while (!EngineLoop.QuitRequested && commands.TryTake(out strCommand))
+                {
+                    string strOut = GameHost.Execute(strCommand);
+                    if (strOut != null)
+                        Console.WriteLine(strOut);
+                }
+            }
+            if (server != null)
+                server.Stop();
+            return 0;
+        }
+    }
+}
