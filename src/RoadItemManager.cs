@@ -412,7 +412,7 @@ public class RoadItemManager : MonoBehaviour
         }
     }
 
-    public void OtherFireRocket(int frame, int racerid, long itemid, int wp, int offset, int tarid)
+    public void OtherFireRocket(int frame, int racerid, long itemid, int wp, int offset, int tarid = 0)
     {
         DelayManager.Instance.AddToSequenceFrame(frame, PropType.Rocket, itemid, racerid, wp, offset);
     }

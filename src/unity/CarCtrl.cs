@@ -1584,7 +1584,7 @@ public class CarCtrl : MonoBehaviour
     }
     #region 加减速算法
     //速度修改
-    public void SpeedUp(SpeedUpTypeEnum speedUpType, int SpeedUpSport, float totaltime)
+    public void SpeedUp(SpeedUpTypeEnum speedUpType, int SpeedUpSport, float totaltime = 0)
     {
         if (isUploadEndData) return;
         speedUpType_Tools = speedUpType;

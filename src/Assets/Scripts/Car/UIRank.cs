@@ -56,7 +56,7 @@ namespace TinyFrameWork
 
                 if (UIInGame.Instance != null) 
                 {
-                    if (UIInGame.Instance.CurrentFreeProp == ItemType.ItemType_None) 
+                    if (UIInGame.Instance.CurrentFreeProp == PropType.None) 
                     {
                         lockCarTexture.gameObject.SetActive(myRank > rank);
                     }

@@ -51,7 +51,7 @@ public class DelayManager : MonoBehaviour
         }
         if (delaySequenceTime.Count > 0)
         {
-            if (InGameCtrl.Instance.carCtrl.isHitEndLine || TinyFrameWork.UIManager.GetInstance().curWindowID == WindowID.WindowID_MatchResult)
+            if (InGameCtrl.Instance.carCtrl.isHitEndLine || TinyFrameWork.UIManager.GetInstance().curWindowID == TinyFrameWork.WindowID.WindowID_MatchResult)
             {
                 return;
             }
