@@ -76,7 +76,7 @@ public class NitroViewer : MonoBehaviour {
         if(currentValue == 0 && factor != 0 && !AppConfig.g_pInfo.IsFishGuideFlgExist(20))
         {
             
-            TinyFrameWork.UIManager.GetInstance().HideWindow(WindowID.WindowID_TeachPropInGame);
+            TinyFrameWork.UIManager.GetInstance().HideWindow(TinyFrameWork.WindowID.WindowID_TeachPropInGame);
         }
 
         slider.value = currentValue = Mathf.Lerp(slider.value, factor, Time.deltaTime * 10);
@@ -97,13 +97,13 @@ public class NitroViewer : MonoBehaviour {
         
         if(value && !AppConfig.g_pInfo.IsFishGuideFlgExist(20))
         {
-            UITeachPropIngame teachWindow = (UITeachPropIngame)TinyFrameWork.UIManager.GetInstance().ShowWindow(WindowID.WindowID_TeachPropInGame);
+            UITeachPropIngame teachWindow = (UITeachPropIngame)TinyFrameWork.UIManager.GetInstance().ShowWindow(TinyFrameWork.WindowID.WindowID_TeachPropInGame);
             teachWindow.SetWindowPara("使用【超级氮气加速】，就是现在！", 235, -260, 235, -285, "nu_nu");
             teachWindow.SetBtnCallBack(delegate(
                 GameObject water)
             {
                 UseNitro();
-                TinyFrameWork.UIManager.GetInstance().HideWindow(WindowID.WindowID_TeachPropInGame);
+                TinyFrameWork.UIManager.GetInstance().HideWindow(TinyFrameWork.WindowID.WindowID_TeachPropInGame);
             }
                 );
             NetConnection.g_pInstance.SetToSrvGuideFlgGameIn(20);
