@@ -38,6 +38,3 @@ public class CameraCtrl : MonoBehaviour
         fShakeEndTime = Time.time + shakeTime;
     }
 }
-
-//ThirdCameraRig、NitroViewer 与 UITeachInGame 引用了这个命名空间，但不用其中任何东西
-namespace GameLogic { }

@@ -8,3 +8,6 @@ public enum SkillType
     Storm,
     Hurrican,
 }
+
+//比赛界面的 NitroViewer、UITeachInGame 与 ThirdCameraRig 引用了这个命名空间，但不用其中任何东西
+namespace GameLogic { }
