@@ -48,7 +48,7 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>A looping clip is music, a one-shot clip a sound; each plays only while its switch is on.</summary>
-    public AudioSource Play(AudioClip clip, Vector3 pos, bool loop, float delay = 0f, float volume = 1f)
+    public AudioSource Play(AudioClip clip, Vector3 pos, bool loop = false, float delay = 0f, float volume = 1f)
     {
         if (clip == null || (loop ? !onMusic : !onSound))
             return null;
