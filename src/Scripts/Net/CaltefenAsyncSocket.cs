@@ -237,6 +237,13 @@ public class CaltefenAsyncSocket
             parseMessage(data.m_pBuffer, nRecvLen);
             data.DropBuffer();
         }
+        else if (bError == false)
+        {
+            // 对方关闭了连接
+            bError = true;
+            CloseSocket(0);
+            onConnectionException(this, (int)SocketError.ConnectionReset, null, "connection closed by peer", "on recv error");
+        }
 
         // 再次接收
         if (bError == false)

@@ -49,8 +49,8 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
                 this.m_pSocket.CloseSocket(1);
             }
             this.m_pSocket = new CaltefenDispatchSocket(this, this.m_pNetMsgHandler.m_pQuenedProtocol);
-            this.m_pSocket.ConnectToSrv2(this.strIpEndPoint);
             this.m_nSocketState = netConnState.waiting;
+            this.m_pSocket.ConnectToSrv2(this.strIpEndPoint);
         }
 
         public virtual void onConnectionException(object pSender, int nErrCode, Exception e, string strInnerMsg, object pData)

@@ -1,0 +1,67 @@
+// Stand-in for the game's servers: each request id maps to a handler that answers from the request and the player state.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public delegate void Handler(Session pSession, MemoryStream_LittleEndian pRequest);
+
+    public class Handlers
+    {
+        readonly StandInServer m_pServer;
+        readonly Dictionary<short, Handler> m_dictHandlers = new Dictionary<short, Handler>();
+
+        /// <summary>Request ids that came with no handler, for a look at what the client asked.</summary>
+        public readonly List<short> Unhandled = new List<short>();
+
+        public Handlers(StandInServer pServer)
+        {
+            m_pServer = pServer;
+            Register(11000, Login);
+            Register(11047, Ping);
+        }
+
+        public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
+
+        internal void Dispatch(Session pSession, short nMsgId, byte[] pData)
+        {
+            Handler pHandler;
+            lock (m_pServer.State)
+            {
+                if (!m_dictHandlers.TryGetValue(nMsgId, out pHandler))
+                {
+                    lock (Unhandled) Unhandled.Add(nMsgId);
+                    return;
+                }
+                using (var ms = new MemoryStream_LittleEndian(pData))
+                    pHandler(pSession, ms);
+            }
+        }
+
+        /// <summary>11000 → 11001, the whole player record, then the update notice 11122.</summary>
+        void Login(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            string strDevId = pRequest.ReadUTF8String();
+            int nChannel = pRequest.ReadInt();
+            int nAppVersion = pRequest.ReadInt();
+            pSession.Role = "login";
+
+            PlayerState p = m_pServer.State;
+            int nServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
+
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteByte((byte)(m_pServer.Update == UpdateNotice.None ? 0 : 1));
+                ms.WriteInt(m_pServer.Update == UpdateNotice.Forced ? 1 : 0);
+                pSession.Send(11122, ms.ToArray());
+            }
+        }
+
+        /// <summary>11047 → 11048, the ping echoed.</summary>
+        void Ping(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            pSession.Send(11048, pRequest.ToArray());
+        }
+    }
+}

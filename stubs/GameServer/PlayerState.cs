@@ -1,0 +1,77 @@
+// Stand-in for the game's servers: the one player's state, seeded from seed.json and kept in memory.
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json;
+
+namespace GameServer
+{
+    public class IdCnt { public int Id; public int Cnt; }
+
+    public class Money { public int Ticks, Coins, Diamonds, Flowers, GoldenFlowers, AoCoins; }
+
+    /// <summary>A store item; a component (with a uuid) also has its durability and the kart it is on (0 = none).</summary>
+    public class Part { public int Id; public short Cnt = 1; public string Uuid; public short Durability; public int Kart; }
+
+    public class Kart { public int Id; public short Level = 1; public int Paint, Sticker; public List<int> Paints = new List<int>(), Stickers = new List<int>(); }
+
+    public class Skill { public int Id; public short Level = 1; public bool Using; }
+
+    public class Mail { public string Id, Title, Content, Source, Time; public List<IdCnt> Rewards = new List<IdCnt>(); }
+
+    public class Sign { public int DaysSigned, Month; public bool TodaySigned; public List<int> Accumulated = new List<int>(); public int ActivityIndex = -1; public List<int> ActivitySigned = new List<int>(); }
+
+    public class Cards { public bool HasLifeCard; public int LifeCards, MonthCardDays, SuperMonthCardDays; }
+
+    public class Rank { public int Point; public string Name; }
+
+    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
+    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
+
+    public class PlayerState
+    {
+        public string UserId, Nickname, Phone = "";
+        public short Level, Cups;
+        public int Exp;
+        public double WinningPercentage;
+        public List<int> ArenaEnterCounts = new List<int>();
+        public int Icon;
+        public List<int> UnlockedIcons = new List<int>();
+        public long RegisterTime;
+        public int TimeZone, ServerId;
+        public Money Money = new Money();
+        public short StoreCells;
+        public List<Part> Parts = new List<Part>();
+        public List<IdCnt> Blueprints = new List<IdCnt>();
+        public List<Kart> Karts = new List<Kart>();
+        public short SkillPrints;
+        public List<Skill> Skills = new List<Skill>();
+        public List<Mail> Mails = new List<Mail>();
+        public List<string> FetchedMails = new List<string>();
+        public int[] LotteryFree = new int[4], LotteryBought = new int[4];
+        public int WheelSpins;
+        public Sign Sign = new Sign();
+        public Cards Cards = new Cards();
+        /// <summary>rookie, elite, supreme, tycoon.</summary>
+        public List<Rank> Ranks = new List<Rank>();
+        public bool SevenSignedToday;
+        public int SevenSignDays;
+        public bool NewAccount;
+        public Dictionary<string, int> Scores = new Dictionary<string, int>();
+        public List<OtherPlayer> Friends = new List<OtherPlayer>();
+        public List<OtherPlayer> Players = new List<OtherPlayer>();
+
+        public static PlayerState Load(string path)
+        {
+            return JsonConvert.DeserializeObject<PlayerState>(File.ReadAllText(path));
+        }
+
+        /// <summary>The seed shipped with the server.</summary>
+        public static PlayerState LoadSeed()
+        {
+            using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("seed.json"))
+            using (var r = new StreamReader(s))
+                return JsonConvert.DeserializeObject<PlayerState>(r.ReadToEnd());
+        }
+    }
+}
