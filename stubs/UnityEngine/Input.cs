@@ -29,6 +29,7 @@ namespace UnityEngine
         public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
         public LocationInfo lastData { get; set; }
         public void Start() { if (isEnabledByUser) status = LocationServiceStatus.Running; }
+        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
