@@ -6,3 +6,5 @@ namespace Common { }
 namespace Game { }
 namespace API { }
 namespace Message.Protocol { }
+namespace APP.OL { }
+namespace UI.ScrollablePanel { }

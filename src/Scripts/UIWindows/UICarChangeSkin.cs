@@ -1,5 +1,4 @@
 using APP;
-using Debuger;
 using System;
 using TinyFrameWork;
 using UnityEngine;

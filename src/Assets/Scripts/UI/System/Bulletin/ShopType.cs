@@ -1,0 +1,8 @@
+/// <summary>The shop's pages.</summary>
+public enum ShopType
+{
+    Diamond,
+    Gold,
+    Package,
+    Vip,
+}

@@ -1,0 +1,7 @@
+/// <summary>The kinds of sign-in.</summary>
+public enum SignType
+{
+    DailySign,
+    NewerSign,
+    ContinueSign,
+}

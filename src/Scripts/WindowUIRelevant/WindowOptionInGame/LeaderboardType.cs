@@ -1,0 +1,7 @@
+/// <summary>The leaderboard's pages.</summary>
+public enum LeaderboardType
+{
+    Power,
+    Gold,
+    Friend,
+}

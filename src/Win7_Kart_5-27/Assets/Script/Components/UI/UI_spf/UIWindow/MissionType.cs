@@ -1,0 +1,7 @@
+/// <summary>The mission window's pages.</summary>
+public enum MissionType
+{
+    Daily,
+    Achievement,
+    Activity,
+}
