@@ -86,9 +86,9 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            return Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance);
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         // slab test in the box's own axes; a ray starting inside the box does not hit it

@@ -41,7 +41,7 @@ public class UITeachPropIngame : UIBaseWindow
         windowData.colliderMode = UIWindowColliderMode.None;
     }
 
-    public void SetWindowPara(string content, int cx, int cy, int iconx, int icony, string iconname)
+    public void SetWindowPara(string content, int cx, int cy, int iconx, int icony, string iconname = "")
     {
         float num = Mathf.Sign((float)cx);
         tQiBack.transform.localScale = new Vector3(num, 1f, 1f);
