@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using APP;
 
 // NetConnection 的事件委托（主线程派发协议时触发）
 
@@ -32,3 +34,10 @@ public delegate void NetEvt_UpgradePlayerMessage(int nGrowPoint);
 public delegate void NetEvt_GetRechargeReward(bool bSuccess, int nRewardId);
 public delegate void NetEvt_UpdateRechargeReward();
 public delegate void NetEvt_UpdateFirstPackage(bool bBought);
+public delegate void NetEvt_OnEnterScene(object sender, CompetitorInfoWithID[] pRacersInfo);
+public delegate void NetEvt_OnMatchReward(RewardData[] pRewards);
+public delegate void NetEvt_UpdateStakePut(bool bSuccess, List<RewarMyInfo> lstMyInfo);
+public delegate void NetEvt_UpdateStakeOverItem(List<RewarAllItem> lstItems);
+public delegate void NetEvt_UpdateStakeOverInfo(List<RewarInfo> lstInfo);
+public delegate void NetEvt_UpdateBountyRemainNum(List<BountyData> lstBounty);
+public delegate void NetEvt_UpdateCompetitionOnLineNum(List<ParentTableData> lstMatch);
