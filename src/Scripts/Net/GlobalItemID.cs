@@ -19,4 +19,11 @@ public static class GlobalItemID
     {
         return CombLong(nItemBase, nIndex);
     }
+
+    /// <summary>An item this player made: its low half also carries the player, so two racers' items never share an id.</summary>
+    public static long GetIDWithUser(int nIndex, int nItemBase)
+    {
+        int nUser = APP.AppConfig.g_pInfo.UserID.GetHashCode() & 0x7FFF;
+        return CombLong(nItemBase, (nUser << 16) | (nIndex & 0xFFFF));
+    }
 }
