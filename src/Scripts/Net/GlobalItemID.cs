@@ -23,7 +23,9 @@ public static class GlobalItemID
     /// <summary>An item this player made: its low half also carries the player, so two racers' items never share an id.</summary>
     public static long GetIDWithUser(int nIndex, int nItemBase)
     {
-        int nUser = APP.AppConfig.g_pInfo.UserID.GetHashCode() & 0x7FFF;
+        int nUser = 0;
+        foreach (char c in APP.AppConfig.g_pInfo.UserID)
+            nUser = (nUser * 31 + c) & 0x7FFF;
         return CombLong(nItemBase, (nUser << 16) | (nIndex & 0xFFFF));
     }
 }
