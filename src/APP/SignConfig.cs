@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace APP
 {
@@ -287,6 +288,27 @@ namespace APP
                 pRwd.nMinAccumulateSign = int.Parse(p.getItem("Days", i));
                 pRwd.pRewards = parseRewards(p.getItem("Rewards", i));
                 m_pAccumulateRwds[i] = pRwd;
+            }
+        }
+
+        /// <summary>
+        /// 新手七天签到：服务器EventControl推来的每天奖励（"id,id"与"数量,数量"）
+        /// </summary>
+        public void ParseFresh7(List<Core.Day7Info> pDays)
+        {
+            m_pFreshRewards = new FishReward[pDays.Count];
+            for (int i = 0; i < pDays.Count; i++)
+            {
+                string[] pIds = pDays[i].strRewardID.Split(',');
+                string[] pCnts = pDays[i].strRewardCnt.Split(',');
+                FishReward pRwd = new FishReward(this);
+                pRwd.nDay = pDays[i].dayIndex + 1;
+                pRwd.pRewards = new Reward[pIds.Length];
+                for (int r = 0; r < pIds.Length; r++)
+                {
+                    pRwd.pRewards[r].reward = new IDCntPair(int.Parse(pIds[r]), int.Parse(pCnts[r]));
+                }
+                m_pFreshRewards[i] = pRwd;
             }
         }
     }
