@@ -21,10 +21,11 @@ namespace Host
                 if (args[i] == "--server") strServer = args[i + 1];
                 else if (args[i] == "--script") strScript = args[i + 1];
             }
-            GameServer.Server server = null;
+            GameServer.StandInServer server = null;
             if (strServer == null)
             {
-                server = GameServer.Server.StartInProcess(0, 0);
+                server = new GameServer.StandInServer();
+                server.Start();
                 strServer = "127.0.0.1:" + server.HttpPort;
             }
             GameHost.Configure(strServer, strSaveDir);

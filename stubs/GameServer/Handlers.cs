@@ -38,7 +38,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>11000 → 11001, the whole player record, then the update notice 11122.</summary>
+        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record.</summary>
         void Login(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             string strDevId = pRequest.ReadUTF8String();
@@ -48,14 +48,13 @@ namespace GameServer
 
             PlayerState p = m_pServer.State;
             int nServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
-
             using (var ms = new MemoryStream_LittleEndian())
             {
                 ms.WriteByte((byte)(m_pServer.Update == UpdateNotice.None ? 0 : 1));
                 ms.WriteInt(m_pServer.Update == UpdateNotice.Forced ? 1 : 0);
                 pSession.Send(11122, ms.ToArray());
             }
+            pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
         }
 
         /// <summary>11047 → 11048, the ping echoed.</summary>

@@ -4,8 +4,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class WindowTests : UiTest
+    public class WindowTests : BootTest
     {
+        public WindowTests()
+        {
+            BootToMainMenu();
+        }
+
         // J04: a common message box shows its text; its button runs the callback, which closes it
         [Fact]
         public void MessageBoxShowsTextAndItsButtonRunsTheCallback()
@@ -16,13 +21,13 @@ namespace Game.Tests
                 bClicked = true;
                 UIManager.GetInstance().CloseMessageBox(WindowID.WindowID_UICommonMessageBox);
             });
-            Run(0.1f);
-            GameObject box = Find("UIPopUpWindowRoot/UICommonMessageBox(Clone)");
+            RunUntil(() => true);
+            GameObject box = Find("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)");
             Assert.Equal("金币不足", box.FindDeepChild<UILabel>("content-Label").text);
             Assert.Equal("提示", box.FindDeepChild<UILabel>("TopLabel").text);
             Assert.False(box.FindDeepChild("BtnOK").gameObject.activeSelf);
 
-            Assert.True(UICamera.Click(box.FindDeepChild("BtnService").gameObject));
+            Assert.Null(Click("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/BtnService"));
             Assert.True(bClicked);
             Assert.False(box.activeSelf);
         }
@@ -32,17 +37,14 @@ namespace Game.Tests
         public void HideOtherWindowIsUndoneByReturnWindow()
         {
             UIManager ui = UIManager.GetInstance();
-            ui.ShowWindow(WindowID.WindowID_MainMenu);
-            GameObject menu = Find("UINormalWindowRoot/MainMenu(Clone)");
-            Assert.True(menu.activeInHierarchy);
-
-            ui.ShowWindow(WindowID.WindowID_ExchangeCode);
+            GameObject menu = Find("UIRoot/UINormalWindowRoot/MainMenu(Clone)");
+            Assert.Null(Host.GameHost.Execute("open WindowID_ExchangeCode"));
             Assert.False(menu.activeSelf);
             Assert.Equal(WindowID.WindowID_ExchangeCode, ui.curWindowID);
 
-            Assert.True(ui.ReturnWindow());
+            Assert.Null(Click("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/ReturnButton"));
             Assert.True(menu.activeSelf);
-            Assert.False(Find("UINormalWindowRoot/ExchangeCode(Clone)").activeSelf);
+            Assert.Null(Find("UIRoot/UINormalWindowRoot/ExchangeCode(Clone)"));
             Assert.Equal(WindowID.WindowID_MainMenu, ui.curWindowID);
             Assert.False(ui.ReturnWindow());
         }
