@@ -1,13 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 using TinyFrameWork;
 
-/// <summary>The waiting spinner: shown while any caller's reason is open; made from its prefab on first use.</summary>
+/// <summary>The waiting spinner: a request shows it, its answer hides it (the reasons only name the callers, which
+/// name the show and the hide apart); made from its prefab on first use.</summary>
 public class UIConnectionWaiting : MonoBehaviour
 {
     private static UIConnectionWaiting instance;
     public UILabel label;
-    private List<string> m_listReasons = new List<string>();
 
     public static UIConnectionWaiting Instance
     {
@@ -39,21 +38,13 @@ public class UIConnectionWaiting : MonoBehaviour
 
     public void Show(string strReason)
     {
-        if (!m_listReasons.Contains(strReason))
-            m_listReasons.Add(strReason);
         if (label != null)
             label.text = strReason;
         NGUITools.SetActive(gameObject, true);
     }
 
-    /// <summary>Closes one reason; with none given, all of them.</summary>
     public void Hide(string strReason = null)
     {
-        if (strReason == null)
-            m_listReasons.Clear();
-        else
-            m_listReasons.Remove(strReason);
-        if (m_listReasons.Count == 0)
-            NGUITools.SetActive(gameObject, false);
+        NGUITools.SetActive(gameObject, false);
     }
 }
