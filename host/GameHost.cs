@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using TinyFrameWork;
 using UnityEngine;
 
@@ -60,6 +61,23 @@ namespace Host
             }
         }
 
+        /// <summary>The shown object at a path as the screen prints it: "Name#N" is the N-th child of that name.</summary>
+        public static GameObject Find(string strPath)
+        {
+            if (!strPath.Contains('#'))
+                return GameObject.Find(strPath);
+            string[] parts = strPath.Split('/');
+            GameObject root = GameObject.Find(parts[0]);
+            Transform t = root != null ? root.transform : null;
+            for (int i = 1; i < parts.Length && t != null; i++)
+            {
+                string[] name = parts[i].Split('#');
+                int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+                t = t.Cast<Transform>().Where(c => c.name == name[0]).Skip(n - 1).FirstOrDefault();
+            }
+            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+        }
+
         /// <summary>Carries out one command line; what it prints, or null.</summary>
         public static string Execute(string strLine)
         {
@@ -72,15 +90,15 @@ namespace Host
                 case "screen":
                     return ScreenPrinter.Print();
                 case "click":
-                    return UICamera.Click(GameObject.Find(strArg)) ? null : "cannot click " + strArg;
+                    return UICamera.Click(Find(strArg)) ? null : "cannot click " + strArg;
                 case "press":
                 case "release":
-                    return UICamera.Press(GameObject.Find(strArg), parts[0] == "press") ? null : "cannot press " + strArg;
+                    return UICamera.Press(Find(strArg), parts[0] == "press") ? null : "cannot press " + strArg;
                 case "type":
                     {
                         if (parts.Length < 3)
                             return "usage: type PATH TEXT";
-                        GameObject go = GameObject.Find(parts[1]);
+                        GameObject go = Find(parts[1]);
                         UIInput input = go != null ? go.GetComponent<UIInput>() : null;
                         if (input == null)
                             return "no input at " + parts[1];

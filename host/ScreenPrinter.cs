@@ -41,7 +41,21 @@ namespace Host
                 sb.AppendLine("  button " + path + (box != null && box.enabled ? "" : " (disabled)"));
             }
             foreach (Transform child in t)
-                Walk(child, path + "/" + child.name, sb);
+                Walk(child, path + "/" + Segment(child), sb);
+        }
+
+        // a child's name, with "#N" for the N-th of children so named (N > 1), as GameHost.Find reads it
+        static string Segment(Transform child)
+        {
+            int n = 1;
+            foreach (Transform sibling in child.parent)
+            {
+                if (sibling == child)
+                    break;
+                if (sibling.name == child.name)
+                    n++;
+            }
+            return n > 1 ? child.name + "#" + n : child.name;
         }
     }
 }
