@@ -19,6 +19,7 @@ namespace GameServer
             m_pServer = pServer;
             Register(11000, Login);
             Register(11047, Ping);
+            Register(11026, FetchEmlReward);
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
@@ -55,6 +56,30 @@ namespace GameServer
                 pSession.Send(11122, ms.ToArray());
             }
             pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
+        }
+
+        /// <summary>11026 (a mail id) → 11027 [ok, mail id]; when its rewards were still there, the 11029 push with them added.</summary>
+        void FetchEmlReward(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            string strEmlId = pRequest.ReadUTF8String();
+            PlayerState p = m_pServer.State;
+            Mail pMail = p.Mails.Find(m => m.Id == strEmlId);
+            bool bOk = pMail != null && pMail.Rewards.Count > 0 && !p.FetchedMails.Contains(strEmlId);
+            Records.Changed eChanged = Records.Changed.None;
+            if (bOk)
+            {
+                p.FetchedMails.Add(strEmlId);
+                foreach (IdCnt r in pMail.Rewards)
+                    eChanged |= p.Give(r.Id, r.Cnt);
+            }
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                Records.WriteBool(ms, bOk);
+                ms.WriteUTF8String(strEmlId);
+                pSession.Send(11027, ms.ToArray());
+            }
+            if (bOk)
+                pSession.Send(11029, Records.AssetsChanged(p, eChanged));
         }
 
         /// <summary>11047 → 11048, the ping echoed.</summary>

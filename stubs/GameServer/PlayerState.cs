@@ -1,4 +1,5 @@
 // Stand-in for the game's servers: the one player's state, seeded from seed.json and kept in memory.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -60,6 +61,40 @@ namespace GameServer
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
         public List<OtherPlayer> Friends = new List<OtherPlayer>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+
+        /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
+        public Records.Changed Give(int nId, int nCnt)
+        {
+            switch (APP.IKartMaterial.GetIdTye(nId))
+            {
+                case APP.KMType.Money:
+                    if (nId == APP.IKartMaterial.PrefabTypeID_Coin) Money.Coins += nCnt;
+                    else if (nId == APP.IKartMaterial.PrefabTypeID_Diamond) Money.Diamonds += nCnt;
+                    else if (nId == APP.IKartMaterial.PrefabTypeID_AoBi) Money.AoCoins += nCnt;
+                    else if (nId == APP.IKartMaterial.PrefabTypeID_Exp) Exp += nCnt;
+                    return Records.Changed.None;
+                case APP.KMType.SkillPrint:
+                    SkillPrints += (short)nCnt;
+                    return Records.Changed.Skills;
+                case APP.KMType.Kart:
+                    if (!Karts.Exists(k => k.Id == nId)) Karts.Add(new Kart { Id = nId });
+                    return Records.Changed.Karts;
+                case APP.KMType.Component:
+                    for (int i = 0; i < nCnt; i++) Parts.Add(new Part { Id = nId, Uuid = Guid.NewGuid().ToString("N"), Durability = 100 });
+                    return Records.Changed.Parts;
+                case APP.KMType.Partment:
+                    Part pPart = Parts.Find(x => x.Id == nId);
+                    if (pPart == null) Parts.Add(new Part { Id = nId, Cnt = (short)nCnt });
+                    else pPart.Cnt += (short)nCnt;
+                    return Records.Changed.Parts;
+                case APP.KMType.KartPrint:
+                    IdCnt pPrint = Blueprints.Find(x => x.Id == nId);
+                    if (pPrint == null) Blueprints.Add(new IdCnt { Id = nId, Cnt = nCnt });
+                    else pPrint.Cnt += nCnt;
+                    return Records.Changed.Blueprints;
+            }
+            return Records.Changed.None;
+        }
 
         public static PlayerState Load(string path)
         {
