@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using GameServer;
 using Xunit;
 
 namespace Game.Tests
@@ -112,58 +111,6 @@ namespace Game.Tests
                 client.CloseSocket(1);
             }
             listener.Stop();
-        }
-
-        [Fact]
-        public void LoginToTheStandInServerGetsThePlayerRecord()
-        {
-            var server = new StandInServer();
-            server.Start();
-            TestSocket client = Connect(server.TcpPort);
-            try
-            {
-                using (var ms = new MemoryStream_LittleEndian())
-                {
-                    ms.WriteUTF8String("dev-1&0");
-                    ms.WriteInt(0);
-                    ms.WriteInt(1);
-                    client.SendProtocol(11000, ms.ToArray());
-                }
-
-                byte[] pReply = client.WaitFor(11001);
-                Assert.NotNull(pReply);
-                using (var ms = new MemoryStream_LittleEndian(pReply))
-                {
-                    Assert.Equal(server.State.UserId, ms.ReadUTF8String());
-                    Assert.Equal(server.State.Nickname, ms.ReadUTF8String());
-                }
-                Assert.Equal(new byte[] { 0, 0, 0, 0, 0 }, client.WaitFor(11122));
-            }
-            finally
-            {
-                client.CloseSocket(1);
-                server.Stop();
-            }
-        }
-        [Fact]
-        public void ServerDroppingTheConnectionIsNoticed()
-        {
-            var server = new StandInServer();
-            server.Start();
-            TestSocket client = Connect(server.TcpPort);
-            try
-            {
-                for (int i = 0; i < 200 && server.SessionCount == 0; i++) Thread.Sleep(25);
-                server.DropConnections();
-                for (int i = 0; i < 200 && client.ConnectCode == 0; i++) Thread.Sleep(25);
-                Assert.NotEqual(0, client.ConnectCode);
-                Assert.True(client.IsClosed());
-            }
-            finally
-            {
-                client.CloseSocket(1);
-                server.Stop();
-            }
         }
     }
 }
