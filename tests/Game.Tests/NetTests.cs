@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using GameServer;
 using Xunit;
 
 namespace Game.Tests
