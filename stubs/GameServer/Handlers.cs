@@ -6,7 +6,7 @@ namespace GameServer
 {
     public delegate void Handler(Session pSession, MemoryStream_LittleEndian pRequest);
 
-    public class Handlers
+    public partial class Handlers
     {
         readonly StandInServer m_pServer;
         readonly Dictionary<short, Handler> m_dictHandlers = new Dictionary<short, Handler>();
