@@ -24,6 +24,14 @@ namespace Host
             }
             Application.persistentDataPath = strSaveDir;
             EngineLoop.SceneBuilders["MainMenu"] = BuildMainMenu;
+            // a race scene for each track that has its road data
+            foreach (string strRoad in Directory.GetFiles(Path.Combine(EngineLoop.ResPath, "Resources", "res_c", "car_data_base"), "road_data_*.txt"))
+            {
+                string strMap = Path.GetFileNameWithoutExtension(strRoad).Substring("road_data_".Length);
+                int nMap;
+                if (int.TryParse(strMap, out nMap))
+                    EngineLoop.SceneBuilders["Map" + nMap] = BuildRace;
+            }
         }
 
         /// <summary>The roots the start scene holds: the connection, the global manager, the UI root and the cover.</summary>
@@ -46,6 +54,23 @@ namespace Host
         static void BuildMainMenu()
         {
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        }
+
+        // a race scene: the track's start and finish planes, the race controller, the camera rig that follows the
+        // player's kart, the road items' and the delayed events' managers (the karts come from their prefabs)
+        static void BuildRace()
+        {
+            new GameObject("Plane_start");
+            GameObject end = new GameObject("Plane_end");
+            GameObject rig = new GameObject("CarCameraRig");
+            GameObject cam = new GameObject("MainCamera") { tag = "MainCamera" };
+            cam.transform.SetParent(rig.transform, false);
+            cam.AddComponent<Camera>();
+            cam.AddComponent<CameraCtrl>();
+            rig.AddComponent<UnityStandardAssets.Cameras.AutoCam>();
+            new GameObject("RoadItemManager").AddComponent<RoadItemManager>();
+            new GameObject("DelayManager").AddComponent<DelayManager>();
+            new GameObject("InGameCtrl").AddComponent<InGameCtrl>().tEndPlane = end.transform;
         }
 
         /// <summary>Runs frames for that long, in real time (the server answers in real time).</summary>

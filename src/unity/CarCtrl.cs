@@ -1738,8 +1738,8 @@ public class CarCtrl : MonoBehaviour
                     if (!IsAI)
                     {
                         AudioManager.GetInstance.Play(AudioManager.GetInstance.jiasuban, Vector3.zero, false, 0f);
+                        UIInGame.Instance.SetSpeedRate(2f);
                     }
-                    UIInGame.Instance.SetSpeedRate(2f);
 
                 }
                 break;

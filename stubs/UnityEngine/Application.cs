@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineLoop.RequestScene(name, null); }
         public static AsyncOperation LoadLevelAsync(string name)
         {
-            var op = new AsyncOperation { progress = 0.9f };
+            var op = new AsyncOperation();
             EngineLoop.RequestScene(name, op);
             return op;
         }

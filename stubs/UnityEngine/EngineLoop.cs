@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. Not a Unity class: the host (or a test) drives one frame per Step call.
 // It runs the life cycle by method name (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy),
-// coroutines, Invoke, end-of-frame destruction and scene loads, and keeps the settings the host fills.
+// coroutines, Invoke, end-of-frame destruction and scene loads (an async load is ready a frame later and activates
+// the frame after it is allowed to; then OnLevelWasLoaded goes to every script), and keeps the settings the host fills.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> s_dicMethods = new Dictionary<(Type, string), MethodInfo>();
         static string s_strPendingScene;
         static AsyncOperation s_pPendingOp;
+        static bool s_bActivating;
+        static readonly List<string> s_listLevels = new List<string>();   // scene names in the order first loaded: the level index
         static float s_fFixedAcc;
 
         static string FindRes()
@@ -43,7 +46,7 @@ namespace UnityEngine
             foreach (GameObject go in s_listObjects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             s_listObjects.Clear();
             s_listDestroy.Clear();
-            s_strPendingScene = null; s_pPendingOp = null; s_fFixedAcc = 0f;
+            s_strPendingScene = null; s_pPendingOp = null; s_bActivating = false; s_fFixedAcc = 0f;
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
@@ -70,7 +73,9 @@ namespace UnityEngine
             Resume(Coroutine.Wait.EndOfFrame);
             foreach (var d in s_listDestroy.ToArray())
                 if (d.Value <= Time.time) { s_listDestroy.Remove(d); DestroyNow(d.Key); }
-            if (s_strPendingScene != null && (s_pPendingOp == null || s_pPendingOp.allowSceneActivation)) LoadScene();
+            if (s_pPendingOp != null && s_pPendingOp.progress < 0.9f) s_pPendingOp.progress = 0.9f;   // loaded in the background, waits for activation
+            else if (s_pPendingOp != null && s_pPendingOp.allowSceneActivation && !s_bActivating) s_bActivating = true;   // activates on the next frame
+            else if (s_strPendingScene != null && (s_pPendingOp == null || s_bActivating)) LoadScene();
         }
 
         static List<MonoBehaviour> Live()
@@ -238,17 +243,20 @@ namespace UnityEngine
         {
             s_strPendingScene = name;
             s_pPendingOp = op;
+            s_bActivating = false;
         }
         static void LoadScene()
         {
             string name = s_strPendingScene;
             AsyncOperation op = s_pPendingOp;
-            s_strPendingScene = null; s_pPendingOp = null;
+            s_strPendingScene = null; s_pPendingOp = null; s_bActivating = false;
             foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.m_bKeepOnLoad).ToArray()) DestroyNow(go);
             Application.loadedLevelName = name;
             if (SceneBuilders.TryGetValue(name, out Action build)) build();
             else Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder for it");
             if (op != null) { op.progress = 1f; op.isDone = true; }
+            if (!s_listLevels.Contains(name)) s_listLevels.Add(name);
+            foreach (MonoBehaviour b in Live()) if (Runs(b)) Call(b, "OnLevelWasLoaded", s_listLevels.IndexOf(name));
         }
 
         // ---- Instantiate ----

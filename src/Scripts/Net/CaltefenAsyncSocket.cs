@@ -341,12 +341,14 @@ public class CaltefenAsyncSocket
         {
             if (m_pSocket != null)
             {
-                m_pSocket.Close();
+                // 先置空：Close 结束的那次接收是自己关的，不是断线
+                Socket pSocket = m_pSocket;
+                m_pSocket = null;
+                pSocket.Close();
                 if (nFlg == 1)
                 {
-                    m_pSocket.Shutdown(SocketShutdown.Both);
+                    pSocket.Shutdown(SocketShutdown.Both);
                 }
-                m_pSocket = null;
             }
         }
         catch (SocketException)

@@ -214,5 +214,20 @@ namespace TinyFrameWork
         {
             HideWindow(id, onClosed);
         }
+
+        // a new scene: the windows of the scene that went go with it (UIMatchResult counts on it); then the window set
+        // for this scene shows, unless the loading screen that loaded it shows it (UIMatching loads the race itself)
+        void OnLevelWasLoaded(int level)
+        {
+            foreach (UIBaseWindow window in allWindows.Values)
+                if (window != null)
+                    DestroyImmediate(window.gameObject);
+            allWindows.Clear();
+            shownWindows.Clear();
+            backSequence.Clear();
+            curWindowID = WindowID.WindowID_Invaild;
+            if (FindObjectOfType<Loading>() == null && GlobalManager.Instance != null && GlobalManager.Instance.nextWindow != WindowID.WindowID_Invaild)
+                ShowWindow(GlobalManager.Instance.nextWindow);
+        }
     }
 }
