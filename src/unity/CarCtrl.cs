@@ -1783,7 +1783,7 @@ public class CarCtrl : MonoBehaviour
         {
             //空投导弹
             case SpeedDownTypeEnum.Missiled:
-                if (currentState != CarState.Normal)
+                if (currentState != CarState.SpeedDown)
                 {
                     IsBoostDown = true;
                     currentState = CarState.SpeedDown;
@@ -1807,7 +1807,7 @@ public class CarCtrl : MonoBehaviour
                 {
                     InGameCtrl.Instance.carTab.TryGetValue((int)pAny, out pAttr);
                 }
-                if (currentState != CarState.Normal)
+                if (currentState != CarState.SpeedDown)
                 {
                     IsBoostDown = true;
                     currentState = CarState.SpeedDown;
@@ -1850,7 +1850,7 @@ public class CarCtrl : MonoBehaviour
                 break;
             //障碍箱
             case SpeedDownTypeEnum.RoadBox:
-                if (currentState != CarState.Normal)
+                if (currentState != CarState.SpeedDown)
                 {
                     IsBoostDown = true;
                     currentState = CarState.SpeedDown;
@@ -1871,7 +1871,7 @@ public class CarCtrl : MonoBehaviour
                 break;
             //路障车
             case SpeedDownTypeEnum.RoadCar:
-                if (currentState != CarState.Normal)
+                if (currentState != CarState.SpeedDown)
                 {
                     IsBoostDown = true;
                     currentState = CarState.SpeedDown;
@@ -1892,7 +1892,7 @@ public class CarCtrl : MonoBehaviour
                 break;
 
             case SpeedDownTypeEnum.RoadRailing:
-                if (currentState != CarState.Normal)
+                if (currentState != CarState.SpeedDown)
                 {
                     IsBoostDown = true;
                     currentState = CarState.SpeedDown;
@@ -1924,7 +1924,7 @@ public class CarCtrl : MonoBehaviour
                 }
                 break;
         }
-        if (currentState != CarState.Normal)
+        if (currentState != CarState.SpeedDown)
         {
             currentState = CarState.SpeedDown;
             IsBoostDown = true;

@@ -26,6 +26,8 @@ namespace GameServer
     {
         /// <summary>How long the match server takes to fill a room with rivals.</summary>
         public int MatchDelayMs = 1500;
+        /// <summary>How many AI rivals a room gets; 0: one to three, at random.</summary>
+        public int Rivals;
         /// <summary>The room now being matched or raced (one player).</summary>
         public RaceRoom Room { get; private set; }
 
@@ -159,7 +161,7 @@ namespace GameServer
             Room = pRoom;
             pSession.Send(1002, RoomRecord(pRoom, 0));
 
-            int nRivals = m_pRandom.Next(1, 4);
+            int nRivals = Rivals > 0 ? Rivals : m_pRandom.Next(1, 4);
             for (int i = 0; i < nRivals; i++)
                 pRoom.Racers.Add(AIRacer(i + 1, pMe));
             Task.Delay(MatchDelayMs).ContinueWith(t =>
