@@ -92,6 +92,21 @@ namespace Game.Tests
             Assert.Null(InGameCtrl.Instance);
         }
 
+        // short of the room's fee, starting offers the diamond exchange instead of matching
+        [Fact]
+        public void ShortOfTheFeeOffersTheExchangeInsteadOfMatching()
+        {
+            m_pServer.State.Money.Coins = 50;
+            BootToMainMenu();
+            ChooseRoom(2);
+            Assert.Null(Click(ARENA + "BtnStart"));
+            Assert.True(RunUntil(() => Find("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)") != null));
+            Assert.StartsWith("您的金币需100方可进入！", Text("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/content-Label"));
+            Run(0.5f);
+            Assert.Null(Find(MATCHING.TrimEnd('/')));
+            Assert.Null(m_pServer.Handlers.Room);
+        }
+
         // J32: after the countdown the player's kart drives the lap with the HUD's buttons (touch control switched on):
         // a press moves it one lane, the road's edge stops it; it crosses the finish and waits for the others
         [Fact]
@@ -134,10 +149,11 @@ namespace Game.Tests
             return null;
         }
 
-        // the road items the player touches count once the server confirms them: a box gives a prop that the HUD's
-        // button uses up, two nitro bottles fill the tank and the nitro button boosts the kart
+        // the HUD's buttons: the road items the player touches count once the server confirms them: a box gives a prop
+        // that its button uses up, two nitro bottles fill the tank and the nitro button boosts the kart; the skill boosts
+        // it, then cools down
         [Fact]
-        public void PickedUpItemsGiveAPropAndNitro()
+        public void SkillPropsAndNitroBoostFromTheHUD()
         {
             StartRace(1, 1);
             CarCtrl car = InGameCtrl.Instance.carCtrl;
@@ -156,6 +172,13 @@ namespace Game.Tests
             Assert.True(car.isUsingNitro);
             Assert.Equal(SpeedUpTypeEnum.Nitrogen, car.speedUpType_Tools);
             Assert.True(RunUntil(() => car.nitroNum == 0));
+
+            Assert.Null(Click(HUD + "BtnSkill"));
+            Assert.Equal(SpeedUpTypeEnum.BoostSkill, car.speedUpType_Tools);
+            Assert.NotNull(Find(HUD + "BtnSkill/cooldown"));
+            Assert.NotNull(Click(HUD + "BtnSkill"));
+            Assert.True(RunUntil(() => Find(HUD + "BtnSkill/cooldown") == null));
+            Assert.Null(Click(HUD + "BtnSkill"));
         }
 
         // a rival's tornado that catches the player's kart slows it once the server confirms the hit
