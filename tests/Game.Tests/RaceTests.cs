@@ -58,6 +58,9 @@ namespace Game.Tests
             ChooseRoom(2);
             RunUntil(() => true);
             Assert.Equal("(需持有[FFFF00FF]100[-]金币方可进入)", Text(ARENA + "bottom/DwObj/NeedCoinLabel"));
+            Assert.Null(Click(ARENA + "bottom/DwObj/RuleButton"));
+            Assert.Equal("比赛规则", Text(ARENA + "RuleObject/title"));
+            Assert.StartsWith("1、本场匹配方式为2人、3人、4人随机自由匹配！\n2、本场单局需缴纳参赛费2000金币", Text(ARENA + "RuleObject/content"));
 
             Assert.Null(Click(ARENA + "BtnStart"));
             Assert.True(RunUntil(() => Find(MATCHING + "MatchItemsObject/Item0/hide") != null));
@@ -222,6 +225,12 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Text("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/Coin/Label") == strCoins));
             Assert.Null(InGameCtrl.Instance);
             Assert.Null(AppConfig.g_pInfo.pCurrentRoom);
+
+            // the next race starts with a new HUD: its countdown shows again
+            ChooseRoom(1);
+            Assert.Null(Click(ARENA + "BtnStart"));
+            Assert.True(RunUntil(() => InGameCtrl.Instance != null && InGameCtrl.Instance.isStartCountDown, 20));
+            Assert.True(RunUntil(() => GameHost.Execute("screen").Contains("InGame(Clone)/CountDown = 3")));
         }
     }
 }
