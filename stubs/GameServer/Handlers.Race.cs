@@ -16,6 +16,7 @@ namespace GameServer
         public ArenaItem Arena;
         public List<MatchedRacerInfo> Racers = new List<MatchedRacerInfo>();
         public int MapId;
+        public string Banker = string.Empty;
         public bool Canceled, Started, Ended;
         public Session Game;
         /// <summary>The finishers in the order their finish came, with their time in ms.</summary>
@@ -228,7 +229,10 @@ namespace GameServer
             pSession.Send(2002, pRequest.ToArray());
         }
 
-        /// <summary>2003 [user id][racer count][room id]... → 2004 [map][item set] of the matched room.</summary>
+        /// <summary>
+        /// 2003 [user id][racer count][room id]... → 2004 [map][item set] of the matched room; in an arena with stakes
+        /// first 2032 (the bidding opens) and 2034 [banker][bids]: an AI rival takes the bank with one bid.
+        /// </summary>
         void EnterGameSrv(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             pSession.Role = "game";
@@ -239,6 +243,18 @@ namespace GameServer
                 return;
             Room.Game = pSession;
             Room.Started = true;
+            MatchedRacerInfo pBanker = Room.Racers.Find(r => r.IsAI());
+            if (Room.Arena.IsArenaRaiseable() && pBanker != null)
+            {
+                Room.Banker = pBanker.strRacerID;
+                pSession.Send(2032, new byte[0]);
+                using (var ms = new MemoryStream_LittleEndian())
+                {
+                    ms.WriteUTF8String(Room.Banker);
+                    ms.WriteInt(1);
+                    pSession.Send(2034, ms.ToArray());
+                }
+            }
             using (var ms = new MemoryStream_LittleEndian())
             {
                 ms.WriteInt(Room.MapId);
@@ -355,7 +371,7 @@ namespace GameServer
                 }
                 if (pRoom.Arena.IsArenaRaiseable())
                 {
-                    ms.WriteUTF8String(string.Empty);
+                    ms.WriteUTF8String(pRoom.Banker);
                     ms.WriteInt(0);
                     foreach (MatchedRacerInfo r in lstOrder)
                     {

@@ -48,8 +48,8 @@ namespace Game.Tests
                 string.Join("; ", UnityEngine.Debug.Errors));
         }
 
-        // J28: the rookie room's card shows its fee; starting matches a room that fills with the server's rivals, the fee
-        // is taken, the race scene loads with a kart for each racer and the countdown starts
+        // J28: the rookie room's card shows its fee and rules; starting matches a room that fills with the server's rivals,
+        // a rival takes the bank, the fee is taken, the race scene loads with a kart for each racer and the countdown starts
         [Fact]
         public void MatchingARoomFillsItWithRivalsAndLoadsTheRace()
         {
@@ -70,6 +70,7 @@ namespace Game.Tests
 
             Assert.True(RunUntil(() => InGameCtrl.Instance != null && InGameCtrl.Instance.isStartCountDown, 20));
             Assert.Equal(3, InGameCtrl.Instance.carCount);
+            Assert.Equal("ai_1", AppConfig.g_pInfo.pCurrentRoom.strBankerID);
             Assert.NotNull(GameObject.Find("CarEmpty/CarReal"));
             Assert.NotNull(GameObject.Find("player1"));
             Assert.True(RunUntil(() => Text(HUD + "CountDown") == "3"));
