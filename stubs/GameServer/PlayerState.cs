@@ -26,6 +26,9 @@ namespace GameServer
 
     public class Rank { public int Point; public string Name; }
 
+    /// <summary>A daily task or an achievement, by its id in the Task table: the progress made and whether its reward was taken.</summary>
+    public class Achievement { public int Id; public int Progress; public bool Taken; }
+
     /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
     public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
 
@@ -61,6 +64,9 @@ namespace GameServer
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
         public List<OtherPlayer> Friends = new List<OtherPlayer>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+        public List<Achievement> Tasks = new List<Achievement>(), Achievements = new List<Achievement>();
+        /// <summary>The newbie-guide steps done.</summary>
+        public List<int> GuideFlags = new List<int>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
