@@ -89,7 +89,7 @@ public class UIPlayerAvatar : UIBaseWindow
 
     private void InitAvatarListData()
     {
-        Avatar[] array = new Avatar[23];
+        Avatar[] array = new Avatar[APP.AppConfig.g_pInfo.GetIconLst().Length];
         for (int i = 0; i < APP.AppConfig.g_pInfo.GetIconLst().Length; i++)
         {
             array[i] = new Avatar();
@@ -98,7 +98,7 @@ public class UIPlayerAvatar : UIBaseWindow
             array[i].iconColor = Color.white;
             array[i].nIconID = i;
             array[i].price = APP.AppConfig.g_pInfo.GetIconLst()[i].nPrice;
-            array[i].isUnLock = true;
+            array[i].isUnLock = !APP.AppConfig.g_pInfo.GetIconLst()[i].IsLocked();
         }
         avatarList.Count = array.Length;
         InitData(avatarList, array);
