@@ -151,6 +151,23 @@ namespace GameServer
             }
         }
 
+        /// <summary>11143, the activity toggles.</summary>
+        public static byte[] Toggles(List<Toggle> toggles)
+        {
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteInt(toggles.Count);
+                foreach (Toggle t in toggles)
+                {
+                    ms.WriteInt(t.Type);
+                    ms.WriteUTF8String(t.Name); ms.WriteUTF8String(t.OpenTime); ms.WriteUTF8String(t.CloseTime);
+                    WriteBool(ms, t.Open);
+                    if (t.Open) { ms.WriteUTF8String(t.Ext1); ms.WriteUTF8String(t.Ext2); ms.WriteUTF8String(t.Ext3); }
+                }
+                return ms.ToArray();
+            }
+        }
+
         /// <summary>Which sections an 11029 push carries besides level, exp and money.</summary>
         [System.Flags]
         public enum Changed { None = 0, Parts = 1, Blueprints = 2, Karts = 4, Skills = 8, Cards = 16, Ranks = 32, Mails = 64 }
