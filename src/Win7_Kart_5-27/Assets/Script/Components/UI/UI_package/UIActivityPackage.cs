@@ -148,7 +148,7 @@ public class UIActivityPackage : UIBaseWindow
                     break;
 
                     //钻石
-                case 100002:
+                case IKartMaterial.PrefabTypeID_Diamond:
                     largeExchangeObj.SetActive(true);
                     largeExchangeObj.GetComponent<UILargeExchangePackage>().SetLargeExchangeData(chargeItemData);
                     break;
