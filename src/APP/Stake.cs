@@ -21,11 +21,12 @@ namespace APP
         public List<RewarInfo> m_lstRewarInfo = new List<RewarInfo>();
 
         /// <summary>
-        /// 押注开放、本轮未结束且上次押注已回复时才能押
+        /// 押注开放、本轮未结束、上次押注已回复，且金币够一注（1000）时才能押；不够时提示兑换
         /// </summary>
         public bool isCanStake(string strFrom)
         {
-            bool bCan = isOpenStake && stakeEndTime > 0 && isStakeOk;
+            bool bCan = isOpenStake && stakeEndTime > 0 && isStakeOk
+                && NetConnection.g_pInstance.IsMoneyEnough(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, 1000), strFrom);
             if (!bCan)
             {
                 Debug.LogFormat("{0}: cannot stake now", strFrom);

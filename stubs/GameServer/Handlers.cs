@@ -21,6 +21,7 @@ namespace GameServer
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
             RegisterPackage();
+            RegisterStake();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
