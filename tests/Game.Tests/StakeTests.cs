@@ -79,7 +79,8 @@ namespace Game.Tests
             Assert.Equal(1, pRound.Units[1]);
         }
 
-        // with less than a unit of coins a bet is not sent; the player is offered diamonds for coins instead
+        // with less than a unit of coins a bet is not sent; the player is offered diamonds for coins, and after the
+        // exchange the bet goes
         [Fact]
         public void TooFewCoinsOfferAnExchangeInsteadOfABet()
         {
@@ -90,6 +91,12 @@ namespace Game.Tests
             Assert.Equal("您的金币不足，是否立即使用\n10钻石兑换1000金币？", Text("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/content-Label"));
             Assert.True(Stake.g_pInfo.isStakeOk);
             Assert.Equal(0, m_pServer.Handlers.CurrentStake.Units.Sum());
+
+            Assert.Null(Click("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/BtnService"));
+            Assert.True(RunUntil(() => AppConfig.g_pInfo.CoinCnt == 1500));
+            Bet(3);
+            Assert.Equal(1, m_pServer.Handlers.CurrentStake.Units[3]);
+            Assert.Equal("500", Text(CITY + "/MyCoinLabel"));
         }
     }
 }
