@@ -21,6 +21,8 @@ namespace GameServer
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
             RegisterPlayer();
+            RegisterPackage();
+            RegisterStake();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
@@ -40,7 +42,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, then the task list 11045.</summary>
+        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, the activity toggles 11143 and the task list 11045.</summary>
         void Login(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             string strDevId = pRequest.ReadUTF8String();
@@ -57,6 +59,7 @@ namespace GameServer
                 pSession.Send(11122, ms.ToArray());
             }
             pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
+            pSession.Send(11143, Records.Toggles(p.Toggles));
             SendTaskList(pSession);
         }
 
