@@ -156,7 +156,7 @@ namespace UnityEngine
             if (b.enabled && !b.m_bEnabledCalled && !b.m_bDestroyed && b.gameObject.activeInHierarchy)
             {
                 b.m_bEnabledCalled = true;
-                if (b is MonoBehaviour) Call(b, "OnEnable");
+                if (b is MonoBehaviour || b is Animator) Call(b, "OnEnable");
             }
         }
         static void Sleep(Behaviour b)

@@ -110,13 +110,15 @@ namespace UnityEngine
         public bool IsName(string name) { return m_strName == name; }
     }
 
-    /// <summary>Keeps the triggers and parameters set; its current state is the last trigger set (or "Idle").</summary>
+    /// <summary>Keeps the triggers and parameters set; its current state is the last trigger set (or "Idle", where it starts
+    /// over each time it is enabled).</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_dicParams = new Dictionary<string, object>();
         string m_strState = "Idle";
         float m_fStateStart;
         public float speed = 1f;
+        void OnEnable() { m_strState = "Idle"; m_fStateStart = Time.time; }
         public void SetTrigger(string name) { m_strState = name; m_fStateStart = Time.time; }
         public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value) { m_dicParams[name] = value; }

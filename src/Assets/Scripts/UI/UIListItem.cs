@@ -1,10 +1,11 @@
 using TinyFrameWork;
 using UnityEngine;
 
-/// <summary>An item of a UIList: shows an Item's name and icon; a tap selects it in its list.</summary>
+/// <summary>An item of a UIList: shows an Item's name, item text (a count...) and icon; a tap selects it in its list.</summary>
 public class UIListItem : MonoBehaviour
 {
     public UILabel NameLabel;
+    public UILabel ItemNameLabel;
     public UISprite IconSprite;
     [HideInInspector]
     public UIList list;
@@ -18,6 +19,8 @@ public class UIListItem : MonoBehaviour
     {
         if (NameLabel == null)
             NameLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "Name_Label");
+        if (ItemNameLabel == null)
+            ItemNameLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "ItemName_Label");
         if (IconSprite == null)
             IconSprite = GameUtility.FindDeepChild<UISprite>(gameObject, "Icon_Sprite");
     }
@@ -28,6 +31,8 @@ public class UIListItem : MonoBehaviour
         FindWidgets();
         if (NameLabel != null)
             NameLabel.text = data == null ? string.Empty : data.labelName;
+        if (ItemNameLabel != null)
+            ItemNameLabel.text = data == null ? string.Empty : data.itemName;
         if (IconSprite != null)
             IconSprite.spriteName = data == null ? string.Empty : data.iconName;
     }

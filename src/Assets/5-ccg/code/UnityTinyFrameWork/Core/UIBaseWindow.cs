@@ -46,6 +46,7 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, false);
             if (action != null)
                 action();
+            OnHidden();
         }
 
         public virtual void HideWindowDirectly()
