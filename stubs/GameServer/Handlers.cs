@@ -13,6 +13,8 @@ namespace GameServer
 
         /// <summary>Request ids that came with no handler, for a look at what the client asked.</summary>
         public readonly List<short> Unhandled = new List<short>();
+        /// <summary>What each area pushes after the login reply.</summary>
+        readonly List<Action<Session>> m_lstLoginPushes = new List<Action<Session>>();
 
         public Handlers(StandInServer pServer)
         {
@@ -20,6 +22,8 @@ namespace GameServer
             Register(11000, Login);
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
+            RegisterActivity();
+            RegisterGuide();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
@@ -39,7 +43,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record.</summary>
+        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, then each area's pushes.</summary>
         void Login(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             string strDevId = pRequest.ReadUTF8String();
@@ -56,6 +60,8 @@ namespace GameServer
                 pSession.Send(11122, ms.ToArray());
             }
             pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
+            foreach (Action<Session> pPush in m_lstLoginPushes)
+                pPush(pSession);
         }
 
         /// <summary>11026 (a mail id) → 11027 [ok, mail id]; when its rewards were still there, the 11029 push with them added.</summary>

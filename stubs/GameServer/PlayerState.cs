@@ -29,6 +29,15 @@ namespace GameServer
     /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
     public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
 
+    /// <summary>An activity the 11143 push tells the client of: its type id, whether it is open, and its texts.</summary>
+    public class Activity { public int TypeId; public string Name = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
+
+    /// <summary>Online-time coins: the rewards in order, how many are taken, the wait after each, when the next is ready (unix seconds).</summary>
+    public class OnLine { public List<int> Rewards = new List<int>(); public int Taken, Wait; public long ReadyAt; }
+
+    /// <summary>Recharge rewards: the cumulative sum (fen) and the ActivityRecharge ids fetched or fetchable.</summary>
+    public class Recharge { public int Total; public List<int> CumulativeFetched = new List<int>(), SingleFetched = new List<int>(), SingleCanGet = new List<int>(); }
+
     public class PlayerState
     {
         public string UserId, Nickname, Phone = "";
@@ -61,6 +70,10 @@ namespace GameServer
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
         public List<OtherPlayer> Friends = new List<OtherPlayer>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+        public List<Activity> Activities = new List<Activity>();
+        public OnLine OnLine = new OnLine();
+        public Recharge Recharge = new Recharge();
+        public List<int> GuideFlags = new List<int>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
