@@ -61,7 +61,7 @@ public class UIRollPan : MonoBehaviour
                 var temp = pData as WheelFortuneSpinResult;
                 rollRewardResult = (WheelFortuneSpinResult) temp;
 
-                canUseNum.text = AppConfig.g_pInfo.m_nRestWheelSpinCnt.ToString();
+                canUseNum.text = "剩余" + AppConfig.g_pInfo.m_nRestWheelSpinCnt.ToString() + "次";
                 if (AppConfig.g_pInfo.m_nRestWheelSpinCnt <= 0)
                 {
                     startDraw.spriteName = "car_olx_zhuanpan_choujiang1";

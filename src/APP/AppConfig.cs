@@ -4645,6 +4645,8 @@ namespace APP
                 if (p.ReadTableFromBytes(pData, out nLine, out nCol, false))
                 {
                     m_lstCashStoreCfg = ChargeItem.ParseTable_CashStore(p, nLine);
+                    DiamondStoreOrder = (ChargeItem[])m_lstCashStoreCfg.Clone();     //按价格从低到高
+                    Array.Sort(DiamondStoreOrder, (ChargeItem p1, ChargeItem p2) => p1.GetRmb().CompareTo(p2.GetRmb()));
                 }
             }
             return nLine > 0;

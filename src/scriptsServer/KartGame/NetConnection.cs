@@ -4462,6 +4462,7 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
                         int nNeedTime = pMs.ReadInt();
                         string strRewards = pMs.ReadUTF8String();
                         string[] pRewardParts = strRewards.Split(new char[] { '|' });
+                        AppConfig.g_pInfo.onLineRewardList.Clear();
                         for (int i = 0; i < pRewardParts.Length; i++)
                         {
                             AppConfig.g_pInfo.onLineRewardList.Add(int.Parse(pRewardParts[i]));

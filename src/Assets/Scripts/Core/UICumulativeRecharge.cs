@@ -34,7 +34,7 @@ public class UICumulativeRecharge : MonoBehaviour
     void g_pInstance_IUpdateGetRechargeReward(bool isSuccess, int type)
     {
         UIConnectionWaiting.hideConnectionWaiting();
-        if (selectRewardData != null)
+        if (isSuccess && selectRewardData != null)
         {
             UIReward reward =
                 UIManager.GetInstance().ShowWindow(WindowID.WindowID_Reward) as UIReward;
