@@ -9,12 +9,11 @@ using UnityEngine;
 /// </summary>
 public class UIActivity : UIBaseWindow
 {
-    public const int PAGE_ONLINE = 0;
-    public const int PAGE_RECHARGE = 1;         //累计充值
-    public const int PAGE_SINGLE_RECHARGE = 2;  //单笔充值
-    public const int PAGE_LOTTERY = 3;
-    public const int PAGE_ROLLPAN = 4;
-    public const int PAGE_PACKAGE = 5;
+    //pages: online reward, cumulative recharge, single recharge, lottery, lucky wheel, packages
+    const int PAGE_ONLINE = 0;
+    const int PAGE_RECHARGE = 1;         //累计充值
+    const int PAGE_SINGLE_RECHARGE = 2;  //单笔充值
+    const int PAGE_LOTTERY = 3;
 
     public UIToggle[] Toggles;      //the tabs, in page order
     public GameObject[] Pages;      //the page of each tab; the two recharge tabs share one
