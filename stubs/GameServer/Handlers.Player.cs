@@ -11,7 +11,6 @@ namespace GameServer
     {
         static readonly string[] s_pNameHeads = { "飞驰的", "快乐的", "疾风", "闪耀", "无敌" };
         static readonly string[] s_pNameTails = { "车手", "小五", "车神", "漂移侠", "旋风" };
-        readonly Random m_pRandom = new Random();
 
         void RegisterPlayer()
         {
@@ -21,7 +20,7 @@ namespace GameServer
             Register(11024, ResetUserInfo);
             Register(11049, RandomNickname);
             Register(11104, UnlockUserIcon);
-            Register(11055, GuideFlags);
+            m_lstLoginPushes.Add(SendTaskList);
         }
 
         /// <summary>A table of res/configBundles/, read as the client reads it.</summary>
@@ -308,17 +307,5 @@ namespace GameServer
                 pSession.Send(11029, Records.AssetsChanged(p, Records.Changed.None));
         }
         #endregion
-
-        /// <summary>11055 → 11056, the newbie-guide steps done.</summary>
-        void GuideFlags(Session pSession, MemoryStream_LittleEndian pRequest)
-        {
-            PlayerState p = m_pServer.State;
-            using (MemoryStream_LittleEndian ms = new MemoryStream_LittleEndian())
-            {
-                ms.WriteShort((short)p.GuideFlags.Count);
-                foreach (int nFlg in p.GuideFlags) ms.WriteShort((short)nFlg);
-                pSession.Send(11056, ms.ToArray());
-            }
-        }
     }
 }

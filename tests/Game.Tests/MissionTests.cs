@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.Null(Click(ITEM0 + "bgCompleteSprite/ClaimState"));
             Assert.True(RunUntil(() => Find(ITEM0 + "bgTakeOverSprite") != null));
             Assert.True(RunUntil(() => AppConfig.g_pInfo.CoinCnt == nCoins + 1000));
-            Assert.Equal("金币", Text("UIRoot/UIPopUpWindowRoot/Reward(Clone)/Panel_Nomal/List/Grid/Item0/Name_Label"));
+            Assert.Equal("金币", Text("UIRoot/UIPopUpWindowRoot/Reward(Clone)/Panel_Nomal/RewardList/Grid/RewardItem0/Name_Label"));
             Assert.Null(Find(ITEM0 + "bgCompleteSprite"));
             Assert.Null(Find("UIRoot/UIConnectionWaiting(Clone)"));
             Assert.True(m_pServer.State.Tasks[0].Taken);
