@@ -22,6 +22,8 @@ namespace GameServer
             Register(11026, FetchEmlReward);
             RegisterPackage();
             RegisterStake();
+            RegisterSettings();
+            RegisterSign();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
@@ -41,7 +43,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, and the activity toggles 11143.</summary>
+        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, the activity toggles 11143 and the announcements 11144.</summary>
         void Login(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             string strDevId = pRequest.ReadUTF8String();
@@ -59,6 +61,7 @@ namespace GameServer
             }
             pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
             pSession.Send(11143, Records.Toggles(p.Toggles));
+            PushAnnounces(pSession);
         }
 
         /// <summary>11026 (a mail id) → 11027 [ok, mail id]; when its rewards were still there, the 11029 push with them added.</summary>

@@ -29,6 +29,15 @@ namespace GameServer
     /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
     public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
 
+    /// <summary>An exchange code the server knows and what it gives; a code gives once.</summary>
+    public class Coupon { public string Code; public List<IdCnt> Rewards = new List<IdCnt>(); public bool Used; }
+
+    /// <summary>A player's feedback and when it came (unix seconds).</summary>
+    public class Advice { public string Text; public long Time; }
+
+    /// <summary>An announcement of the lobby; its type picks the picture beside it.</summary>
+    public class Notice { public int Type; public string Title, Content; }
+
     /// <summary>An activity toggle (11143): its type id says what it opens; the ext strings only when open.</summary>
     public class Toggle { public int Type; public string Name = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
 
@@ -65,6 +74,9 @@ namespace GameServer
         public List<OtherPlayer> Friends = new List<OtherPlayer>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
         public List<Toggle> Toggles = new List<Toggle>();
+        public List<Coupon> Coupons = new List<Coupon>();
+        public List<Advice> Advices = new List<Advice>();
+        public List<Notice> Announces = new List<Notice>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
