@@ -41,11 +41,13 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, true);
         }
 
+        // a window that hides itself (UIReward's continue) runs its hide action too
         public virtual void HideWindow(Action action = null)
         {
             NGUITools.SetActive(gameObject, false);
             if (action != null)
                 action();
+            OnHidden();
         }
 
         public virtual void HideWindowDirectly()

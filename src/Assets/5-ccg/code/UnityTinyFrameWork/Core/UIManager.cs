@@ -149,9 +149,24 @@ namespace TinyFrameWork
             window.OnHidden();
         }
 
-        /// <summary>Hides the current window and shows again what its showing hid, or else its preWindowID.</summary>
+        /// <summary>True while the window is shown.</summary>
+        public bool IsWindowShown(WindowID id)
+        {
+            return shownWindows.ContainsKey(id);
+        }
+
+        /// <summary>Closes a shown pop-up that hides the others (the quit box); else hides the current window and shows
+        /// again what its showing hid, or else its preWindowID.</summary>
         public bool ReturnWindow()
         {
+            foreach (KeyValuePair<WindowID, UIBaseWindow> pair in shownWindows)
+            {
+                if (pair.Value.windowData.windowType == UIWindowType.PopUp && pair.Value.windowData.showMode == UIWindowShowMode.HideOther)
+                {
+                    HideWindow(pair.Key);
+                    return true;
+                }
+            }
             UIBaseWindow cur;
             allWindows.TryGetValue(curWindowID, out cur);
             if (backSequence.Count > 0 && backSequence.Peek().Key == curWindowID)

@@ -69,12 +69,12 @@ namespace TinyFrameWork
             diamondLabel.text = AppConfig.g_pInfo.DiamondCnt.ToString();
         }
 
-        // closes the window that last said it is the one to return from, or else goes back a step
+        // closes the window that last said it is the one to return from, while it is shown, or else goes back a step
         void OnReturn(GameObject go)
         {
             WindowID id = UIBaseWindow.returnWindowID;
             UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
-            if (id != WindowID.WindowID_Invaild && id != UIManager.GetInstance().curWindowID)
+            if (id != WindowID.WindowID_Invaild && id != UIManager.GetInstance().curWindowID && UIManager.GetInstance().IsWindowShown(id))
                 UIManager.GetInstance().HideWindow(id);
             else
                 UIManager.GetInstance().ReturnWindow();
