@@ -82,6 +82,7 @@ public class UIAnnounce : UIBaseWindow
     {
         base.ShowWindow();
         announceDis = APP.AppConfig.g_pInfo.AnnouncesList;
+        index = 0;
         ShowNext();
     }
 
