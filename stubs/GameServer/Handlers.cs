@@ -27,6 +27,9 @@ namespace GameServer
             RegisterStake();
             RegisterActivity();
             RegisterGuide();
+            RegisterSettings();
+            RegisterSign();
+            m_lstLoginPushes.Add(PushAnnounces);
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

@@ -41,6 +41,16 @@ namespace GameServer
     /// <summary>Recharge rewards: the cumulative sum (fen) and the ActivityRecharge ids fetched or fetchable.</summary>
     public class Recharge { public int Total; public List<int> CumulativeFetched = new List<int>(), SingleFetched = new List<int>(), SingleCanGet = new List<int>(); }
 
+    /// <summary>An exchange code the server knows and what it gives; a code gives once.</summary>
+    public class Coupon { public string Code; public List<IdCnt> Rewards = new List<IdCnt>(); public bool Used; }
+
+    /// <summary>A player's feedback and when it came (unix seconds).</summary>
+    public class Advice { public string Text; public long Time; }
+
+    /// <summary>An announcement of the lobby; its type picks the picture beside it.</summary>
+    public class Notice { public int Type; public string Title, Content; }
+
+
     public class PlayerState
     {
         public string UserId, Nickname, Phone = "";
@@ -79,6 +89,9 @@ namespace GameServer
         public OnLine OnLine = new OnLine();
         public Recharge Recharge = new Recharge();
         public List<int> GuideFlags = new List<int>();
+        public List<Coupon> Coupons = new List<Coupon>();
+        public List<Advice> Advices = new List<Advice>();
+        public List<Notice> Announces = new List<Notice>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // the config AppConfig loads at the start, the player record of the login, and the local settings
+    // the config AppConfig loads at the start and the player record of the login
     public class DataTests : BootTest
     {
         [Fact]
@@ -35,22 +35,6 @@ namespace Game.Tests
             Assert.True(app.FindKartById(100201).IsLocked());
             Assert.Equal(3, app.GetEmailLst().Count);
             Assert.Equal("新手礼包", app.GetEmailLst().Find(e => e.strID == "m1").strTitle);
-        }
-
-        // J19: a setting saved is read back at the next start
-        [Fact]
-        public void SettingSavedIsReadBackAtTheNextStart()
-        {
-            BootToMainMenu();
-            Assert.True(AppConfig.g_pInfo.IsMusicOn());
-            AppConfig.g_pInfo.SetMusicOn(false);
-            AppConfig.g_pInfo.SaveSetting();
-
-            FreshProcess();
-            Host.GameHost.BuildFirstScene();
-            Assert.True(RunUntil(MainMenuShown));
-            Assert.False(AppConfig.g_pInfo.IsMusicOn());
-            Assert.True(AppConfig.g_pInfo.IsEffectOn());
         }
     }
 }

@@ -41,6 +41,7 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, true);
         }
 
+        // a window that hides itself (UIReward's continue) runs its hide action too
         public virtual void HideWindow(Action action = null)
         {
             NGUITools.SetActive(gameObject, false);
