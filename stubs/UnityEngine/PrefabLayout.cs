@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's prefabs. Not a Unity class: reads a prefab layout (res/bundles/<bundle>/<name>.prefab)
 // into a GameObject asset. First line "Name: Comp1 Comp2", then "path/below/root: Comp Type.field=value ..." lines.
 // Values: numbers, bools, enums, strings ("quoted" when they hold spaces), x,y[,z] vectors, colours as hex,
-// @path for an object or component of the same prefab (@ alone is the root), lists comma-separated.
+// @path for an object or component of the same prefab (@ alone is the root), lists comma-separated, a material by its
+// name (MeshRenderer.materials=body,sticker). A "quoted" path keeps spaces at the ends of names.
 // A call kept by the UI (EventDelegate): @path:Type.Method, or @path:Type.Method(@other) to pass an object of the prefab.
 // GameObject.active=false leaves an object inactive.
 using System;
@@ -43,6 +44,7 @@ namespace UnityEngine
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 int colon = line.IndexOf(": ", StringComparison.Ordinal);
                 string path = (colon < 0 ? line.TrimEnd(':') : line.Substring(0, colon)).Trim();
+                if (path.Length >= 2 && path[0] == '"' && path[path.Length - 1] == '"') path = path.Substring(1, path.Length - 2);
                 GameObject go;
                 if (root == null) go = root = new GameObject(path, true);
                 else go = Child(root, path);
@@ -130,6 +132,7 @@ namespace UnityEngine
                 return c;
             }
             if (type == typeof(EventDelegate)) return Call(root, value);
+            if (type == typeof(Material)) return new Material((Shader)null) { name = value };
             if (typeof(Object).IsAssignableFrom(type))
             {
                 if (value == "null") return null;

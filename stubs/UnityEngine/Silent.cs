@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] m_pMaterials = { new Material((Shader)null) };
+        [SerializeField] Material[] m_pMaterials = { new Material((Shader)null) };
         public bool enabled = true;
         public Material material { get { return m_pMaterials[0]; } set { m_pMaterials[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
