@@ -4501,6 +4501,14 @@ namespace APP
                         m_pKartInfo[i] = KartInfo.Parse(p, i);
                     }
                 }
+                TextAsset pSkin = Resources.Load<TextAsset>("CarSkinCfg");//the karts' paints and stickers
+                if (pSkin != null && p.ReadTableFromBytes(pSkin.bytes, out nLine, out nCol, false))
+                {
+                    for (int i = 0; i < nLine; i++)
+                    {
+                        m_pKartInfo[int.Parse(p.getItem("kart", i))].parseColorConfigRow(p, i);
+                    }
+                }
             }
         }
 

@@ -417,6 +417,16 @@ namespace APP
 			pKart.initialStar=int.Parse(pParser.getItem("Initial",nRowIndex));
 			pKart.highestStar=int.Parse(pParser.getItem("Highest",nRowIndex));
 			#endregion
+			pKart.m_pEnhancement=new ItemEnhancementCfg[pKart.highestStar];
+			for(int i=0;i<pKart.highestStar;i++)
+			{//a star stage: its attributes with every stone full, and what reaching it costs
+				pKart.m_pEnhancement[i]=new ItemEnhancementCfg();
+				pKart.m_pEnhancement[i].m_bonusAttr.fAttr_mxspeed=float.Parse(pKart.attributeValues[0][6*i+int.Parse(pKart.highestStoneNum[0])]);
+				pKart.m_pEnhancement[i].m_bonusAttr.fAttr_accspeed=float.Parse(pKart.attributeValues[1][6*i+int.Parse(pKart.highestStoneNum[1])]);
+				pKart.m_pEnhancement[i].m_bonusAttr.fAttr_control=float.Parse(pKart.attributeValues[2][6*i+int.Parse(pKart.highestStoneNum[2])]);
+				pKart.m_pEnhancement[i].m_bonusAttr.fAttr_nitro=float.Parse(pKart.attributeValues[3][6*i+int.Parse(pKart.highestStoneNum[3])]);
+				pKart.m_pEnhancement[i].m_pConsumptionCfg=new IDCntPair[]{new IDCntPair(int.Parse(pKart.advancedConsumptionID[i]),int.Parse(pKart.advancedConsumption[i]))};
+			}
 			pKart.pEquipment=new KartComponent[4];
 			pKart.m_lstClrPaint=new List<KartColor>();
 			pKart.m_lstClrSticker=new List<KartColor>();
@@ -469,6 +479,15 @@ namespace APP
 		{
 			AppConfig.BitClr(ref m_nState,nKartState_Lock);
 			m_nCurrentLv=kartLv;
+			clearColorState();
+			foreach(int nClrId in pUnlocked_ClrPaint??new int[0])
+				ColorUnlock(nClrId,1);
+			foreach(int nClrId in pUnlocked_ClrSticker??new int[0])
+				ColorUnlock(nClrId,2);
+			if(nCurClrIndex_Paint!=0)
+				ColorReset(nCurClrIndex_Paint,1);
+			if(nCurClrIndex_Sticker!=0)
+				ColorReset(nCurClrIndex_Sticker,2);
 			
 			return true;
 		}
