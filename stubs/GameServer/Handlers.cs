@@ -20,6 +20,7 @@ namespace GameServer
             Register(11000, Login);
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
+            RegisterGarage();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

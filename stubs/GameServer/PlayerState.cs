@@ -14,7 +14,8 @@ namespace GameServer
     /// <summary>A store item; a component (with a uuid) also has its durability and the kart it is on (0 = none).</summary>
     public class Part { public int Id; public short Cnt = 1; public string Uuid; public short Durability; public int Kart; }
 
-    public class Kart { public int Id; public short Level = 1; public int Paint, Sticker; public List<int> Paints = new List<int>(), Stickers = new List<int>(); }
+    /// <summary>An owned kart: level, current and bought colours, star stage and the four attributes' stones.</summary>
+    public class Kart { public int Id; public short Level = 1; public int Paint, Sticker; public List<int> Paints = new List<int>(), Stickers = new List<int>(); public int Star; public int[] Stones = new int[4]; }
 
     public class Skill { public int Id; public short Level = 1; public bool Using; }
 
@@ -42,6 +43,7 @@ namespace GameServer
         public int TimeZone, ServerId;
         public Money Money = new Money();
         public short StoreCells;
+        public int GrowPoints;
         public List<Part> Parts = new List<Part>();
         public List<IdCnt> Blueprints = new List<IdCnt>();
         public List<Kart> Karts = new List<Kart>();
@@ -94,6 +96,49 @@ namespace GameServer
                     return Records.Changed.Blueprints;
             }
             return Records.Changed.None;
+        }
+
+        /// <summary>How many of an item the player has (money, skill books, parts, blueprints; a component counts one).</summary>
+        public int Count(int nId)
+        {
+            switch (APP.IKartMaterial.GetIdTye(nId))
+            {
+                case APP.KMType.Money:
+                    if (nId == APP.IKartMaterial.PrefabTypeID_Coin) return Money.Coins;
+                    if (nId == APP.IKartMaterial.PrefabTypeID_Diamond) return Money.Diamonds;
+                    if (nId == APP.IKartMaterial.PrefabTypeID_AoBi) return Money.AoCoins;
+                    return nId == APP.IKartMaterial.PrefabTypeID_Exp ? Exp : 0;
+                case APP.KMType.SkillPrint:
+                    return SkillPrints;
+                case APP.KMType.KartPrint:
+                    IdCnt pPrint = Blueprints.Find(x => x.Id == nId);
+                    return pPrint == null ? 0 : pPrint.Cnt;
+            }
+            int nCnt = 0;
+            foreach (Part part in Parts) if (part.Id == nId) nCnt += part.Cnt;
+            return nCnt;
+        }
+
+        /// <summary>Takes nCnt of an item the player has enough of; says which 11029 sections changed besides money.</summary>
+        public Records.Changed Take(int nId, int nCnt)
+        {
+            switch (APP.IKartMaterial.GetIdTye(nId))
+            {
+                case APP.KMType.Money:
+                case APP.KMType.SkillPrint:
+                case APP.KMType.KartPrint:
+                    return Give(nId, -nCnt);
+            }
+            for (int i = Parts.Count - 1; i >= 0 && nCnt > 0; i--)
+            {
+                Part part = Parts[i];
+                if (part.Id != nId) continue;
+                int n = Math.Min(nCnt, (int)part.Cnt);
+                part.Cnt -= (short)n;
+                nCnt -= n;
+                if (part.Cnt <= 0) Parts.RemoveAt(i);
+            }
+            return Records.Changed.Parts;
         }
 
         public static PlayerState Load(string path)
