@@ -42,10 +42,14 @@ namespace Host
             cover.name = "UICover";
         }
 
-        // the lobby scene: its camera; the windows live under the kept UI root
+        // the lobby scene: its camera, which is the garage's, on a rig it turns round the kart on show; the windows
+        // live under the kept UI root
         static void BuildMainMenu()
         {
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.transform.SetParent(new GameObject("CameraRig").transform, false);
+            cam.AddComponent<Camera>();
+            cam.AddComponent<GarageCotroller>();
         }
 
         /// <summary>Runs frames for that long, in real time (the server answers in real time).</summary>
@@ -115,6 +119,30 @@ namespace Host
                             return "no window " + strArg;
                         return UIManager.GetInstance().ShowWindow(id) != null ? null : "cannot open " + strArg;
                     }
+                case "drag":
+                    {
+                        // the last two words are the move in pixels; the mouse goes down on the object at the screen's
+                        // middle, moves that far over ten frames, and comes up
+                        string[] words = strArg.Split(' ');
+                        if (words.Length < 3)
+                            return "usage: drag PATH DX DY";
+                        string strPath = string.Join(" ", words, 0, words.Length - 2);
+                        GameObject go = Find(strPath);
+                        if (!UICamera.Press(go, true))
+                            return "cannot press " + strPath;
+                        Vector3 from = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+                        Vector3 by = new Vector3(float.Parse(words[words.Length - 2], System.Globalization.CultureInfo.InvariantCulture),
+                            float.Parse(words[words.Length - 1], System.Globalization.CultureInfo.InvariantCulture), 0f);
+                        Input.MouseButtons.Add(0);
+                        for (int i = 0; i <= 10; i++)
+                        {
+                            Input.mousePosition = from + by * (i / 10f);
+                            Run(FRAME_TIME);
+                        }
+                        Input.MouseButtons.Remove(0);
+                        UICamera.Press(go, false);
+                        return null;
+                    }
                 case "wait":
                     Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture));
                     return null;
@@ -122,7 +150,7 @@ namespace Host
                     Application.Quit();
                     return null;
                 default:
-                    return "commands: screen, click PATH, press PATH, release PATH, type PATH TEXT, open WindowID_X, wait SECONDS, quit";
+                    return "commands: screen, click PATH, press PATH, release PATH, drag PATH DX DY, type PATH TEXT, open WindowID_X, wait SECONDS, quit";
             }
         }
     }

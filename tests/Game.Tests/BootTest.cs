@@ -34,6 +34,7 @@ namespace Game.Tests
             UICover.downErr = false;
             BundleManager.isStartDown = false;
             BundleManager.bundleList.Clear();
+            UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
         }
 
         /// <summary>Runs a frame, then more until the condition holds (the server answers in real time); false after the timeout.</summary>

@@ -416,7 +416,7 @@ public class UICarUpgradeByRENNOVEX : UIBaseWindow
                 maxLevelSprite[i].gameObject.SetActive(false);
                 stoneBtn[i].gameObject.SetActive(true);
                 stoneBtn[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                if (AppConfig.g_pInfo.growPoint >= int.Parse(stoneConsumLabel[i].text))
+                if (AppConfig.g_pInfo.growPoint >= int.Parse(kartInfoData.stoneTokenNumber[i][kartInfoData.stoneCurrNumber[i] + kartInfoData.initialStar * 6 + 1]))
                 {
                     stoneRedPot[i].gameObject.SetActive(true);
                 }

@@ -105,6 +105,12 @@ public class GarageCotroller : MonoBehaviour {
         carsObj.SetActive(false);
     }
 
+    void Update()
+    {
+        if (target != null)
+            LookAtCar();
+    }
+
     #region 界面调用
     public void UpdateShowCar(int index)
     {
@@ -180,6 +186,7 @@ public class GarageCotroller : MonoBehaviour {
                 UICarUpgradeByRENNOVEX.instance.allCarsForShow[i].gameObject.SetActive(false);
             }
         }
+        target = UICarUpgradeByRENNOVEX.instance.allCarsForShow[curShowIndex];
     }
 
     #region 摄像机跟随效果
