@@ -54,7 +54,7 @@ namespace TinyFrameWork
 
 		public override void InitWindowOnAwake()
 		{
-			this.windowID=WindowID.WindowID_UIUpgrade;
+			this.windowID=WindowID.WindowID_UIUpgradeResult;
 			base.InitWindowOnAwake();
             InitWindowData();
             btnNextIcon=GameUtility.FindDeepChild(gameObject,"btnIconAfter");
@@ -154,6 +154,7 @@ namespace TinyFrameWork
         IEnumerator _ReturnUpgrade()
         {
             yield return new WaitForSeconds(2.0f);
+            UIManager.GetInstance().HideWindow(windowID);
             UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar, null);
             UIManager.GetInstance().ShowWindow(WindowID.WindowID_UIUpgrade, null);
         }

@@ -44,6 +44,7 @@ namespace TinyFrameWork
         public override void ShowWindow()
         {
             gameObject.SetActive(true);
+            curBtnIndex = 0;
             StartCoroutine(FillItem(0));
             InitChosenBtn(0);
 

@@ -86,5 +86,6 @@ namespace TinyFrameWork
         WindowID_UISign,
         WindowID_UIUnlockCar,
         WindowID_UIUpgrade,
+        WindowID_UIUpgradeResult,
     }
 }
