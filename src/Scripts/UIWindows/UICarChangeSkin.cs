@@ -146,6 +146,7 @@ public class UICarChangeSkin : UIBaseWindow
     /// </summary>
     public void initCarSkinInfo()
     {
+        carObj = GarageCotroller.Instance.carsObj.transform.GetChild(GarageCotroller.curShowIndex).gameObject;
         carSkinColor = carObj.GetComponent<Renderer>();
         mCarSkinCfg = new CarSkinCfg();
         mCarSkinCfg.init();
@@ -157,6 +158,7 @@ public class UICarChangeSkin : UIBaseWindow
     /// </summary>
     public void changeCarSkinInfo(int curShowIndex)
     {
+        carObj = GarageCotroller.Instance.carsObj.transform.GetChild(curShowIndex).gameObject;
         carSkinColor = carObj.GetComponent<Renderer>();
         mCarSkinInfo = mCarSkinCfg.mCarSkinInfo[curShowIndex];
 
@@ -173,7 +175,7 @@ public class UICarChangeSkin : UIBaseWindow
                 Tiezhi[i] = TiezhiGroup.GetChild(i);
                 Tiezhi[i].name = "Tiezhi" + i;
                 Tiezhi[i].gameObject.SetActive(false);
-                if (mCarSkinInfo.CarSkin[i].tie_MainTex != null && i < mKartInfo.GetClrLst_Sticker().Count)
+                if (i < mKartInfo.GetClrLst_Sticker().Count && mCarSkinInfo.CarSkin[i].tie_MainTex != null)
                 {
                     Tiezhi[i].GetComponent<UISprite>().spriteName = mCarSkinInfo.CarSkin[i].tie_MainTex.name + "_icon";
                     Tiezhi[i].gameObject.SetActive(true);
@@ -371,6 +373,7 @@ public class UICarChangeSkin : UIBaseWindow
     public override void ShowWindow()
     {
         base.ShowWindow();
+        NetConnection.g_pInstance.onUpdateFriendUI += G_pInstance_onUpdateFriendUI;
         initSelectCarSkin();
     }
 
