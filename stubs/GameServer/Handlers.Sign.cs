@@ -26,14 +26,14 @@ namespace GameServer
                 if (m_pSignTables == null)
                 {
                     m_pSignTables = new SignConfig();
-                    ReadTable("SignIn", m_pSignTables.ParseSign30);
-                    ReadTable("ContinuitySign", m_pSignTables.ParseAccumulate30);
+                    ReadCfg2Table("SignIn", m_pSignTables.ParseSign30);
+                    ReadCfg2Table("ContinuitySign", m_pSignTables.ParseAccumulate30);
                 }
                 return m_pSignTables;
             }
         }
 
-        void ReadTable(string strName, Action<GameDataTableParser, int> pfnParse)
+        void ReadCfg2Table(string strName, Action<GameDataTableParser, int> pfnParse)
         {
             using (var p = new GameDataTableParser())
             {

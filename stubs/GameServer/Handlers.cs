@@ -30,6 +30,7 @@ namespace GameServer
             RegisterSettings();
             RegisterSign();
             m_lstLoginPushes.Add(PushAnnounces);
+            RegisterGarage();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

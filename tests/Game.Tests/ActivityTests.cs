@@ -131,6 +131,7 @@ namespace Game.Tests
         public void LotteryPageTopsUpCoinsThenDraws()
         {
             OpenPage("Lottery");
+            int nDiamonds = AppConfig.g_pInfo.DiamondCnt;
             Assert.Equal("[00D4FFFF]再夺宝[-][FFC300FF]10[-][00D4FFFF]次，必得[-][FFC300FF]金色部件[-]", Text(LOTTERY + "tipzijin-Label"));
             const string BOX = "UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/";
             Assert.Null(Click(LOTTERY + "btnVioletgold"));
@@ -138,7 +139,7 @@ namespace Game.Tests
             Assert.Equal("您的金币不足，是否立即使用\n50钻石兑换5000金币？", Text(BOX + "content-Label"));
             Assert.Null(Click(BOX + "BtnService"));
             Assert.True(RunUntil(() => AppConfig.g_pInfo.CoinCnt == 10500));
-            Assert.Equal(70, AppConfig.g_pInfo.DiamondCnt);
+            Assert.Equal(nDiamonds - 50, AppConfig.g_pInfo.DiamondCnt);
             Assert.Null(Find(BOX + "BtnService"));
 
             Assert.Null(Click(LOTTERY + "btnVioletgold"));
@@ -156,6 +157,7 @@ namespace Game.Tests
         public void LotteryWindowFreeDraw()
         {
             BootToMainMenu();
+            int nDiamonds = AppConfig.g_pInfo.DiamondCnt;
             const string WIN = "UIRoot/UINormalWindowRoot/Lottory(Clone)/LotteryGameObject/";
             Assert.Null(Host.GameHost.Execute("open WindowID_Lottory"));
             Assert.True(RunUntil(() => Find("UIRoot/UIConnectionWaiting(Clone)") == null && Find(WIN + "btnPlatina") != null));
@@ -165,7 +167,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
             string strPrize = Text(REWARD + "Panel_Nomal/RewardList/Grid/RewardItem0/Name_Label");
             Assert.Contains(strPrize, new[] { "绿色引擎", "绿色悬挂", "弹簧", "芯片", "赛车图纸D" });
-            Assert.Equal(120, AppConfig.g_pInfo.DiamondCnt);
+            Assert.Equal(nDiamonds, AppConfig.g_pInfo.DiamondCnt);
             Assert.Equal(0, m_pServer.State.LotteryFree[0]);
             Assert.Null(Click(REWARD + "Continue_Button"));
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") == null));

@@ -34,9 +34,10 @@ namespace Game.Tests
             Assert.Equal("多送500金币", Text(SHOP + "ScrollView/Grid/ShopItem1/Name_Label"));
             Assert.Equal("x5500", Text(SHOP + "ScrollView/Grid/ShopItem1/Content_Label"));
             Assert.Equal("兑换", Text(SHOP + "ScrollView/Grid/ShopItem1/Buy_Button/Label"));
+            int nDiamonds = AppConfig.g_pInfo.DiamondCnt;
             Assert.Null(Click(SHOP + "ScrollView/Grid/ShopItem1/Buy_Button"));
             Assert.True(RunUntil(() => Text("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/Coin/Label") == "10500"));
-            Assert.Equal("70", Text("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/Diamond/Label"));
+            Assert.Equal((nDiamonds - 50).ToString(), Text("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/Diamond/Label"));
             Assert.Equal("购买成功！", Text("UIRoot/UIToast(Clone)/Label"));
 
             Assert.Null(Click("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/ReturnButton"));
