@@ -118,6 +118,8 @@ namespace GameServer
         /// <summary>
         /// The top-list service: {"name": "get_online_range_of_ranks_with_scores" | "get_online_rank_by_userid",
         /// "args": ["{\"Name\":board,...}", from, to] or [.., "[\"userId\"]"]}, answered from the players' scores.
+        /// Ranks count from 1, a range holds both ends; a player not on the board has rank -1. My wealth (gold) is my
+        /// coins, my grand prix tickets (ticket) are my tickets.
         /// </summary>
         string Leaderboard(string strRequest)
         {
@@ -126,36 +128,39 @@ namespace GameServer
             JArray args = (JArray)req["args"];
             string strBoard = (string)JObject.Parse((string)args[0])["Name"];
 
-            List<OtherPlayer> pRanked;
+            List<OtherPlayer> pRanked, pAll;
             lock (m_pServer.State)
             {
                 PlayerState p = m_pServer.State;
-                var me = new OtherPlayer { UserId = p.UserId, Nickname = p.Nickname, Level = p.Level, Icon = p.Icon, Scores = p.Scores };
-                pRanked = p.Players.Concat(new[] { me })
+                var me = new OtherPlayer { UserId = p.UserId, Nickname = p.Nickname, Level = p.Level, Icon = p.Icon, Scores = new Dictionary<string, int>(p.Scores) };
+                me.Scores["gold"] = p.Money.Coins;
+                me.Scores["ticket"] = p.Money.Ticks;
+                pAll = p.Players.Concat(new[] { me }).ToList();
+                pRanked = pAll
                     .Where(o => o.Scores.ContainsKey(strBoard))
                     .OrderByDescending(o => o.Scores[strBoard]).ToList();
             }
 
-            IEnumerable<int> pIndexes;
+            IEnumerable<OtherPlayer> pPlayers;
             if (strName == "get_online_range_of_ranks_with_scores")
             {
                 int nFrom = int.Parse((string)args[1]), nTo = int.Parse((string)args[2]);
-                pIndexes = Enumerable.Range(0, pRanked.Count).Where(i => i >= nFrom && i < nTo);
+                pPlayers = pRanked.Where((o, i) => i + 1 >= nFrom && i + 1 <= nTo);
             }
             else if (strName == "get_online_rank_by_userid")
             {
                 var ids = JArray.Parse((string)args[1]).Select(t => (string)t).ToList();
-                pIndexes = Enumerable.Range(0, pRanked.Count).Where(i => ids.Contains(pRanked[i].UserId));
+                pPlayers = pAll.Where(o => ids.Contains(o.UserId));
             }
             else
                 return JsonConvert.SerializeObject(new { errorCode = 1, errorDesc = "unknown request " + strName });
 
-            var items = pIndexes.Select(i => new
+            var items = pPlayers.Select(o => new
             {
-                userID = pRanked[i].UserId,
-                score = pRanked[i].Scores[strBoard].ToString(),
-                rank = i + 1,
-                userMetadata = JsonConvert.SerializeObject(new { nickname = pRanked[i].Nickname, level = pRanked[i].Level, headIconId = pRanked[i].Icon, region = pRanked[i].Region },
+                userID = o.UserId,
+                score = (o.Scores.TryGetValue(strBoard, out int nScore) ? nScore : 0).ToString(),
+                rank = pRanked.Contains(o) ? pRanked.IndexOf(o) + 1 : -1,
+                userMetadata = JsonConvert.SerializeObject(new { nickname = o.Nickname, level = o.Level, headIconId = o.Icon, region = o.Region },
                     new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }),
             });
             return JsonConvert.SerializeObject(new { errorCode = 0, response = JsonConvert.SerializeObject(items) });
