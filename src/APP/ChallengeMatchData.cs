@@ -1,7 +1,7 @@
 namespace APP
 {
     /// <summary>
-    /// ChallengeMatch表的一行：挑战赛；Type为奖品种类（0话费，1奥币），RoomPrizes为奖品数
+    /// ChallengeMatch表的一行：挑战赛；Type为奖品种类（1话费，2奥币），RoomPrizes为奖品数
     /// </summary>
     public class ChallengeMatchData : ParentTableData
     {

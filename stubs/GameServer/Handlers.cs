@@ -20,6 +20,7 @@ namespace GameServer
             Register(11000, Login);
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
+            RegisterCompete();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
@@ -39,7 +40,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record.</summary>
+        /// <summary>11000 → the update notice 11122 (the cover must know of it before the login ends), then 11001, the whole player record, and 11143, the activity switches.</summary>
         void Login(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             string strDevId = pRequest.ReadUTF8String();
@@ -56,6 +57,7 @@ namespace GameServer
                 pSession.Send(11122, ms.ToArray());
             }
             pSession.Send(11001, Records.LoginReply(p, m_pServer.TcpEndPoint, m_pServer.HttpUrl + "toplist", nServerTime));
+            pSession.Send(11143, ActivityToggles(p));
         }
 
         /// <summary>11026 (a mail id) → 11027 [ok, mail id]; when its rewards were still there, the 11029 push with them added.</summary>

@@ -29,6 +29,9 @@ namespace GameServer
     /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
     public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
 
+    /// <summary>An activity switch of the 11143 push: its type id, name, times, whether open, and what it carries when open.</summary>
+    public class Toggle { public int TypeId; public string TypeName = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
+
     public class PlayerState
     {
         public string UserId, Nickname, Phone = "";
@@ -61,6 +64,8 @@ namespace GameServer
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
         public List<OtherPlayer> Friends = new List<OtherPlayer>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+        public List<Toggle> Toggles = new List<Toggle>();
+        public CompeteState Compete = new CompeteState();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
