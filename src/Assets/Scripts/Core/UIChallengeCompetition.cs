@@ -219,7 +219,7 @@ public class UIChallengeCompetition :UIBaseWindow {
                     }
                 }else
                 {
-                    if (int.Parse(SelectChallengeData.EntryConsumptionID) == 10003)
+                    if (int.Parse(SelectChallengeData.EntryConsumptionID) == IKartMaterial.PrefabTypeID_Coin)
                     {
                         NetConnection.g_pInstance.IsMoneyEnough(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, int.Parse(SelectChallengeData.EntryConsumption)),
                             "金币不足", string.Empty, 0);

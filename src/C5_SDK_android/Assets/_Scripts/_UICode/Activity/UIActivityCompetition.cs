@@ -218,7 +218,7 @@ public class UIActivityCompetition : UIBaseWindow
             }
             else
             {
-                if (int.Parse(selectActData.EntryConsumptionID) == 10003)
+                if (int.Parse(selectActData.EntryConsumptionID) == IKartMaterial.PrefabTypeID_Coin)
                 {
                     NetConnection.g_pInstance.IsMoneyEnough(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, int.Parse(selectActData.EntryConsumption)), "金币不足");
                 }

@@ -184,7 +184,7 @@ public class UIRewardCoinCompetition : UIBaseWindow
             }
             else
             {
-                if (int.Parse(selectBountyData.EntryConsumptionID) == 10003)
+                if (int.Parse(selectBountyData.EntryConsumptionID) == IKartMaterial.PrefabTypeID_Coin)
                 {
                     NetConnection.g_pInstance.IsMoneyEnough(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, int.Parse(selectBountyData.EntryConsumption)), "金币不足");
                 }
