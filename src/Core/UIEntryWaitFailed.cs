@@ -34,6 +34,8 @@ public class UIEntryWaitFailed :UIBaseWindow
 
 	public override void ShowWindow()
 	{
+        base.ShowWindow();
+
         Dictionary<string, object> dic = new Dictionary<string, object>();
 
         string value = string.Format("ID：{0}_轮数：{1}_次数：{2}", GlobalManager.Instance.strMatchId, GlobalManager.Instance.nMatchRound, GlobalManager.Instance.nEnterTime);

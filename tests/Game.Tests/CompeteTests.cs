@@ -27,17 +27,23 @@ namespace Game.Tests
         public void SigningUpForAChallengeShowsItsEntryRecordsRewardsAndJoins()
         {
             string strJoined = null;
-            // the match server's answer (the race side's): joined, two more players to start
-            m_pServer.Handlers.Register(1009, (s, ms) =>
+            Session pMatch = null;
+            // the match server's answers (the race side's): joined, two more players to start; then the match starts
+            System.Action<int, byte> pfnJoined = (nMore, nStarted) =>
             {
-                strJoined = ms.ReadUTF8String();
                 using (var o = new MemoryStream_LittleEndian())
                 {
                     o.WriteUTF8String("room-1");
-                    o.WriteInt(2);
-                    o.WriteByte(0);
-                    s.Send(1010, o.ToArray());
+                    o.WriteInt(nMore);
+                    o.WriteByte(nStarted);
+                    pMatch.Send(1010, o.ToArray());
                 }
+            };
+            m_pServer.Handlers.Register(1009, (s, ms) =>
+            {
+                strJoined = ms.ReadUTF8String();
+                pMatch = s;
+                pfnJoined(2, 0);
             });
             Assert.Null(Host.GameHost.Execute("open WindowID_ChallengeCompetition"));
             Assert.True(RunUntil(() => Find(CHALLENGE + "0/SignUpButton") != null));
@@ -65,6 +71,16 @@ namespace Game.Tests
             Assert.Equal("c5_tiaozhan_1", strJoined);
             Assert.Equal("再进入[99ff66]2[-]人即可开赛...", Text(ENTRY + "EntrySuccess/LabelPeople"));
             Assert.Empty(Debug.Errors);
+
+            // J30: the match starts: the wait before the first round says how many go on
+            pfnJoined(0, 1);
+            Assert.True(RunUntil(() => Find(POP + "EntryWait(Clone)/CountDown") != null));
+            Assert.Null(Find(ENTRY + "EntrySuccess"));
+            Assert.Equal("获得前 3名可晋级下一轮比赛", Text(POP + "EntryWait(Clone)/LabelWait"));
+            Assert.Equal("马上开始第 [FEB600FF]1[-]轮比赛", Text(POP + "EntryWait(Clone)/LabelPeople"));
+            Assert.Equal("5", Text(POP + "EntryWait(Clone)/CountDown"));
+            Run(1.1f);
+            Assert.Equal("4", Text(POP + "EntryWait(Clone)/CountDown"));
         }
 
         // the server turns a sign-up away for the kart, the level, the tries left today and the fee, each with its own answer

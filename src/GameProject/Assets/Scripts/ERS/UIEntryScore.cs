@@ -61,7 +61,7 @@ public class UIEntryScore : UIBaseWindow
         {
             datas[i] = new Leaderboard();
             datas[i].labelName = leaderboard[i].strNickName;
-            datas[i].strDescrption = string.Format("car_olx_xinxi_dengjishu{0}", leaderboard[i].nRank + 1);
+            datas[i].strDescrption = string.Format("car_olx_xinxi_dengjishu{0}", leaderboard[i].nRank);
             datas[i].itemName = leaderboard[i].nScore.ToString();
             datas[i].iconName = leaderboard[i].iconName;
             datas[i].labelNameAC = leaderboard[i].strRegion;
@@ -77,7 +77,7 @@ public class UIEntryScore : UIBaseWindow
     private void InitSelfData(TopLstRecord self, string error)
     {
         myScoreLabel.text = self.nScore.ToString();
-        myRankLabel.text = (self.nRank + 1).ToString();
+        myRankLabel.text = self.nRank.ToString();
     }
 
     private void ClearData(UIList list)
