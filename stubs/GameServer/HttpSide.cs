@@ -132,7 +132,7 @@ namespace GameServer
             lock (m_pServer.State)
             {
                 PlayerState p = m_pServer.State;
-                var me = new OtherPlayer { UserId = p.UserId, Nickname = p.Nickname, Level = p.Level, Icon = p.Icon, Scores = new Dictionary<string, int>(p.Scores) };
+                var me = new OtherPlayer { UserId = p.UserId, Nickname = p.Nickname, Region = p.Region, Level = p.Level, Icon = p.Icon, Scores = new Dictionary<string, int>(p.Scores) };
                 me.Scores["gold"] = p.Money.Coins;
                 me.Scores["ticket"] = p.Money.Ticks;
                 pAll = p.Players.Concat(new[] { me }).ToList();

@@ -34,7 +34,7 @@ namespace GameServer
 
     public class PlayerState
     {
-        public string UserId, Nickname, Phone = "";
+        public string UserId, Nickname, Phone = "", Region = "";
         public short Level, Cups;
         public int Exp;
         public double WinningPercentage;

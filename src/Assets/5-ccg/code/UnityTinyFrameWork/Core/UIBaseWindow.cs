@@ -46,6 +46,7 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, false);
             if (action != null)
                 action();
+            OnHidden();
         }
 
         public virtual void HideWindowDirectly()
@@ -59,7 +60,7 @@ namespace TinyFrameWork
             Destroy(gameObject);
         }
 
-        /// <summary>Runs once, the next time the window is hidden.</summary>
+        /// <summary>Runs once, the next time the window is hidden (by the manager or by itself).</summary>
         public void RegisterHideAction(Action onHidden)
         {
             m_pHideAction = onHidden;
