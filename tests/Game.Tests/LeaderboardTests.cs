@@ -20,7 +20,7 @@ namespace Game.Tests
         {
             BootToMainMenu();
             Assert.Null(Host.GameHost.Execute("open WindowID_UILeaderboard"));
-            Assert.True(RunUntil(() => Text(BOARD + "Self_Label") == "3"));
+            Assert.True(RunUntil(() => Text(BOARD + "Self_Label") == "3" && Find(BOARD + "Scroll View/Grid/Item3") != null));
             Assert.Equal("竞技力", Text(BOARD + "Title_Sprite/Type_Label"));
             Assert.NotNull(Find(BOARD + "Scroll View/Grid/Item0/RankSprite0"));
             Assert.Null(Find(BOARD + "Scroll View/Grid/Item0/Rank_Label"));
