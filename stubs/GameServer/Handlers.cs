@@ -31,6 +31,7 @@ namespace GameServer
             RegisterSign();
             m_lstLoginPushes.Add(PushAnnounces);
             RegisterGarage();
+            RegisterCompete();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

@@ -54,7 +54,7 @@ namespace GameServer
 
     public class PlayerState
     {
-        public string UserId, Nickname, Phone = "";
+        public string UserId, Nickname, Phone = "", Region = "";
         public short Level, Cups;
         public int Exp;
         public double WinningPercentage;
@@ -94,6 +94,7 @@ namespace GameServer
         public List<Coupon> Coupons = new List<Coupon>();
         public List<Advice> Advices = new List<Advice>();
         public List<Notice> Announces = new List<Notice>();
+        public CompeteState Compete = new CompeteState();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
