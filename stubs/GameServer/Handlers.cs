@@ -20,6 +20,8 @@ namespace GameServer
             Register(11000, Login);
             Register(11047, Ping);
             Register(11026, FetchEmlReward);
+            RegisterFriends();
+            RegisterChat();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

@@ -26,8 +26,9 @@ namespace GameServer
 
     public class Rank { public int Point; public string Name; }
 
-    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
-    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
+    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket);
+    /// online state (0 offline, -2 online, -1 in a race), races finished, win rate %, and where he is (0,0 = unknown).</summary>
+    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); public int State, Completed, WinRate, Friendship; public double Lat, Lon; }
 
     public class PlayerState
     {
@@ -59,8 +60,12 @@ namespace GameServer
         public int SevenSignDays;
         public bool NewAccount;
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
-        public List<OtherPlayer> Friends = new List<OtherPlayer>();
+        /// <summary>The friends' user ids; the players themselves are in Players.</summary>
+        public List<string> Friends = new List<string>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+        public List<FriendMail> FriendMails = new List<FriendMail>();
+        /// <summary>The friends given a flower today, and the players asked to be friends.</summary>
+        public List<string> FlowersSent = new List<string>(), FriendRequestsSent = new List<string>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)

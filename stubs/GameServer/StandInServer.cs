@@ -68,12 +68,12 @@ namespace GameServer
             foreach (Session s in pAll) s.Close();
         }
 
-        /// <summary>Sends a message to every connection in a role (login, match, game).</summary>
-        public void Push(string strRole, short nMsgId, byte[] pPayload)
+        /// <summary>Sends a message to every connection in a role (login, match, game), but the one excepted.</summary>
+        public void Push(string strRole, short nMsgId, byte[] pPayload, Session pExcept = null)
         {
             Session[] pAll;
             lock (m_lstSessions) pAll = m_lstSessions.ToArray();
-            foreach (Session s in pAll) if (s.Role == strRole) s.Send(nMsgId, pPayload);
+            foreach (Session s in pAll) if (s.Role == strRole && s != pExcept) s.Send(nMsgId, pPayload);
         }
 
         /// <summary>11029 to the lobby: level, exp, money and the changed sections.</summary>
