@@ -78,6 +78,17 @@ namespace Host
             return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
         }
 
+        /// <summary>A QR code of the text, as a phone held up to the camera shows it.</summary>
+        static Texture2D QRPicture(string strText)
+        {
+            ZXing.Common.BitMatrix bits = new ZXing.MultiFormatWriter().encode(strText, ZXing.BarcodeFormat.QR_CODE, 200, 200);
+            Texture2D picture = new Texture2D(bits.Width, bits.Height);
+            for (int y = 0; y < bits.Height; y++)
+                for (int x = 0; x < bits.Width; x++)
+                    picture.SetPixel(x, bits.Height - 1 - y, bits[x, y] ? Color.black : Color.white);
+            return picture;
+        }
+
         /// <summary>Carries out one command line; what it prints, or null.</summary>
         public static string Execute(string strLine)
         {
@@ -115,6 +126,9 @@ namespace Host
                             return "no window " + strArg;
                         return UIManager.GetInstance().ShowWindow(id) != null ? null : "cannot open " + strArg;
                     }
+                case "camera":
+                    WebCamTexture.Feed = strArg.Length == 0 ? null : QRPicture(strArg);
+                    return null;
                 case "wait":
                     Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture));
                     return null;
@@ -122,7 +136,7 @@ namespace Host
                     Application.Quit();
                     return null;
                 default:
-                    return "commands: screen, click PATH, press PATH, release PATH, type PATH TEXT, open WindowID_X, wait SECONDS, quit";
+                    return "commands: screen, click PATH, press PATH, release PATH, type PATH TEXT, open WindowID_X, camera [TEXT], wait SECONDS, quit";
             }
         }
     }

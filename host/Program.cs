@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// Starts the game: the stand-in server in this process on free ports (unless --server HOST:PORT names one),
+    /// Starts the game: the stand-in server in this process on free ports (unless --server HOST:PORT names one; --location
+    /// LAT,LON turns the location service on at that place),
     /// the first scene, then about 30 frames a second, carrying out the commands read from standard input or --script FILE.
     /// </summary>
     public static class Program
@@ -20,6 +21,13 @@ namespace Host
             {
                 if (args[i] == "--server") strServer = args[i + 1];
                 else if (args[i] == "--script") strScript = args[i + 1];
+                else if (args[i] == "--location")
+                {
+                    // the device's place: the location service is on and knows it
+                    string[] latLon = args[i + 1].Split(',');
+                    Input.location.isEnabledByUser = true;
+                    Input.location.lastData = new LocationInfo { latitude = float.Parse(latLon[0], System.Globalization.CultureInfo.InvariantCulture), longitude = float.Parse(latLon[1], System.Globalization.CultureInfo.InvariantCulture) };
+                }
             }
             GameServer.StandInServer server = null;
             if (strServer == null)

@@ -1,6 +1,7 @@
 // Replaces the NGUI plug-in (EventDelegate): a call kept in a list (a button's onClick, a toggle's onChange, a tween's
 // onFinished...). Either a code delegate, or a target and a method name (public or not), with the objects to pass when
-// the method takes some, which a prefab holds and Instantiate carries over.
+// the method takes some (or a field or property of one, such as a button's name), which a prefab holds and Instantiate
+// carries over.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,7 @@ public class EventDelegate
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
     [SerializeField] UnityEngine.Object[] mParameters;
+    [SerializeField] string[] mParameterMembers;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate() { }
@@ -24,6 +26,13 @@ public class EventDelegate
         mTarget = target;
         mMethodName = methodName;
         mParameters = parameters;
+    }
+
+    /// <summary>Passes the member (a field or property) of the parameter object rather than the object.</summary>
+    public EventDelegate(MonoBehaviour target, string methodName, UnityEngine.Object parameter, string parameterMember)
+        : this(target, methodName, parameter)
+    {
+        mParameterMembers = new[] { parameterMember };
     }
 
     /// <summary>Calls it; false when there is nothing to call (no delegate, a destroyed target or no such method).</summary>
@@ -42,10 +51,19 @@ public class EventDelegate
             Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
             return false;
         }
-        object[] args = mParameters == null || mParameters.Length == 0 ? null : mParameters.Select(p => p == null ? null : (object)p).ToArray();
+        object[] args = mParameters == null || mParameters.Length == 0 ? null : mParameters.Select(Value).ToArray();
         try { m.Invoke(mTarget, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         return true;
+    }
+
+    object Value(UnityEngine.Object p, int i)
+    {
+        string member = mParameterMembers != null && i < mParameterMembers.Length ? mParameterMembers[i] : null;
+        if (p == null) return null;
+        if (string.IsNullOrEmpty(member)) return p;
+        PropertyInfo prop = p.GetType().GetProperty(member);
+        return prop != null ? prop.GetValue(p) : p.GetType().GetField(member).GetValue(p);
     }
 
     static MethodInfo FindMethod(Type type, string name, int nArgs)

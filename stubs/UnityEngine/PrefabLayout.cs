@@ -2,7 +2,8 @@
 // into a GameObject asset. First line "Name: Comp1 Comp2", then "path/below/root: Comp Type.field=value ..." lines.
 // Values: numbers, bools, enums, strings ("quoted" when they hold spaces), x,y[,z] vectors, colours as hex,
 // @path for an object or component of the same prefab (@ alone is the root), lists comma-separated.
-// A call kept by the UI (EventDelegate): @path:Type.Method, or @path:Type.Method(@other) to pass an object of the prefab.
+// A call kept by the UI (EventDelegate): @path:Type.Method, or @path:Type.Method(@other) to pass an object of the prefab,
+// or @path:Type.Method(@other:Type.member) to pass a field or property of one (@Btn:GameObject.name).
 // GameObject.active=false leaves an object inactive.
 using System;
 using System.Collections;
@@ -110,6 +111,13 @@ namespace UnityEngine
                 method = b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == m.Groups[3].Value && x.GetParameters().Length == 1);
             if (method == null) throw new ArgumentException("prefab layout: " + t.Name + " has no method " + m.Groups[3].Value + " with one parameter");
+            string[] param = m.Groups[4].Value.Split(':');
+            if (param.Length == 2)
+            {
+                int dot = param[1].LastIndexOf('.');
+                Type pt = param[1].Substring(0, dot) == "GameObject" ? typeof(GameObject) : FindType(param[1].Substring(0, dot));
+                return new EventDelegate(target, m.Groups[3].Value, (Object)Convert(root, param[0], pt), param[1].Substring(dot + 1));
+            }
             return new EventDelegate(target, m.Groups[3].Value, (Object)Convert(root, m.Groups[4].Value, method.GetParameters()[0].ParameterType));
         }
 

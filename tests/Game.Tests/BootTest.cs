@@ -28,6 +28,7 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             APP.AppConfig.g_pInfo = null;
+            UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
             UICover.upNum = 0;
             UICover.isNeedUp = UICover.needUp.NONE;
             UICover.progressBar_pos = 0f;

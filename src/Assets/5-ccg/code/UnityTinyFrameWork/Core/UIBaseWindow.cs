@@ -41,9 +41,10 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, true);
         }
 
+        // a window's own clean-up on hiding is in HideWindowDirectly
         public virtual void HideWindow(Action action = null)
         {
-            NGUITools.SetActive(gameObject, false);
+            HideWindowDirectly();
             if (action != null)
                 action();
         }
