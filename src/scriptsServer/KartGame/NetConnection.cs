@@ -443,6 +443,7 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
         MsgDtFactory.RegistClass();
 
         this.StartCoroutine(this.getConfigAddress());
+        this.StartCoroutine(this.StartGPS());
     }
 
     public static bool IsEndAddress(string strIpEndAddr)

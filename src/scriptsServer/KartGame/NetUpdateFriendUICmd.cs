@@ -22,7 +22,7 @@ public enum NetUpdateFriendUICmd
     Cmd_UpdateFriendNearPlayer_int_int,
     Cmd_UpdateFriendInterestPlayer_int_int,
     Cmd_ResetMyFriendData_null_null,
-    Cmd_UpdateFriendInfo_obj_null,
-    // 好友列表刷新（UIFriendList 用此名）
+    // 好友列表刷新（UIFriendList、UIChat 用此二名）
     Cmd_UpdateFriendList = Cmd_UpdateFriendLst_null_null,
+    Cmd_UpdateFriendInfo_obj_null = Cmd_UpdateFriendLst_null_null,
 }

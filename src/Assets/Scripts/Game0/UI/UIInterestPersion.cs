@@ -50,7 +50,7 @@ public class UIInterestPersion : MonoBehaviour {
                     for (int i = 0; i < s; i++)
                     {
                         interestpersionSlots[i].gameObject.SetActive(true);
-                        interestpersionSlots[i].GetComponent<UIInterestPersionSlot>().OnSetInterestPersionData(AppConfig.g_pInfo.m_lstInterestPlayer[i]);
+                        interestpersionSlots[i].GetComponent<UIInterestPersionSlot>().OnSetInterestPersionData(AppConfig.g_pInfo.m_lstInterestPlayer[c + i]);
                     }
                     for (int i = s; i < interestpersionSlots.Length; i++)
                     {

@@ -37,6 +37,7 @@ namespace TinyFrameWork
         WindowID_Lottory,
         WindowID_MainMenu,
         WindowID_MatchResult,
+        WindowID_MatchResultAddFriend,
         WindowID_Matching,
         WindowID_Mission,
         WindowID_PlayerAvatar,

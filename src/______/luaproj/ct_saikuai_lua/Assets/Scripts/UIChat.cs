@@ -549,7 +549,6 @@ public class UIChatListItem : UIListItem
 
         if (data == null)
             return;
-        inited = false;
         chatData = data as ChatItem;
 
         contentLabel.transform.localPosition = NameLabel.transform.localPosition + Vector3.right * NameLabel.width + Vector3.right*5f;

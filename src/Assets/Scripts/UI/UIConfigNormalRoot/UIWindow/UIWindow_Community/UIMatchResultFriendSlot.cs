@@ -17,6 +17,7 @@ public class UIMatchResultFriendSlot : MonoBehaviour
     private FriendInfo friendinfo;
     public void OnSetMatchResultFriendSlotData(FriendInfo friendinfo)
     {
+        this.friendinfo = friendinfo;
         playerIcon = GameUtility.FindDeepChild<UISprite>(this.gameObject, "IconSprite");
         playerNickName = GameUtility.FindDeepChild<UILabel>(this.gameObject,"NameLabel");
         playerLevel = GameUtility.FindDeepChild<UILabel>(this.gameObject,"Level");
@@ -24,6 +25,11 @@ public class UIMatchResultFriendSlot : MonoBehaviour
         playerwinRate = GameUtility.FindDeepChild<UILabel>(this.gameObject,"Rate");
         addFriendButton = GameUtility.FindDeepChild<UIButton>(this.gameObject,"FriendBgSprite");
         addedTran = GameUtility.FindDeepChild(this.gameObject,"Added");
+        playerIcon.spriteName = "btn_youxinei_TX" + friendinfo.nIconID;
+        playerNickName.text = friendinfo.strNickname;
+        playerLevel.text = "Lv." + friendinfo.nLevel;
+        playerFinishNum.text = friendinfo.nCompletionCnt.ToString();
+        playerwinRate.text = friendinfo.nWinCnt + "%";
 
         UIEventListener.Get(this.addFriendButton.gameObject).onClick = delegate(GameObject a)
         {
@@ -33,6 +39,7 @@ public class UIMatchResultFriendSlot : MonoBehaviour
 
     public void OnClickAddFriend()
     {
+        NetConnection.g_pInstance.AddNewFriend(friendinfo.strUserID);
         addFriendButton.gameObject.SetActive(false);
         addedTran.gameObject.SetActive(true);
     }

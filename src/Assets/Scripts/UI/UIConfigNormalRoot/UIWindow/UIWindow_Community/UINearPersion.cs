@@ -57,7 +57,7 @@ public class UINearPersion : MonoBehaviour
                         for (int i = 0; i < findNearPlayerCnt; ++i)
                         {
                             nearPersionSlots[i].gameObject.SetActive(true);
-                            nearPersionSlots[i].GetComponent<UINearPersionSlot>().OnSetNearPlayerData(AppConfig.g_pInfo.m_lstNearPlayers[i]);
+                            nearPersionSlots[i].GetComponent<UINearPersionSlot>().OnSetNearPlayerData(AppConfig.g_pInfo.m_lstNearPlayers[page + i]);
                         }
                         for (int i = findNearPlayerCnt; i < nearPersionSlots.Length; ++i)
                         {
