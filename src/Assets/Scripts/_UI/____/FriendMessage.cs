@@ -63,9 +63,14 @@ public class FriendMessage : MonoBehaviour
         }
     }
 
+    // 好友列表关掉（它每15秒刷新好友，聊天窗口会随之切到好友列表），去私聊
     private void OnClickChat()
     {
         gameObject.SetActive(false);
+        if (UIFriendMenu.instance != null)
+        {
+            UIFriendMenu.instance.OnClickClose();
+        }
         UIManager.GetInstance().ShowWindow(WindowID.WindowID_Chat);
         UIChat.Instance.ShowChatFriend(playerInfo);
     }
