@@ -35,10 +35,7 @@ public class InterestPlayerMessage : MonoBehaviour
 
         UIEventListener.Get(addFriendButton.gameObject).onClick = delegate (GameObject go)
         {
-            if (NetConnection.g_pInstance.AddNewFriend(playerInfo.strId))
-            {
-                UIConnectionWaiting.showConnectionWaiting(string.Empty);
-            }
+            NetConnection.g_pInstance.AddNewFriend(playerInfo.strId);
         };
         UIEventListener.Get(backButton.gameObject).onClick = delegate (GameObject go)
         {

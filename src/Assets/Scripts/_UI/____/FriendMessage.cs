@@ -57,10 +57,7 @@ public class FriendMessage : MonoBehaviour
 
     private void OnClickAddFriend()
     {
-        if (NetConnection.g_pInstance.AddNewFriend(playerInfo.strUserID))
-        {
-            UIConnectionWaiting.showConnectionWaiting(string.Empty);
-        }
+        NetConnection.g_pInstance.AddNewFriend(playerInfo.strUserID);
     }
 
     // 好友列表关掉（它每15秒刷新好友，聊天窗口会随之切到好友列表），去私聊

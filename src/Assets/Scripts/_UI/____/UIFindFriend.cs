@@ -149,6 +149,7 @@ public class UIFindFriend : UIBaseWindow
     switch (nFlg)
     {
       case NetUpdateFriendUICmd.Cmd_UpdateFriendSearch_bool_objOrStr:
+        UIConnectionWaiting.hideConnectionWaiting(string.Empty);
         bool bSuccess = (bool)obj1;
         if (bSuccess)
         {          
