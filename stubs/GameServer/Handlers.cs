@@ -32,6 +32,8 @@ namespace GameServer
             m_lstLoginPushes.Add(PushAnnounces);
             RegisterGarage();
             RegisterCompete();
+            RegisterFriends();
+            RegisterChat();
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }

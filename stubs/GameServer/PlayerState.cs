@@ -30,8 +30,9 @@ namespace GameServer
     /// <summary>A daily task or an achievement, by its id in the Task table: the progress made and whether its reward was taken.</summary>
     public class Achievement { public int Id; public int Progress; public bool Taken; }
 
-    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
-    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
+    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket);
+    /// online state (0 offline, -2 online, -1 in a race), races finished, win rate %, and where he is (0,0 = unknown).</summary>
+    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); public int State, Completed, WinRate, Friendship; public double Lat, Lon; }
 
     /// <summary>An activity the 11143 push tells the client of: its type id, whether it is open, and its texts.</summary>
     public class Activity { public int TypeId; public string Name = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
@@ -83,7 +84,8 @@ namespace GameServer
         public int SevenSignDays;
         public bool NewAccount;
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
-        public List<OtherPlayer> Friends = new List<OtherPlayer>();
+        /// <summary>The friends' user ids; the players themselves are in Players.</summary>
+        public List<string> Friends = new List<string>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
         public List<Achievement> Tasks = new List<Achievement>(), Achievements = new List<Achievement>();
         /// <summary>The newbie-guide steps done.</summary>
@@ -95,6 +97,9 @@ namespace GameServer
         public List<Advice> Advices = new List<Advice>();
         public List<Notice> Announces = new List<Notice>();
         public CompeteState Compete = new CompeteState();
+        public List<FriendMail> FriendMails = new List<FriendMail>();
+        /// <summary>The friends given a flower today, and the players asked to be friends.</summary>
+        public List<string> FlowersSent = new List<string>(), FriendRequestsSent = new List<string>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)

@@ -41,10 +41,10 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, true);
         }
 
-        // a window that hides itself (UIReward's continue) runs its hide action too
+        // a window's own clean-up on hiding is in HideWindowDirectly
         public virtual void HideWindow(Action action = null)
         {
-            NGUITools.SetActive(gameObject, false);
+            HideWindowDirectly();
             if (action != null)
                 action();
             OnHidden();
