@@ -329,7 +329,13 @@ public class CaltefenAsyncSocket
 
         asyncData pData = new asyncData(asyncData.CMD_RecvData);
 
-        m_pSocket.BeginReceive(pData.m_pBuffer, 0, pData.m_pBuffer.Length, 0, out pError, new AsyncCallback(onRecv), pData);
+        try
+        {
+            m_pSocket.BeginReceive(pData.m_pBuffer, 0, pData.m_pBuffer.Length, 0, out pError, new AsyncCallback(onRecv), pData);
+        }
+        catch (Exception)   // the game closed the socket while the last message was read
+        {
+        }
     }
 
     /// <summary>

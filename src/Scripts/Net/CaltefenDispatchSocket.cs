@@ -44,9 +44,12 @@ public class CaltefenDispatchSocket :
 
     protected override void dispatchProtocol(short nMsgId, byte[] pData)
     {
-        lock (m_pProtocolLstRef)
+        Queue<ProtocolData> pProtocolLst = m_pProtocolLstRef;   // CloseSocket may clear it while a message is on its way
+        if (pProtocolLst == null)
+            return;
+        lock (pProtocolLst)
         {
-            m_pProtocolLstRef.Enqueue(new ProtocolData(nMsgId, pData));
+            pProtocolLst.Enqueue(new ProtocolData(nMsgId, pData));
         }
     }
 
