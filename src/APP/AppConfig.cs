@@ -4501,6 +4501,14 @@ namespace APP
                         m_pKartInfo[i] = KartInfo.Parse(p, i);
                     }
                 }
+                TextAsset pSkin = Resources.Load<TextAsset>("CarSkinCfg");//the karts' paints and stickers
+                if (pSkin != null && p.ReadTableFromBytes(pSkin.bytes, out nLine, out nCol, false))
+                {
+                    for (int i = 0; i < nLine; i++)
+                    {
+                        m_pKartInfo[int.Parse(p.getItem("kart", i))].parseColorConfigRow(p, i);
+                    }
+                }
             }
         }
 
@@ -4645,6 +4653,8 @@ namespace APP
                 if (p.ReadTableFromBytes(pData, out nLine, out nCol, false))
                 {
                     m_lstCashStoreCfg = ChargeItem.ParseTable_CashStore(p, nLine);
+                    DiamondStoreOrder = (ChargeItem[])m_lstCashStoreCfg.Clone();     //按价格从低到高
+                    Array.Sort(DiamondStoreOrder, (ChargeItem p1, ChargeItem p2) => p1.GetRmb().CompareTo(p2.GetRmb()));
                 }
             }
             return nLine > 0;

@@ -33,7 +33,6 @@ namespace GameServer
         public RaceRoom Room { get; private set; }
 
         static readonly string[] s_pAINames = { "疾风", "闪电侠", "赤兔", "飞鹰", "雷神" };
-        readonly Random m_pRandom = new Random();
         ArenaItem[] m_pArenas;
         RoadConfig[] m_pRoads;
         List<KeyValuePair<int, KartAttribute>> m_lstKarts;
@@ -56,7 +55,7 @@ namespace GameServer
 
         // ---- tables the servers share with the client ----
 
-        GameDataTableParser ReadTable(string strBundle, string strTable, out int nRows)
+        GameDataTableParser ReadRaceTable(string strBundle, string strTable, out int nRows)
         {
             GameDataTableParser p = new GameDataTableParser();
             int nCols;
@@ -69,7 +68,7 @@ namespace GameServer
             if (m_pArenas == null)
             {
                 int nRows;
-                using (GameDataTableParser p = ReadTable("dt_cfg1", "matchpatternnew", out nRows))
+                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "matchpatternnew", out nRows))
                 {
                     m_pArenas = new ArenaItem[nRows];
                     for (int i = 0; i < nRows; i++) m_pArenas[i] = ArenaItem.Parse(p, i);
@@ -83,7 +82,7 @@ namespace GameServer
             if (m_pRoads == null)
             {
                 int nRows;
-                using (GameDataTableParser p = ReadTable("dt_cfg1", "tracknew", out nRows))
+                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "tracknew", out nRows))
                 {
                     m_pRoads = new RoadConfig[nRows];
                     for (int i = 0; i < nRows; i++) m_pRoads[i] = RoadConfig.Parse(p, i);
@@ -99,7 +98,7 @@ namespace GameServer
             {
                 m_lstKarts = new List<KeyValuePair<int, KartAttribute>>();
                 int nRows;
-                using (GameDataTableParser p = ReadTable("dt_cfg1", "carnew", out nRows))
+                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "carnew", out nRows))
                     for (int i = 0; i < nRows; i++)
                     {
                         KartAttribute attr = new KartAttribute();
@@ -133,7 +132,7 @@ namespace GameServer
         // ---- match server ----
 
         /// <summary>
-        /// 1000 [arena id][the player as a racer] → 1001 [0][why] when the arena is unknown or the coins don't reach the
+        /// 1000 [arena id][the player as a racer] → 1001 [0][why] when there is no such arena or the coins don't reach the
         /// entry fee; else 1002 state 0 (the room with the player), and a moment later 1002 state 1: the full room, with
         /// one to three AI rivals and this server as the game server. The entry fee is taken then.
         /// </summary>
@@ -144,8 +143,7 @@ namespace GameServer
             MatchedRacerInfo pMe = MatchedRacerInfo.Parse(pRequest);
             ArenaItem pArena = Array.Find(Arenas(), a => a.strMatchMode == strArena);
             PlayerState p = m_pServer.State;
-            string strError = pArena == null || !pArena.whetherOpen ? "比赛场未开放"
-                : p.Money.Coins < pArena.enterKey.nCnt ? "金币不足" : null;
+            string strError = pArena == null ? "比赛场未开放" : p.Money.Coins < pArena.enterKey.nCnt ? "金币不足" : null;
             if (strError != null)
             {
                 using (var ms = new MemoryStream_LittleEndian())

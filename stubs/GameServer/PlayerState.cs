@@ -14,7 +14,8 @@ namespace GameServer
     /// <summary>A store item; a component (with a uuid) also has its durability and the kart it is on (0 = none).</summary>
     public class Part { public int Id; public short Cnt = 1; public string Uuid; public short Durability; public int Kart; }
 
-    public class Kart { public int Id; public short Level = 1; public int Paint, Sticker; public List<int> Paints = new List<int>(), Stickers = new List<int>(); }
+    /// <summary>An owned kart: level, current and bought colours, star stage and the four attributes' stones.</summary>
+    public class Kart { public int Id; public short Level = 1; public int Paint, Sticker; public List<int> Paints = new List<int>(), Stickers = new List<int>(); public int Star; public int[] Stones = new int[4]; }
 
     public class Skill { public int Id; public short Level = 1; public bool Using; }
 
@@ -26,12 +27,35 @@ namespace GameServer
 
     public class Rank { public int Point; public string Name; }
 
-    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket).</summary>
-    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); }
+    /// <summary>A daily task or an achievement, by its id in the Task table: the progress made and whether its reward was taken.</summary>
+    public class Achievement { public int Id; public int Progress; public bool Taken; }
+
+    /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket);
+    /// online state (0 offline, -2 online, -1 in a race), races finished, win rate %, and where he is (0,0 = unknown).</summary>
+    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); public int State, Completed, WinRate, Friendship; public double Lat, Lon; }
+
+    /// <summary>An activity the 11143 push tells the client of: its type id, whether it is open, and its texts.</summary>
+    public class Activity { public int TypeId; public string Name = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
+
+    /// <summary>Online-time coins: the rewards in order, how many are taken, the wait after each, when the next is ready (unix seconds).</summary>
+    public class OnLine { public List<int> Rewards = new List<int>(); public int Taken, Wait; public long ReadyAt; }
+
+    /// <summary>Recharge rewards: the cumulative sum (fen) and the ActivityRecharge ids fetched or fetchable.</summary>
+    public class Recharge { public int Total; public List<int> CumulativeFetched = new List<int>(), SingleFetched = new List<int>(), SingleCanGet = new List<int>(); }
+
+    /// <summary>An exchange code the server knows and what it gives; a code gives once.</summary>
+    public class Coupon { public string Code; public List<IdCnt> Rewards = new List<IdCnt>(); public bool Used; }
+
+    /// <summary>A player's feedback and when it came (unix seconds).</summary>
+    public class Advice { public string Text; public long Time; }
+
+    /// <summary>An announcement of the lobby; its type picks the picture beside it.</summary>
+    public class Notice { public int Type; public string Title, Content; }
+
 
     public class PlayerState
     {
-        public string UserId, Nickname, Phone = "";
+        public string UserId, Nickname, Phone = "", Region = "";
         public short Level, Cups;
         public int Exp;
         public double WinningPercentage;
@@ -42,6 +66,7 @@ namespace GameServer
         public int TimeZone, ServerId;
         public Money Money = new Money();
         public short StoreCells;
+        public int GrowPoints;
         public List<Part> Parts = new List<Part>();
         public List<IdCnt> Blueprints = new List<IdCnt>();
         public List<Kart> Karts = new List<Kart>();
@@ -59,8 +84,22 @@ namespace GameServer
         public int SevenSignDays;
         public bool NewAccount;
         public Dictionary<string, int> Scores = new Dictionary<string, int>();
-        public List<OtherPlayer> Friends = new List<OtherPlayer>();
+        /// <summary>The friends' user ids; the players themselves are in Players.</summary>
+        public List<string> Friends = new List<string>();
         public List<OtherPlayer> Players = new List<OtherPlayer>();
+        public List<Achievement> Tasks = new List<Achievement>(), Achievements = new List<Achievement>();
+        /// <summary>The newbie-guide steps done.</summary>
+        public List<Activity> Activities = new List<Activity>();
+        public OnLine OnLine = new OnLine();
+        public Recharge Recharge = new Recharge();
+        public List<int> GuideFlags = new List<int>();
+        public List<Coupon> Coupons = new List<Coupon>();
+        public List<Advice> Advices = new List<Advice>();
+        public List<Notice> Announces = new List<Notice>();
+        public CompeteState Compete = new CompeteState();
+        public List<FriendMail> FriendMails = new List<FriendMail>();
+        /// <summary>The friends given a flower today, and the players asked to be friends.</summary>
+        public List<string> FlowersSent = new List<string>(), FriendRequestsSent = new List<string>();
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)
@@ -94,6 +133,49 @@ namespace GameServer
                     return Records.Changed.Blueprints;
             }
             return Records.Changed.None;
+        }
+
+        /// <summary>How many of an item the player has (money, skill books, parts, blueprints; a component counts one).</summary>
+        public int Count(int nId)
+        {
+            switch (APP.IKartMaterial.GetIdTye(nId))
+            {
+                case APP.KMType.Money:
+                    if (nId == APP.IKartMaterial.PrefabTypeID_Coin) return Money.Coins;
+                    if (nId == APP.IKartMaterial.PrefabTypeID_Diamond) return Money.Diamonds;
+                    if (nId == APP.IKartMaterial.PrefabTypeID_AoBi) return Money.AoCoins;
+                    return nId == APP.IKartMaterial.PrefabTypeID_Exp ? Exp : 0;
+                case APP.KMType.SkillPrint:
+                    return SkillPrints;
+                case APP.KMType.KartPrint:
+                    IdCnt pPrint = Blueprints.Find(x => x.Id == nId);
+                    return pPrint == null ? 0 : pPrint.Cnt;
+            }
+            int nCnt = 0;
+            foreach (Part part in Parts) if (part.Id == nId) nCnt += part.Cnt;
+            return nCnt;
+        }
+
+        /// <summary>Takes nCnt of an item the player has enough of; says which 11029 sections changed besides money.</summary>
+        public Records.Changed Take(int nId, int nCnt)
+        {
+            switch (APP.IKartMaterial.GetIdTye(nId))
+            {
+                case APP.KMType.Money:
+                case APP.KMType.SkillPrint:
+                case APP.KMType.KartPrint:
+                    return Give(nId, -nCnt);
+            }
+            for (int i = Parts.Count - 1; i >= 0 && nCnt > 0; i--)
+            {
+                Part part = Parts[i];
+                if (part.Id != nId) continue;
+                int n = Math.Min(nCnt, (int)part.Cnt);
+                part.Cnt -= (short)n;
+                nCnt -= n;
+                if (part.Cnt <= 0) Parts.RemoveAt(i);
+            }
+            return Records.Changed.Parts;
         }
 
         public static PlayerState Load(string path)

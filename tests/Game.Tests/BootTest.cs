@@ -28,12 +28,14 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             APP.AppConfig.g_pInfo = null;
+            UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
             UICover.upNum = 0;
             UICover.isNeedUp = UICover.needUp.NONE;
             UICover.progressBar_pos = 0f;
             UICover.downErr = false;
             BundleManager.isStartDown = false;
             BundleManager.bundleList.Clear();
+            UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
             PathologicalGames.PoolManager.Pools.Clear();
         }
 

@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Null(InGameCtrl.Instance);
         }
 
-        // short of the room's fee, starting offers the diamond exchange instead of matching
+        // short of the room's coins, starting offers the coin-exchange package instead of matching
         [Fact]
         public void ShortOfTheFeeOffersTheExchangeInsteadOfMatching()
         {
@@ -104,8 +104,7 @@ namespace Game.Tests
             BootToMainMenu();
             ChooseRoom(2);
             Assert.Null(Click(ARENA + "BtnStart"));
-            Assert.True(RunUntil(() => Find("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)") != null));
-            Assert.StartsWith("您的金币需100方可进入！", Text("UIRoot/UIPopUpWindowRoot/UICommonMessageBox(Clone)/content-Label"));
+            Assert.True(RunUntil(() => Find("UIRoot/UIPopUpWindowRoot/ActivityPackage(Clone)/EnsureBtn") != null));
             Run(0.5f);
             Assert.Null(Find(MATCHING.TrimEnd('/')));
             Assert.Null(m_pServer.Handlers.Room);

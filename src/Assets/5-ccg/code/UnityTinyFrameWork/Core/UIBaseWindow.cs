@@ -41,11 +41,13 @@ namespace TinyFrameWork
             NGUITools.SetActive(gameObject, true);
         }
 
+        // a window's own clean-up on hiding is in HideWindowDirectly
         public virtual void HideWindow(Action action = null)
         {
-            NGUITools.SetActive(gameObject, false);
+            HideWindowDirectly();
             if (action != null)
                 action();
+            OnHidden();
         }
 
         public virtual void HideWindowDirectly()
@@ -59,7 +61,7 @@ namespace TinyFrameWork
             Destroy(gameObject);
         }
 
-        /// <summary>Runs once, the next time the window is hidden.</summary>
+        /// <summary>Runs once, the next time the window is hidden (by the manager or by itself).</summary>
         public void RegisterHideAction(Action onHidden)
         {
             m_pHideAction = onHidden;

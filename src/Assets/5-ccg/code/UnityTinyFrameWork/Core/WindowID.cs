@@ -37,6 +37,7 @@ namespace TinyFrameWork
         WindowID_Lottory,
         WindowID_MainMenu,
         WindowID_MatchResult,
+        WindowID_MatchResultAddFriend,
         WindowID_Matching,
         WindowID_Mission,
         WindowID_PlayerAvatar,
@@ -86,5 +87,6 @@ namespace TinyFrameWork
         WindowID_UISign,
         WindowID_UIUnlockCar,
         WindowID_UIUpgrade,
+        WindowID_UIUpgradeResult,
     }
 }
