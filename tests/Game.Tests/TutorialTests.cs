@@ -25,5 +25,24 @@ namespace Game.Tests
             Assert.False(FishGuideFlg.isDoGuide);
             Assert.Empty(UnityEngine.Debug.Errors);
         }
+
+        // the lottery tutorial (step 10 not passed) shows over the lottery window; its button draws the platinum
+        // lottery, and the draw passes the step
+        [Fact]
+        public void LotteryGuideDrawsThroughItsButton()
+        {
+            m_pServer.State.GuideFlags.Remove(10);
+            BootToMainMenu();
+            Assert.Null(Host.GameHost.Execute("open WindowID_Lottory"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachGameFail1(Clone)/btnMain") != null));
+            Assert.Equal("点击抽奖吧！", Find(POPUP + "TeachGameFail1(Clone)/content").GetComponent<UILabel>().text);
+
+            Assert.Null(Click(POPUP + "TeachGameFail1(Clone)/btnMain"));
+            Assert.True(RunUntil(() => Find(POPUP + "Reward(Clone)/Continue_Button") != null));
+            Assert.Null(Find(POPUP + "TeachGameFail1(Clone)/btnMain"));
+            Assert.Equal(0, m_pServer.State.LotteryFree[0]);
+            Assert.True(RunUntil(() => m_pServer.State.GuideFlags.Contains(10)));
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
     }
 }
