@@ -25,15 +25,13 @@ namespace GameServer
         List<Func<string, string>> ReadTable(string strName)
         {
             var lstRows = new List<Func<string, string>>();
-            byte[] pData = File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", "dt_cfg2", strName + ".txt"));
-            var p = new GameDataTableParser();
-            int nLine, nCol;
-            if (p.ReadTableFromBytes(pData, out nLine, out nCol, false))
-                for (int i = 0; i < nLine; i++)
-                {
-                    int nRow = i;
-                    lstRows.Add(strCol => p.getItem(strCol, nRow));
-                }
+            int nLine;
+            GameDataTableParser p = ConfigTable("dt_cfg2", strName, out nLine);
+            for (int i = 0; i < nLine; i++)
+            {
+                int nRow = i;
+                lstRows.Add(strCol => p.getItem(strCol, nRow));
+            }
             return lstRows;
         }
 

@@ -24,13 +24,10 @@ namespace GameServer
         List<T> ReadTable<T>(string strName, Func<GameDataTableParser, int, T> pfnRow)
         {
             var pRows = new List<T>();
-            using (var p = new GameDataTableParser())
-            {
-                int nLine, nCol;
-                if (p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", "dt_cfg2", strName + ".txt")), out nLine, out nCol, false))
-                    for (int i = 0; i < nLine; i++)
-                        pRows.Add(pfnRow(p, i));
-            }
+            int nLine;
+            using (GameDataTableParser p = ConfigTable("dt_cfg2", strName, out nLine))
+                for (int i = 0; i < nLine; i++)
+                    pRows.Add(pfnRow(p, i));
             return pRows;
         }
 

@@ -19,13 +19,9 @@ namespace GameServer
         {
             if (m_pDiamondStore == null)
             {
-                byte[] pData = File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", "dt_cfg2", "C5GoldExchangenew.txt"));
-                using (GameDataTableParser p = new GameDataTableParser())
-                {
-                    int nLine, nCol;
-                    p.ReadTableFromBytes(pData, out nLine, out nCol, false);
+                int nLine;
+                using (GameDataTableParser p = ConfigTable("dt_cfg2", "C5GoldExchangenew", out nLine))
                     m_pDiamondStore = ChargeItem.ParseTable_DiamondStore(p, nLine);
-                }
             }
             return m_pDiamondStore;
         }

@@ -23,15 +23,6 @@ namespace GameServer
             m_lstLoginPushes.Add(SendTaskList);
         }
 
-        /// <summary>A table of res/configBundles/, read as the client reads it.</summary>
-        GameDataTableParser ConfigTable(string strBundle, string strName, out int nLine)
-        {
-            GameDataTableParser p = new GameDataTableParser();
-            int nCol;
-            p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", strBundle, strName + ".txt")), out nLine, out nCol, false);
-            return p;
-        }
-
         #region 任务和成就
         Dictionary<int, AchievementData> TaskTable()
         {

@@ -55,20 +55,12 @@ namespace GameServer
 
         // ---- tables the servers share with the client ----
 
-        GameDataTableParser ReadRaceTable(string strBundle, string strTable, out int nRows)
-        {
-            GameDataTableParser p = new GameDataTableParser();
-            int nCols;
-            p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", strBundle, strTable + ".txt")), out nRows, out nCols, false);
-            return p;
-        }
-
         ArenaItem[] Arenas()
         {
             if (m_pArenas == null)
             {
                 int nRows;
-                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "matchpatternnew", out nRows))
+                using (GameDataTableParser p = ConfigTable("dt_cfg1", "matchpatternnew", out nRows))
                 {
                     m_pArenas = new ArenaItem[nRows];
                     for (int i = 0; i < nRows; i++) m_pArenas[i] = ArenaItem.Parse(p, i);
@@ -82,7 +74,7 @@ namespace GameServer
             if (m_pRoads == null)
             {
                 int nRows;
-                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "tracknew", out nRows))
+                using (GameDataTableParser p = ConfigTable("dt_cfg1", "tracknew", out nRows))
                 {
                     m_pRoads = new RoadConfig[nRows];
                     for (int i = 0; i < nRows; i++) m_pRoads[i] = RoadConfig.Parse(p, i);
@@ -98,7 +90,7 @@ namespace GameServer
             {
                 m_lstKarts = new List<KeyValuePair<int, KartAttribute>>();
                 int nRows;
-                using (GameDataTableParser p = ReadRaceTable("dt_cfg1", "carnew", out nRows))
+                using (GameDataTableParser p = ConfigTable("dt_cfg1", "carnew", out nRows))
                     for (int i = 0; i < nRows; i++)
                     {
                         KartAttribute attr = new KartAttribute();

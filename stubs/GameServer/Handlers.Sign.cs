@@ -35,12 +35,9 @@ namespace GameServer
 
         void ReadCfg2Table(string strName, Action<GameDataTableParser, int> pfnParse)
         {
-            using (var p = new GameDataTableParser())
-            {
-                int nLine, nCol;
-                if (p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", "dt_cfg2", strName + ".txt")), out nLine, out nCol, false))
-                    pfnParse(p, nLine);
-            }
+            int nLine;
+            using (GameDataTableParser p = ConfigTable("dt_cfg2", strName, out nLine))
+                pfnParse(p, nLine);
         }
 
         /// <summary>The seven-day sign's rewards, a day each: Ext2 of toggle 10, "id,cnt#id,cnt@id,cnt...".</summary>

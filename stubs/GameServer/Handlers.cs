@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: each request id maps to a handler that answers from the request and the player state.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace GameServer
 {
@@ -38,6 +39,15 @@ namespace GameServer
         }
 
         public void Register(short nMsgId, Handler pHandler) { m_dictHandlers[nMsgId] = pHandler; }
+
+        /// <summary>A table of res/configBundles/, read as the client reads it.</summary>
+        GameDataTableParser ConfigTable(string strBundle, string strName, out int nLine)
+        {
+            GameDataTableParser p = new GameDataTableParser();
+            int nCol;
+            p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", strBundle, strName + ".txt")), out nLine, out nCol, false);
+            return p;
+        }
 
         internal void Dispatch(Session pSession, short nMsgId, byte[] pData)
         {
