@@ -17,12 +17,9 @@ namespace UnityEngine
             set { s_strPersistent = value; }
         }
         public static string dataPath { get { return EngineLoop.ResPath; } }
-        public static string streamingAssetsPath { get { return Path.Combine(EngineLoop.ResPath, "StreamingAssets"); } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string loadedLevelName { get; internal set; } = "";
 
         /// <summary>Ends the host's loop after OnApplicationQuit has been sent.</summary>
@@ -48,14 +45,11 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName.ToLowerInvariant() + "-c5";
-        public static string deviceModel { get { return "PC"; } }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,7 +44,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return Touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
         public static bool GetMouseButton(int button) { return MouseButtons.Contains(button); }
-        public static bool GetMouseButtonDown(int button) { return MouseButtons.Contains(button); }
 
         internal static void Reset()
         {

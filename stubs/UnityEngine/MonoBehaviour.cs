@@ -14,7 +14,6 @@ namespace UnityEngine
         internal class InvokeCall { public string strMethod; public float fTime, fRepeat; }
 
         public static void print(object message) { Debug.Log(message); }
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

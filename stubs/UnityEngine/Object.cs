@@ -15,8 +15,6 @@ namespace UnityEngine
         string m_strName = "";
 
         public virtual string name { get { return m_strName; } set { m_strName = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return m_nId; }
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); return o; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override int GetHashCode() { return m_nId; }
@@ -84,6 +82,4 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
 
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

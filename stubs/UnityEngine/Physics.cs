@@ -47,7 +47,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public bool isKinematic;
         public bool useGravity = true;
         public Vector3 velocity;
@@ -58,7 +57,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics

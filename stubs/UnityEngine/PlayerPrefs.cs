@@ -33,8 +33,5 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out object v) && v is long l ? (int)l : v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.TryGetValue(key, out object v) && (v is double || v is float || v is long) ? System.Convert.ToSingle(v) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
     }
 }

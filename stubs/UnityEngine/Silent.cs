@@ -21,7 +21,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; m_pPixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) { return m_pPixels[y * width + x]; }
         public void SetPixel(int x, int y, Color color) { m_pPixels[y * width + x] = color; }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_pPixels.Length && i < colors.Length; i++) m_pPixels[i] = colors[i]; }
         public void Apply() { }
     }
 
@@ -44,7 +43,6 @@ namespace UnityEngine
         [SerializeField] Material[] m_pMaterials = { new Material((Shader)null) };
         public bool enabled = true;
         public Material material { get { return m_pMaterials[0]; } set { m_pMaterials[0] = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_pMaterials; } set { m_pMaterials = value; } }
     }
     public class MeshRenderer : Renderer { }
@@ -74,7 +72,7 @@ namespace UnityEngine
         static Vector3 Inv(Vector3 s) { return new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z); }
     }
 
-    public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }
+    public class Light : Behaviour { public Color color = Color.white; }
 
     public class AudioClip : Object { public float length { get; set; } }
 
@@ -83,13 +81,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
@@ -120,11 +117,7 @@ namespace UnityEngine
         public float speed = 1f;
         void OnEnable() { m_strState = "Idle"; m_fStateStart = Time.time; }
         public void SetTrigger(string name) { m_strState = name; m_fStateStart = Time.time; }
-        public void ResetTrigger(string name) { }
-        public void SetBool(string name, bool value) { m_dicParams[name] = value; }
-        public bool GetBool(string name) { return m_dicParams.TryGetValue(name, out object v) && (bool)v; }
         public void SetFloat(string name, float value) { m_dicParams[name] = value; }
-        public void SetInteger(string name, int value) { m_dicParams[name] = value; }
         public void Play(string stateName) { SetTrigger(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -140,7 +133,6 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public static class Handheld { public static int VibrateCount; public static void Vibrate() { VibrateCount++; } }
 
     /// <summary>Java calls happen only on Android; here every call does nothing and answers the default.</summary>
     public class AndroidJavaObject : IDisposable

@@ -55,8 +55,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
@@ -85,12 +83,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
@@ -122,7 +114,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.m_pParent != null) t = t.m_pParent; return t; } }
         public int childCount { get { return m_listChildren.Count; } }
         public Transform GetChild(int index) { return m_listChildren[index]; }
-        public int GetSiblingIndex() { return m_pParent == null ? 0 : m_pParent.m_listChildren.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (m_pParent == null) return;
@@ -130,9 +121,6 @@ namespace UnityEngine
             m_pParent.m_listChildren.Insert(Mathf.Clamp(index, 0, m_pParent.m_listChildren.Count), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (Transform t in m_listChildren.ToArray()) t.parent = null; }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_pParent) if (t == p) return true; return false; }
 
         /// <summary>Finds a descendant by path "a/b/c", each step a direct child, inactive ones too.</summary>
         public Transform Find(string name)
