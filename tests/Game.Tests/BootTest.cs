@@ -35,7 +35,6 @@ namespace Game.Tests
             UICover.downErr = false;
             BundleManager.isStartDown = false;
             BundleManager.bundleList.Clear();
-            UIBaseWindow.returnWindowID = WindowID.WindowID_Invaild;
             PathologicalGames.PoolManager.Pools.Clear();
         }
 
