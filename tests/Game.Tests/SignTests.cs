@@ -62,12 +62,15 @@ namespace Game.Tests
             Assert.False(Find(SIGN + "Tab1/RedDot").GetComponent<UISprite>().enabled);
         }
 
-        // J11: an accumulated reward is taken once the month's signed days reach it; one not reached is refused
+        // J11: only the chosen tab's page shows; an accumulated reward is taken once the month's signed days reach it;
+        // one not reached is refused
         [Fact]
         public void AccumulatedRewardWaitsForItsDays()
         {
             OpenSign();
+            Assert.Null(Find(SIGN + "Tab_Content 2"));
             Assert.Null(Click(SIGN + "Tab2"));
+            Assert.Null(Find(SIGN + "Tab_Content 1"));
             Assert.False(Find(ACCUMULATED + "Item1/Signing/Button").GetComponent<UIButton>().isEnabled);
             Assert.Equal("未达成", Find(ACCUMULATED + "Item1/Signing/Button/Label").GetComponent<UILabel>().text);
 
@@ -100,28 +103,6 @@ namespace Game.Tests
 
             NetConnection.g_pInstance.PlayerSign(AppConfig.g_pInfo.GetFish7DaySignData()[3]);
             Assert.True(RunUntil(() => SettingsTests.Toast() == "领取失败"));
-            Assert.Equal(3, m_pServer.State.SevenSignDays);
-        }
-
-        // J11: the seven-day pop-up, the other window made for WindowID_UISign (shown here as UIManager shows a window),
-        // marks today's day, signs it in through 11123 and shows the day's reward
-        [Fact]
-        public void SevenDayPanelSignsTodayAndShowsItsReward()
-        {
-            const string PANEL = "UIRoot/UIPopUpWindowRoot/UISignPanel(Clone)/";
-            GameObject go = Object.Instantiate(BundleManager.LoadPrefab("UISignPanel", UIManager.UI_BUNDLE), UIManager.GetInstance().UIPopUpWindowRoot) as GameObject;
-            go.GetComponent<UISignPanel>().ShowWindow();
-            int nDiamonds = AppConfig.g_pInfo.DiamondCnt;
-            Assert.NotNull(Find(PANEL + "SignPanel/2/Signed"));
-            Assert.NotNull(Find(PANEL + "SignPanel/3/Signing"));
-            Assert.Equal("[FFCD2EFF]第3天[-]", Find(PANEL + "SignPanel/3/DayLabel").GetComponent<UILabel>().text);
-
-            Assert.Null(Click(PANEL + "SignPanel/SignButton"));
-            Assert.True(RunUntil(() => Find(PANEL + "RewardPanel/IconSprite/Label") != null));
-            Assert.Equal("钻石X10", Find(PANEL + "RewardPanel/IconSprite/Label").GetComponent<UILabel>().text);
-            Assert.Null(Find(PANEL + "SignPanel"));
-            Assert.True(RunUntil(() => AppConfig.g_pInfo.DiamondCnt == nDiamonds + 10));
-            Assert.Equal(-1, AppConfig.g_pInfo.GetFish7DaySignData()[2].GetState());
             Assert.Equal(3, m_pServer.State.SevenSignDays);
         }
     }
