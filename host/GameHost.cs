@@ -45,6 +45,7 @@ namespace Host
             cam.transform.SetParent(ui.transform, false);
             cam.AddComponent<Camera>().orthographic = true;
             cam.AddComponent<UICamera>();
+            cam.AddComponent<UICameraAdjust>();
             ui.AddComponent<UIManager>();
             GameObject cover = UnityEngine.Object.Instantiate(Resources.Load("UICover"), ui.transform) as GameObject;
             cover.name = "UICover";

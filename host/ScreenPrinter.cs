@@ -28,7 +28,12 @@ namespace Host
                 sb.AppendLine("  label  " + path + " = " + label.text.Replace("\n", "\\n"));
             UISprite sprite = t.GetComponent<UISprite>();
             if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
-                sb.AppendLine("  sprite " + path + " = " + sprite.spriteName);
+            {
+                // a tint other than white shows after the name, as RRGGBBAA
+                Color32 c = sprite.color;
+                sb.AppendLine("  sprite " + path + " = " + sprite.spriteName
+                    + (sprite.color == Color.white ? "" : string.Format(" ({0:x2}{1:x2}{2:x2}{3:x2})", c.r, c.g, c.b, c.a)));
+            }
             UIInput input = t.GetComponent<UIInput>();
             if (input != null)
                 sb.AppendLine("  input  " + path + " = " + input.value);

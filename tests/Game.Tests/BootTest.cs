@@ -63,10 +63,11 @@ namespace Game.Tests
             return GameHost.Execute("click " + path);
         }
 
-        /// <summary>From the first scene through the download and the login to the main menu.</summary>
+        /// <summary>From the first scene (built here unless the test built it) through the download and the login to the main menu.</summary>
         protected void BootToMainMenu()
         {
-            GameHost.BuildFirstScene();
+            if (Find("UIRoot") == null)
+                GameHost.BuildFirstScene();
             if (!RunUntil(() => Find("UIRoot/UICover/downDialog/Button") != null || MainMenuShown()))
                 throw new Exception("no resource check: " + string.Join("; ", UnityEngine.Debug.Errors));
             if (!MainMenuShown())

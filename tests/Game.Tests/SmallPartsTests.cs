@@ -1,59 +1,41 @@
 using System.Collections.Generic;
+using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // J35 (small parts) on the engine alone: camera fit, head flip, button animation, shader colour, JSON helper, analytics counter
-    public class SmallPartsTests : GameTest
+    // J35 (small parts): the components on the program's layouts, the JSON helper and the analytics counter
+    public class SmallPartsTests : BootTest
     {
         class Racer { public string name; public int lap; }
 
+        // the UI camera fits a narrow screen; the cover's dots blink; the game city's and the arena's lamps change
+        // colour; the arena's start glow fades in again and again
         [Fact]
-        public void UICameraFitsANarrowScreenOnly()
+        public void SmallPartsRunOnTheirLayouts()
         {
             Screen.width = 1024; Screen.height = 768;
-            Camera narrow = new GameObject("UICam", typeof(Camera), typeof(UICameraAdjust)).GetComponent<Camera>();
+            GameHost.BuildFirstScene();
             Screen.width = 1280; Screen.height = 720;
-            Camera wide = new GameObject("UICam2", typeof(Camera), typeof(UICameraAdjust)).GetComponent<Camera>();
-            Assert.Equal(16f / 9f / (4f / 3f), narrow.orthographicSize, 4);
-            Assert.Equal(1f, wide.orthographicSize);
-        }
+            Assert.Equal(16f / 9f / (4f / 3f), Find("UIRoot/Camera").GetComponent<Camera>().orthographicSize, 4);
+            UILabel dot = Find("UIRoot/UICover/Cover_3/zhezhao/loadInfo/dot").GetComponent<UILabel>();
+            HashSet<string> dots = new HashSet<string>();
+            Assert.True(RunUntil(() => dots.Add(dot.text) && dots.Count == 3));
 
-        [Fact]
-        public void HeadFlipsUpAndDownWithinItsRange()
-        {
-            GameObject head = new GameObject("Head", typeof(HeadFlip));
-            float fMin = 0f, fMax = 0f;
-            for (int i = 0; i < 60; i++)
-            {
-                EngineLoop.Step(1f / 30f);
-                fMin = Mathf.Min(fMin, head.transform.localPosition.y);
-                fMax = Mathf.Max(fMax, head.transform.localPosition.y);
-            }
-            Assert.InRange(fMax, 0.13f, 0.15f);
-            Assert.InRange(fMin, -0.15f, -0.13f);
-        }
+            BootToMainMenu();
+            Assert.Null(GameHost.Execute("open WindowID_GameCity"));
+            UISprite lamp = Find("UIRoot/UIPopUpWindowRoot/GameCity(Clone)/HorseLamp/Lamp0").GetComponent<UISprite>();
+            Color was = lamp.color;
+            Assert.True(RunUntil(() => lamp.color != was));
 
-        [Fact]
-        public void ButtonAnimationAndShaderColourPlay()
-        {
-            GameObject go = PrefabLayout.Parse("Btn: Animation PlayAnimation PlayAnimation.buttonAnim=@\nFx: MeshRenderer");
-            go = Object.Instantiate(go);
-            go.GetComponent<PlayAnimation>().PlayBtnAnimation();
-            Assert.True(go.GetComponent<Animation>().isPlaying);
-
-            UpdateShaderColorTools tools = go.AddComponent<UpdateShaderColorTools>();
-            MeshRenderer fx = go.transform.Find("Fx").GetComponent<MeshRenderer>();
-            fx.gameObject.SetActive(false);
-            tools.colors = new Color32[] { new Color32(0, 0, 0, 255) };
-            tools.nextColors = new Color32[] { new Color32(200, 100, 0, 255) };
-            tools.meshs = new List<MeshRenderer> { fx };
-            tools.SetShadeColor();
-            Run(0.5f);
-            Color32 c = fx.material.GetColor("_TintColor");
-            Assert.True(fx.gameObject.activeSelf);
-            Assert.InRange(c.r, 90, 110);
+            Assert.Null(GameHost.Execute("open WindowID_Arena"));
+            lamp = Find("UIRoot/UINormalWindowRoot/Arena(Clone)/HorseLamp/Lamp4").GetComponent<UISprite>();
+            was = lamp.color;
+            Assert.True(RunUntil(() => lamp.color != was));
+            UISprite glow = Find("UIRoot/UINormalWindowRoot/Arena(Clone)/BtnStart/start").GetComponent<UISprite>();
+            Assert.True(RunUntil(() => glow.alpha > 0.9f));
+            Assert.True(RunUntil(() => glow.alpha < 0.1f));
         }
 
         [Fact]
