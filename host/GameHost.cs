@@ -34,6 +34,15 @@ namespace Host
             }
         }
 
+        /// <summary>Runs the game as the Android player, with the stand-in of its Java activity.</summary>
+        public static Android.GameActivity UseAndroid()
+        {
+            Application.platform = RuntimePlatform.Android;
+            Android.GameActivity activity = new Android.GameActivity();
+            com.unity3d.player.UnityPlayer.currentActivity = activity;
+            return activity;
+        }
+
         /// <summary>The roots the start scene holds: the connection, the global manager, the UI root and the cover.</summary>
         public static void BuildFirstScene()
         {

@@ -8,7 +8,7 @@ namespace Host
 {
     /// <summary>
     /// Starts the game: the stand-in server in this process on free ports (unless --server HOST:PORT names one; --location
-    /// LAT,LON turns the location service on at that place),
+    /// LAT,LON turns the location service on at that place; --android runs it as the Android player),
     /// the first scene, then about 30 frames a second, carrying out the commands read from standard input or --script FILE.
     /// </summary>
     public static class Program
@@ -17,9 +17,12 @@ namespace Host
         {
             string strServer = null, strScript = null;
             string strSaveDir = Path.Combine(Path.GetTempPath(), "c5online");
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            bool bAndroid = false;
+            for (int i = 0; i < args.Length; i += 2)
             {
-                if (args[i] == "--server") strServer = args[i + 1];
+                if (args[i] == "--android") { bAndroid = true; i--; }
+                else if (i + 1 == args.Length) break;
+                else if (args[i] == "--server") strServer = args[i + 1];
                 else if (args[i] == "--script") strScript = args[i + 1];
                 else if (args[i] == "--location")
                 {
@@ -37,6 +40,8 @@ namespace Host
                 strServer = "127.0.0.1:" + server.HttpPort;
             }
             GameHost.Configure(strServer, strSaveDir);
+            if (bAndroid)
+                GameHost.UseAndroid();
             GameHost.BuildFirstScene();
 
             BlockingCollection<string> commands = new BlockingCollection<string>();

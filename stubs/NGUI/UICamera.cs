@@ -26,6 +26,9 @@ public class UICamera : MonoBehaviour
     public static bool Press(GameObject go, bool pressed)
     {
         if (pressed && !IsTouchable(go)) return false;
+        // on a phone the finger stays on the screen while pressed (Unity's mouse follows it)
+        if (Application.platform == RuntimePlatform.Android && pressed) Input.MouseButtons.Add(0);
+        else if (Application.platform == RuntimePlatform.Android) Input.MouseButtons.Remove(0);
         if (!pressed && (go == null || !go.activeInHierarchy)) return false;
         hoveredObject = go;
         Notify(go, "OnPress", pressed);
@@ -36,7 +39,7 @@ public class UICamera : MonoBehaviour
     public static bool Click(GameObject go)
     {
         if (!Press(go, true)) return false;
-        Notify(go, "OnPress", false);
+        Press(go, false);
         Notify(go, "OnClick", null);
         return true;
     }

@@ -40,8 +40,10 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
         public static LocationService location { get; private set; } = new LocationService();
-        public static int touchCount { get { return Touches.Count; } }
-        public static Touch GetTouch(int index) { return Touches[index]; }
+        public static int touchCount { get { return Finger() ? 1 : Touches.Count; } }
+        public static Touch GetTouch(int index) { return Finger() ? new Touch { position = mousePosition } : Touches[index]; }
+        // on the Android player with no touches fed, the held mouse button is the finger on the screen
+        static bool Finger() { return Touches.Count == 0 && MouseButtons.Contains(0) && Application.platform == RuntimePlatform.Android; }
         public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
         public static bool GetMouseButton(int button) { return MouseButtons.Contains(button); }
 

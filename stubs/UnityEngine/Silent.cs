@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the parts with no output here (rendering, audio, particles, animation, Android, IMGUI).
+// Stand-in for the Unity engine: the parts with no output here (rendering, audio, particles, animation, IMGUI) and the
+// Java calls of Android, handed to the stand-ins of stubs/Android.
 // They keep their state so that the game reads back what it set; nothing is drawn or played.
 using System;
 using System.Collections.Generic;
@@ -134,15 +135,32 @@ namespace UnityEngine
     }
 
 
-    /// <summary>Java calls happen only on Android; here every call does nothing and answers the default.</summary>
+    /// <summary>Java calls happen only on Android. A Java class is the stand-in type of the same full name (stubs/Android),
+    /// a Java object a stand-in derived from this class; a call runs the stand-in's method of that name and argument
+    /// count (a missing one throws, as Java does). A class with no stand-in does nothing and answers the default.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        readonly Type m_type;
+        public AndroidJavaObject(string className, params object[] args) { m_type = Type.GetType(className); }
+        protected AndroidJavaObject() { m_type = GetType(); }
+        public void Call(string methodName, params object[] args) { CallByName(this, methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return (T)(CallByName(this, methodName, args) ?? default(T)); }
+        public void CallStatic(string methodName, params object[] args) { CallByName(null, methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { return (T)(CallByName(null, methodName, args) ?? default(T)); }
+        public T GetStatic<T>(string fieldName)
+        {
+            System.Reflection.FieldInfo f = m_type == null ? null : m_type.GetField(fieldName);
+            return f == null ? default(T) : (T)f.GetValue(null);
+        }
+        protected virtual object CallByName(object target, string methodName, object[] args)
+        {
+            if (m_type == null)
+                return null;
+            System.Reflection.MethodInfo m = Array.Find(m_type.GetMethods(), x => x.Name == methodName && x.IsStatic == (target == null) && x.GetParameters().Length == args.Length);
+            if (m == null)
+                throw new MissingMethodException(m_type.FullName, methodName);
+            return m.Invoke(target, args);
+        }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using Host;
@@ -36,6 +37,10 @@ namespace Game.Tests
             BundleManager.isStartDown = false;
             BundleManager.bundleList.Clear();
             PathologicalGames.PoolManager.Pools.Clear();
+            // the Windows player; the cover keeps the Android activity it found in statics of its own
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            foreach (string strField in new[] { "unityAndroidJavaClass", "unityAndroidActivity" })
+                typeof(UICover).GetField(strField, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>Runs a frame, then more until the condition holds (the server answers in real time); false after the timeout.</summary>
