@@ -53,7 +53,8 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>After the login: the activity toggles 11143, the online-time coins 11145, the recharge state 15001.</summary>
+        /// <summary>After the login: the activity toggles 11143, the online-time coins 11145, the recharge state 15001, whether
+        /// the first-charge package was bought 15005.</summary>
         void PushActivities(Session pSession)
         {
             PlayerState p = m_pServer.State;
@@ -78,6 +79,7 @@ namespace GameServer
             }
             pSession.Send(11145, OnLineState(p));
             pSession.Send(15001, RechargeState(p));
+            pSession.Send(15005, new byte[] { (byte)(p.Recharge.FirstPackageBought ? 1 : 0) });
         }
 
         /// <summary>11145: more to come, the index of the next, the seconds until it is ready, the coins of each.</summary>
@@ -241,6 +243,7 @@ namespace GameServer
                 for (int i = 0; i < pIds.Length; i++)
                     eChanged |= p.Give(int.Parse(pIds[i]), int.Parse(pNums[i]));
                 pSession.Send(15001, RechargeState(p));
+            pSession.Send(15005, new byte[] { (byte)(p.Recharge.FirstPackageBought ? 1 : 0) });
                 pSession.Send(11029, Records.AssetsChanged(p, eChanged));
             }
             pSession.Send(15003, new byte[] { (byte)(bOk ? 1 : 0), (byte)nType });

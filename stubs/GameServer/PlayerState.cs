@@ -40,8 +40,9 @@ namespace GameServer
     /// <summary>Online-time coins: the rewards in order, how many are taken, the wait after each, when the next is ready (unix seconds).</summary>
     public class OnLine { public List<int> Rewards = new List<int>(); public int Taken, Wait; public long ReadyAt; }
 
-    /// <summary>Recharge rewards: the cumulative sum (fen) and the ActivityRecharge ids fetched or fetchable.</summary>
-    public class Recharge { public int Total; public List<int> CumulativeFetched = new List<int>(), SingleFetched = new List<int>(), SingleCanGet = new List<int>(); }
+    /// <summary>Recharge rewards: the cumulative sum (fen) and the ActivityRecharge ids fetched or fetchable; whether the
+    /// first-charge package was bought.</summary>
+    public class Recharge { public int Total; public List<int> CumulativeFetched = new List<int>(), SingleFetched = new List<int>(), SingleCanGet = new List<int>(); public bool FirstPackageBought; }
 
     /// <summary>An exchange code the server knows and what it gives; a code gives once.</summary>
     public class Coupon { public string Code; public List<IdCnt> Rewards = new List<IdCnt>(); public bool Used; }

@@ -6,14 +6,15 @@ namespace Game.Tests
     {
         const string POPUP = "UIRoot/UIPopUpWindowRoot/";
 
-        // J34: a new player opening the profile gets the skill tutorial (step 8 not passed); its button closes it
-        // and the step is passed on the server
+        // J34: the main menu leads a player without step 8 to the profile, which shows the skill tutorial; its button
+        // closes it and the step is passed on the server
         [Fact]
         public void ProfileGuideShowsSkillTutorialAndPassesStep()
         {
             m_pServer.State.GuideFlags.Remove(8);
             BootToMainMenu();
-            Assert.Null(Host.GameHost.Execute("open WindowID_PlayerInfo"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachSkillUnLock(Clone)/btnMain") != null));
+            Assert.Null(Click(POPUP + "TeachSkillUnLock(Clone)/btnMain"));
             Assert.True(RunUntil(() => Find(POPUP + "TeachSkillUnLock1(Clone)/btnMain") != null));
             Assert.True(FishGuideFlg.isDoGuide);
             Assert.Equal("这里可以查看你的技能，技能越强比赛收益越大哦！",
@@ -26,14 +27,15 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // the lottery tutorial (step 10 not passed) shows over the lottery window; its button draws the platinum
-        // lottery, and the draw passes the step
+        // the main menu leads a player without step 10 to the lottery, where its tutorial shows; its button draws the
+        // platinum lottery, and the draw passes the step
         [Fact]
         public void LotteryGuideDrawsThroughItsButton()
         {
             m_pServer.State.GuideFlags.Remove(10);
             BootToMainMenu();
-            Assert.Null(Host.GameHost.Execute("open WindowID_Lottory"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachGameFail(Clone)/btnMain") != null));
+            Assert.Null(Click(POPUP + "TeachGameFail(Clone)/btnMain"));
             Assert.True(RunUntil(() => Find(POPUP + "TeachGameFail1(Clone)/btnMain") != null));
             Assert.Equal("点击抽奖吧！", Find(POPUP + "TeachGameFail1(Clone)/content").GetComponent<UILabel>().text);
 

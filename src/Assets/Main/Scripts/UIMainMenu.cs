@@ -1,3 +1,5 @@
+using System;
+using APP;
 using TinyFrameWork;
 using UnityEngine;
 
@@ -7,6 +9,10 @@ public class UIMainMenu : UIBaseWindow
     public static UIMainMenu instance;
     public UIButton onLineRewardButton;
     public GameObject chatRedDot;
+    public UIButton chatButton;
+    public UIButton firstPackageButton;
+    public UIGrid buttonGrid;   //the buttons of table EventControl, each with its ResourceId as sprite, after the online reward
+    public UIGrid windowGrid;   //a plain button for each other window reached from here
 
     public override void InitWindowOnAwake()
     {
@@ -14,6 +20,33 @@ public class UIMainMenu : UIBaseWindow
         windowID = WindowID.WindowID_MainMenu;
         base.InitWindowOnAwake();
         InitWindowData();
+
+        //each button of the two grids is named after the window it opens
+        foreach (UIGrid grid in new UIGrid[] { buttonGrid, windowGrid })
+        {
+            foreach (Transform button in grid.transform)
+            {
+                if (button != onLineRewardButton.transform)
+                    UIEventListener.Get(button.gameObject).onClick = OnWindowButton;
+            }
+        }
+        UIEventListener.Get(onLineRewardButton.gameObject).onClick = (GameObject a) =>
+        {
+            UIActivity activity = UIManager.GetInstance().ShowWindow(WindowID.WindowID_Activity) as UIActivity;
+            activity.Toggles[0].value = true;
+        };
+        UIEventListener.Get(chatButton.gameObject).onClick = (GameObject a) =>
+        {
+            chatRedDot.SetActive(false);
+            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Chat);
+        };
+        UIEventListener.Get(firstPackageButton.gameObject).onClick = (GameObject a) =>
+        {
+            UIActivityPackage package = UIManager.GetInstance().ShowWindow(WindowID.WindowID_ActivityPackage) as UIActivityPackage;
+            package.ShowPackage(Array.Find(AppConfig.g_pInfo.GetStoreCfg(3), (ChargeItem p) => p.strPaySDKProductType.Contains("shouchong")));
+        };
+        NetConnection.g_pInstance.IUpdateFirstPackage += OnUpdateFirstPackage;
+        ShowTableButtons();
     }
 
     public override void InitWindowData()
@@ -24,11 +57,96 @@ public class UIMainMenu : UIBaseWindow
         windowData.colliderMode = UIWindowColliderMode.None;
     }
 
-    // the top bar stands over the lobby windows opened from here
+    void OnDestroy()
+    {
+        if (NetConnection.g_pInstance != null)
+        {
+            NetConnection.g_pInstance.IUpdateFirstPackage -= OnUpdateFirstPackage;
+            NetConnection.g_pInstance.onUpdateGuideStep -= g_pInstance_onUpdateGuideStep;
+        }
+    }
+
+    // the top bar stands over the lobby windows opened from here, with the return button that the arena and the garage
+    // hide (they are left through the race, which ends here)
     public override void ShowWindow()
     {
         base.ShowWindow();
         UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar);
+        UITopBar.Instance.changeButtonReturnState(true);
+        onLineRewardButton.gameObject.SetActive(AppConfig.g_pInfo.onLineRewardIsOver);
+        buttonGrid.repositionNow = true;
+        OnUpdateFirstPackage(AppConfig.g_pInfo.IsBuyFirstPackage);
+
+        NetConnection.g_pInstance.onUpdateGuideStep += g_pInstance_onUpdateGuideStep;
+        NetConnection.g_pInstance.GetFromSrvGuideFlg();
+    }
+
+    public override void HideWindow(Action action = null)
+    {
+        NetConnection.g_pInstance.onUpdateGuideStep -= g_pInstance_onUpdateGuideStep;
+        base.HideWindow(action);
+    }
+
+    void OnWindowButton(GameObject go)
+    {
+        UIManager.GetInstance().ShowWindow((WindowID)Enum.Parse(typeof(WindowID), "WindowID_" + go.name));
+    }
+
+    // the table's buttons in their display order; those not open are hidden
+    void ShowTableButtons()
+    {
+        if (AppConfig.g_pInfo.BtnPosItems == null)
+            return;
+        UIMainBtnPosData[] items = (UIMainBtnPosData[])AppConfig.g_pInfo.BtnPosItems.Clone();
+        Array.Sort(items, (UIMainBtnPosData a, UIMainBtnPosData b) => a.DisPlayOrder.CompareTo(b.DisPlayOrder));
+        int nIndex = 1;     //after the online reward button
+        foreach (UIMainBtnPosData item in items)
+        {
+            foreach (Transform button in buttonGrid.transform)
+            {
+                UISprite sprite = button.GetComponent<UISprite>();
+                if (sprite != null && sprite.spriteName == item.ResourceId)
+                {
+                    button.gameObject.SetActive(item.IsShow);
+                    button.SetSiblingIndex(nIndex++);
+                    break;
+                }
+            }
+        }
+        buttonGrid.Reposition();
+    }
+
+    // the first-charge package is offered while it is open and not bought
+    void OnUpdateFirstPackage(bool bBought)
+    {
+        firstPackageButton.gameObject.SetActive(AppConfig.g_pInfo.IsOpenFirstPackage && !bBought);
+    }
+
+    // the guide of the first step not done, in the order the steps need each other: the first race (step 0 is sent
+    // when it ends), unlocking a kart (1), the skills (8), upgrading the kart (6), the lottery (10), a component (12),
+    // the friends (17)
+    void g_pInstance_onUpdateGuideStep(bool isGuideBack)
+    {
+        if (!isGuideBack)
+            return;
+        AppConfig pApp = AppConfig.g_pInfo;
+        WindowID id = WindowID.WindowID_Invaild;
+        if (!pApp.IsFishGuideFlgExist(0))
+            id = WindowID.WindowID_TeachMainMneu;
+        else if (!pApp.IsFishGuideFlgExist(1))
+            id = WindowID.WindowID_TeachMainMneu2;
+        else if (!pApp.IsFishGuideFlgExist(8))
+            id = WindowID.WindowID_TeachSkillUnLock;
+        else if (!pApp.IsFishGuideFlgExist(6) && pApp.GetSelectedKartInfo().IsUpgradeable())
+            id = WindowID.WindowID_TeachUpgradeCar1;
+        else if (!pApp.IsFishGuideFlgExist(10))
+            id = WindowID.WindowID_TeachGameFail;
+        else if (!pApp.IsFishGuideFlgExist(12))
+            id = WindowID.WindowID_TeachUpgradeComponent;
+        else if (!pApp.IsFishGuideFlgExist(17))
+            id = WindowID.WindowID_TeachFriendFirst;
+        if (id != WindowID.WindowID_Invaild)
+            UIManager.GetInstance().ShowWindow(id);
     }
 
     /// <summary>A chat message came: the chat button shows its dot.</summary>
