@@ -2,11 +2,10 @@ using UnityEngine;
 using TinyFrameWork;
 
 /// <summary>The waiting spinner: a request shows it, its answer hides it (the reasons only name the callers, which
-/// name the show and the hide apart); made from its prefab on first use.</summary>
+/// name the show and the hide apart, and are not shown); made from its prefab on first use.</summary>
 public class UIConnectionWaiting : MonoBehaviour
 {
     private static UIConnectionWaiting instance;
-    public UILabel label;
 
     public static UIConnectionWaiting Instance
     {
@@ -38,8 +37,6 @@ public class UIConnectionWaiting : MonoBehaviour
 
     public void Show(string strReason)
     {
-        if (label != null)
-            label.text = strReason;
         NGUITools.SetActive(gameObject, true);
     }
 
