@@ -112,6 +112,7 @@ namespace Game.Tests
             FreshProcess();
             GameHost.BuildFirstScene();
             Assert.True(RunUntil(MainMenuShown));
+            Assert.False(AudioManager.GetInstance.onMusic);
             Assert.False(AppConfig.g_pInfo.IsMusicOn());
             Assert.True(AppConfig.g_pInfo.IsEffectOn());
             Assert.False(AppConfig.g_pInfo.IsVibratoOn());

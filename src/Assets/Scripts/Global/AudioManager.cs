@@ -31,9 +31,12 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    /// <summary>Gives every clip the game names a (silent) clip, and the npc voices up to the highest id used.</summary>
+    /// <summary>Gives every clip the game names a (silent) clip, and the npc voices up to the highest id used; takes the
+    /// saved music and sound switches.</summary>
     public void Initialize()
     {
+        onMusic = APP.AppConfig.g_pInfo.IsMusicOn();
+        onSound = APP.AppConfig.g_pInfo.IsEffectOn();
         foreach (FieldInfo f in GetType().GetFields())
         {
             if (f.FieldType == typeof(AudioClip) && f.GetValue(this) == null)
