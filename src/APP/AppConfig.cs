@@ -284,6 +284,7 @@ namespace APP
 
         //在线配置项
         public int onLineNeedTime;
+        public float onLineUpdateTime;      //Time.time when onLineNeedTime came
         public int onLineCanGetRewardIndex;
         public bool onLineRewardIsOver;
         public List<int> onLineRewardList = new List<int>();

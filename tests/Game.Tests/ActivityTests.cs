@@ -63,6 +63,16 @@ namespace Game.Tests
             Assert.Null(Find("UIRoot/UIConnectionWaiting(Clone)"));
         }
 
+        // J09: a reward waited for turns ready on the page when its wait is over
+        [Fact]
+        public void OnLineRewardTurnsReadyWhenItsWaitIsOver()
+        {
+            m_pServer.State.OnLine.ReadyAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 2;
+            OpenPage("OnLine");
+            Assert.Equal("未达成", Text(ACT + "OnLinePage/Grid/OnLineItem0/State"));
+            Assert.True(RunUntil(() => Text(ACT + "OnLinePage/Grid/OnLineItem0/State") == "可领取", 5f));
+        }
+
         // J08: a cumulative reward reached is collected once: the popup shows it, the coins rise, the row turns to collected
         [Fact]
         public void CumulativeRechargeRewardIsCollectedOnce()

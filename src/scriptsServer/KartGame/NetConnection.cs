@@ -4471,6 +4471,7 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
                         AppConfig.g_pInfo.onLineRewardIsOver = bOver;
                         AppConfig.g_pInfo.onLineCanGetRewardIndex = nCanGetIndex;
                         AppConfig.g_pInfo.onLineNeedTime = nNeedTime;
+                        AppConfig.g_pInfo.onLineUpdateTime = Time.time;
                     }
                 }
                 break;

@@ -20,6 +20,7 @@ public class UIActivity : UIBaseWindow
     public UIGrid onLineGrid;       //its first child is the template of an online reward
     public UIButton onLineGetButton;
     public UIButton shopButton;
+    private bool m_bOnLineWaiting;  //the next online reward shows 未达成 until its wait is over
 
     public override void InitWindowOnAwake()
     {
@@ -79,6 +80,21 @@ public class UIActivity : UIBaseWindow
         }
     }
 
+    void Update()
+    {
+        if (m_bOnLineWaiting && Pages[PAGE_ONLINE].activeSelf && OnLineTimeLeft() <= 0)
+        {
+            ShowOnLineReward();
+        }
+    }
+
+    //the wait of the last update, counted down since it came
+    static int OnLineTimeLeft()
+    {
+        AppConfig pApp = AppConfig.g_pInfo;
+        return Mathf.CeilToInt(pApp.onLineNeedTime - (Time.time - pApp.onLineUpdateTime));
+    }
+
     void OnToggle()
     {
         if (UIToggle.current.value)
@@ -117,6 +133,7 @@ public class UIActivity : UIBaseWindow
         Transform grid = onLineGrid.transform;
         Transform template = grid.GetChild(0);
         template.gameObject.SetActive(false);
+        m_bOnLineWaiting = false;
         for (int i = 0; i < pApp.onLineRewardList.Count; i++)
         {
             Transform item = i + 1 < grid.childCount ? grid.GetChild(i + 1) : Instantiate(template, grid);
@@ -127,9 +144,13 @@ public class UIActivity : UIBaseWindow
             {
                 nState = 0;
             }
-            else if (i == pApp.onLineCanGetRewardIndex && pApp.onLineNeedTime <= 0)
+            else if (i == pApp.onLineCanGetRewardIndex && OnLineTimeLeft() <= 0)
             {
                 nState = 1;
+            }
+            else if (i == pApp.onLineCanGetRewardIndex)
+            {
+                m_bOnLineWaiting = true;
             }
             item.GetComponent<UIOnLineRewardItem>().OnSetOnLineRewardItemData(nState, pApp.onLineRewardList[i]);
         }
