@@ -136,15 +136,15 @@ namespace Host
                     return UICamera.Press(Find(strArg), parts[0] == "press") ? null : "cannot press " + strArg;
                 case "type":
                     {
-                        if (parts.Length < 3)
-                            return "usage: type PATH TEXT";
+                        if (parts.Length < 2)
+                            return "usage: type PATH [TEXT]";
                         GameObject go = Find(parts[1]);
                         UIInput input = go != null ? go.GetComponent<UIInput>() : null;
                         if (input == null)
                             return "no input at " + parts[1];
                         UICamera.Click(go);
                         input.value = "";
-                        input.Insert(parts[2]);
+                        input.Insert(parts.Length > 2 ? parts[2] : "");
                         input.Submit();
                         return null;
                     }
@@ -189,7 +189,7 @@ namespace Host
                     Application.Quit();
                     return null;
                 default:
-                    return "commands: screen, click PATH, press PATH, release PATH, drag PATH DX DY, type PATH TEXT, open WindowID_X, camera [TEXT], wait SECONDS, quit";
+                    return "commands: screen, click PATH, press PATH, release PATH, drag PATH DX DY, type PATH [TEXT], open WindowID_X, camera [TEXT], wait SECONDS, quit";
             }
         }
     }
