@@ -124,9 +124,10 @@ public class UIMainMenu : UIBaseWindow
 
     // the guide of the first step not done, in the order the steps need each other: the first race (step 0 is sent
     // when it ends), unlocking a kart (1), the skills (8), upgrading the kart (6), the lottery (10), a component (12),
-    // the friends (17)
+    // the friends (17); once for each showing, as the pop-ups shown over the menu ask again
     void g_pInstance_onUpdateGuideStep(bool isGuideBack)
     {
+        NetConnection.g_pInstance.onUpdateGuideStep -= g_pInstance_onUpdateGuideStep;
         if (!isGuideBack)
             return;
         AppConfig pApp = AppConfig.g_pInfo;
