@@ -77,6 +77,7 @@ public class UIMainMenu : UIBaseWindow
         buttonGrid.repositionNow = true;
         OnUpdateFirstPackage(AppConfig.g_pInfo.IsBuyFirstPackage);
 
+        NetConnection.g_pInstance.onUpdateGuideStep -= g_pInstance_onUpdateGuideStep;
         NetConnection.g_pInstance.onUpdateGuideStep += g_pInstance_onUpdateGuideStep;
         NetConnection.g_pInstance.GetFromSrvGuideFlg();
     }
