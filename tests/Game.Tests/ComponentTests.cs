@@ -30,8 +30,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(strPath) != null));
         }
 
-        // J26: the engine's upgrade spends its cost, shows the result and comes back to the upgraded engine; the next
-        // upgrade lacks a material and sends nothing
+        // J26: the engine's upgrade spends its cost, shows the result (the speed before and after this upgrade) and comes
+        // back to the upgraded engine; the next upgrade lacks a material and sends nothing
         [Fact]
         public void UpgradingTheEngineSpendsItsCostAndShowsTheResult()
         {
@@ -44,6 +44,8 @@ namespace Game.Tests
             Assert.Null(Click(UPGRADE + "btnUpgrade"));
             Assert.True(RunUntil(() => Find("UIRoot/UIPopUpWindowRoot/UIUpgradeResult(Clone)/coniniu-Label") != null));
             Assert.Equal("强化成功！", Label("UIRoot/UIPopUpWindowRoot/UIUpgradeResult(Clone)/coniniu-Label"));
+            Assert.Equal("3.6", Label("UIRoot/UIPopUpWindowRoot/UIUpgradeResult(Clone)/upitem/item0/speedbefore"));
+            Assert.Equal("5.4km/h", Label("UIRoot/UIPopUpWindowRoot/UIUpgradeResult(Clone)/upitem/item0/speedafter"));
             Assert.Equal("白色引擎+1", Label(UPGRADE + "btnIcon/intro-Label"));
             Assert.Equal(2, AppConfig.g_pInfo.GetMaterialCount(300001));
             Assert.Equal(nCoins - 500, AppConfig.g_pInfo.CoinCnt);

@@ -386,9 +386,9 @@ namespace TinyFrameWork
 
                 if (bOk == true)
                 {
-                    ConponentUpgrade();
                     UIUpgradeResult result = UIManager.GetInstance().ShowWindow(WindowID.WindowID_UIUpgradeResult) as UIUpgradeResult;
                     result.SetComponentType(componentType, pComponent);
+                    ConponentUpgrade();
                 }
                 else
                 {
