@@ -28,7 +28,21 @@ namespace GameServer
         void Relay(Session pSession, MemoryStream_LittleEndian pRequest, string strRole, short nMsgId, string strSender)
         {
             byte[] pRelayed = Relayed(pRequest, strSender);
+            if (pRelayed[0] == 1) SpendVoiceTalk(pSession);
             m_pServer.Push(strRole, nMsgId, pRelayed, pRelayed[0] == 0 ? null : pSession);
+        }
+
+        /// <summary>A voice message spends a free voice talk; with none left it costs the 500 coins the client checks for
+        /// and shows. 11092 (and 11029 for the coins) go back to the sender.</summary>
+        void SpendVoiceTalk(Session pSession)
+        {
+            PlayerState p = m_pServer.State;
+            if (p.FreeAudioTalks-- <= 0)
+            {
+                p.Money.Coins -= 500;
+                pSession.Send(11029, Records.AssetsChanged(p, Records.Changed.None));
+            }
+            PushFriendship(pSession);
         }
 
         /// <summary>The world chat of the lobby → 11003 to everyone in the lobby, under the sender's nickname.</summary>

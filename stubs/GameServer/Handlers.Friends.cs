@@ -14,6 +14,8 @@ namespace GameServer
     {
         const int MAIL_FRIEND_REQUEST = 1, MAIL_FLOWER = 3;
         const string FRIEND_PK_ARENA = "c5_haoyoupk";
+        /// <summary>The game's own account, the friend the friend guide makes (UITeachFriendThird, UITeachFriendForth).</summary>
+        const string GUIDE_FRIEND = "c5admin";
 
         // the connections the friend mails went to
         readonly HashSet<Session> m_setMailedSessions = new HashSet<Session>();
@@ -29,6 +31,10 @@ namespace GameServer
             Register(11090, FriendTalk);
             Register(11106, NearPlayers);
             Register(11108, InterestPlayers);
+            Register(11093, FriendGuideRequest);
+            Register(11095, FriendGuideAccept);
+            Register(11097, FriendGuideFlower);
+            m_lstLoginPushes.Add(PushFriendship);
         }
 
         OtherPlayer FindPlayer(string strId)
@@ -100,6 +106,49 @@ namespace GameServer
                 }
                 return ms.ToArray();
             }
+        }
+
+        /// <summary>11092 [free voice talks, friendship, activation]: after the login and after each change.</summary>
+        void PushFriendship(Session pSession)
+        {
+            PlayerState p = m_pServer.State;
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteInt(p.FreeAudioTalks); ms.WriteInt(p.Friendship); ms.WriteInt(p.Activation);
+                pSession.Send(11092, ms.ToArray());
+            }
+        }
+
+        /// <summary>11093, the friend guide's first step: c5admin asks to be friends; the friend mails (11084) follow, for
+        /// the guide's next window looks for his.</summary>
+        void FriendGuideRequest(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            PlayerState p = m_pServer.State;
+            if (FindPlayer(GUIDE_FRIEND) == null)
+                p.Players.Add(new OtherPlayer { UserId = GUIDE_FRIEND, Nickname = "C5小助手", Level = 1, Icon = 1, State = -2 });
+            if (!p.Friends.Contains(GUIDE_FRIEND))
+                p.FriendMails.Add(new FriendMail { Type = MAIL_FRIEND_REQUEST, SenderId = GUIDE_FRIEND, Content = "想加你为好友，一起比赛吧！" });
+            m_setMailedSessions.Add(pSession);
+            pSession.Send(11084, FriendMails());
+        }
+
+        /// <summary>11095 [friend id], the friend guide's third step: his request is taken, he is a friend (no answer; the
+        /// client asks for the list next).</summary>
+        void FriendGuideAccept(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            string strId = pRequest.ReadUTF8String();
+            PlayerState p = m_pServer.State;
+            p.FriendMails.FindAll(m => m.Type == MAIL_FRIEND_REQUEST && m.SenderId == strId).ForEach(m => m.Handled = true);
+            if (!p.Friends.Contains(strId) && FindPlayer(strId) != null)
+                p.Friends.Add(strId);
+        }
+
+        /// <summary>11097, the friend guide's fourth step: a flower goes to c5admin (no answer; the client asks for the list,
+        /// where his flower is no longer postable).</summary>
+        void FriendGuideFlower(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            if (!m_pServer.State.FlowersSent.Contains(GUIDE_FRIEND))
+                m_pServer.State.FlowersSent.Add(GUIDE_FRIEND);
         }
 
         /// <summary>11065 [id] → 11081, the request sent or why not.</summary>

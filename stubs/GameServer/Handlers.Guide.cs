@@ -6,10 +6,11 @@ namespace GameServer
         void RegisterGuide()
         {
             Register(11051, SetGuideFlag);
+            Register(3004, SetGuideFlag);
             Register(11055, GetGuideFlags);
         }
 
-        /// <summary>11051 [int step]: the step is passed.</summary>
+        /// <summary>11051 [int step], or 3004 [int step] on the game server for the race's steps: the step is passed.</summary>
         void SetGuideFlag(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             int nFlg = pRequest.ReadInt();

@@ -115,10 +115,21 @@ namespace GameServer
                 foreach (ArenaItem a in lst)
                 {
                     ms.WriteUTF8String(a.strMatchMode);
-                    ms.WriteInt(100 + 37 * a.GetID());
+                    ms.WriteInt(OnlineIn(a.strMatchMode));
                 }
                 pSession.Send(11060, ms.ToArray());
             }
+        }
+
+        /// <summary>How many race in a mode now: the racers of the server's room of it while it matches or races, and the
+        /// seed's players online in it.</summary>
+        int OnlineIn(string strMode)
+        {
+            int nCnt = m_pServer.State.Players.FindAll(o => o.State != 0 && o.Arena == strMode).Count;
+            RaceRoom pRoom = Room;
+            if (pRoom != null && pRoom.Arena.strMatchMode == strMode && !pRoom.Canceled && !pRoom.Ended)
+                nCnt += pRoom.Racers.Count;
+            return nCnt;
         }
 
         // ---- match server ----
@@ -135,7 +146,7 @@ namespace GameServer
             MatchedRacerInfo pMe = MatchedRacerInfo.Parse(pRequest);
             ArenaItem pArena = Array.Find(Arenas(), a => a.strMatchMode == strArena);
             PlayerState p = m_pServer.State;
-            string strError = pArena == null ? "比赛场未开放" : p.Money.Coins < pArena.enterKey.nCnt ? "金币不足" : null;
+            string strError = pArena == null ? "比赛场未开放" : p.Money.Coins < pArena.enterCoinCnt ? "金币不足" : null;
             if (strError != null)
             {
                 using (var ms = new MemoryStream_LittleEndian())
@@ -161,7 +172,7 @@ namespace GameServer
                 {
                     if (pRoom.Canceled || Room != pRoom)
                         return;
-                    p.Money.Coins -= pArena.enterKey.nCnt;
+                    p.Money.Coins -= pArena.enterCoinCnt;
                     int nArena = pArena.GetID() - 1;
                     if (nArena < p.ArenaEnterCounts.Count)
                         p.ArenaEnterCounts[nArena]++;
@@ -336,7 +347,7 @@ namespace GameServer
                 if (!lstOrder.Contains(r)) lstOrder.Add(r);
 
             PlayerState p = m_pServer.State;
-            int nFee = pRoom.Arena.enterKey.nCnt;
+            int nFee = pRoom.Arena.enterCoinCnt;
             using (var ms = new MemoryStream_LittleEndian())
             {
                 ms.WriteInt(lstOrder.Count);

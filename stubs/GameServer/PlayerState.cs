@@ -31,8 +31,9 @@ namespace GameServer
     public class Achievement { public int Id; public int Progress; public bool Taken; }
 
     /// <summary>Another player: a friend or a leaderboard entry, with a score per board (xunhuisai, gold, pow, ticket);
-    /// online state (0 offline, -2 online, -1 in a race), races finished, win rate %, and where he is (0,0 = unknown).</summary>
-    public class OtherPlayer { public string UserId, Nickname, Region; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); public int State, Completed, WinRate, Friendship; public double Lat, Lon; }
+    /// online state (0 offline, -2 online, -1 in a race) and the arena he races in, races finished, win rate %, and where
+    /// he is (0,0 = unknown).</summary>
+    public class OtherPlayer { public string UserId, Nickname, Region, Arena; public int Level, Icon; public Dictionary<string, int> Scores = new Dictionary<string, int>(); public int State, Completed, WinRate, Friendship; public double Lat, Lon; }
 
     /// <summary>An activity the 11143 push tells the client of: its type id, whether it is open, and its texts.</summary>
     public class Activity { public int TypeId; public string Name = "", OpenTime = "", CloseTime = "", Ext1 = "", Ext2 = "", Ext3 = ""; public bool Open; }
@@ -100,6 +101,9 @@ namespace GameServer
         public List<FriendMail> FriendMails = new List<FriendMail>();
         /// <summary>The friends given a flower today, and the players asked to be friends.</summary>
         public List<string> FlowersSent = new List<string>(), FriendRequestsSent = new List<string>();
+        /// <summary>Free voice messages left (below 0: that many paid ones sent), and the friendship and activation the
+        /// friend menu shows.</summary>
+        public int FreeAudioTalks, Friendship, Activation;
 
         /// <summary>Adds nCnt of an item, by the kind its id names; says which 11029 sections changed besides money.</summary>
         public Records.Changed Give(int nId, int nCnt)

@@ -26,11 +26,13 @@ namespace Game.Tests
             return null;
         }
 
-        // J20: the friends are listed, online first; a flower to one turns his row to "sent", and the server keeps it
-        // for the day: after a restart the row still says sent
+        // J20: my friendship and activation are the server's; the friends are listed, online first; a flower to one turns
+        // his row to "sent", and the server keeps it for the day: after a restart the row still says sent
         [Fact]
         public void AFlowerGoesOnceADay()
         {
+            Assert.Equal(m_pServer.State.Friendship.ToString(), Find(MENU + "Me/FriendNum").GetComponent<UILabel>().text);
+            Assert.Equal(m_pServer.State.Activation.ToString(), Find(MENU + "Me/ActiveRate").GetComponent<UILabel>().text);
             Assert.Equal("闪电", Find(SLOT + "0/NameLabel").GetComponent<UILabel>().text);
             Assert.Equal("在线", Find(SLOT + "0/OnLine").GetComponent<UILabel>().text);
             Assert.Equal("离线", Find(SLOT + "1/OnLine").GetComponent<UILabel>().text);

@@ -48,8 +48,9 @@ namespace Game.Tests
                 string.Join("; ", UnityEngine.Debug.Errors));
         }
 
-        // J28: the rookie room's card shows its fee and rules; starting matches a room that fills with the server's rivals,
-        // a rival takes the bank, the fee is taken, the race scene loads with a kart for each racer and the countdown starts
+        // J28: the rookie room's card shows its fee, rules and who races in it; starting matches a room that fills with the
+        // server's rivals, a rival takes the bank, the fee shown is taken, the race scene loads with a kart for each racer
+        // and the countdown starts
         [Fact]
         public void MatchingARoomFillsItWithRivalsAndLoadsTheRace()
         {
@@ -58,6 +59,8 @@ namespace Game.Tests
             ChooseRoom(2);
             RunUntil(() => true);
             Assert.Equal("(需持有[FFFF00FF]100[-]金币方可进入)", Text(ARENA + "bottom/DwObj/NeedCoinLabel"));
+            Assert.Equal("300", Text(ARENA + "EnterMoney"));
+            Assert.Equal("当前在线人数：1", Text(ROOM + "#2/peoplenum"));
             Assert.Null(Click(ARENA + "bottom/DwObj/RuleButton"));
             Assert.Equal("比赛规则", Text(ARENA + "RuleObject/title"));
             Assert.StartsWith("1、本场匹配方式为2人、3人、4人随机自由匹配！\n2、本场单局需缴纳参赛费2000金币", Text(ARENA + "RuleObject/content"));
@@ -74,7 +77,7 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("CarEmpty/CarReal"));
             Assert.NotNull(GameObject.Find("player1"));
             Assert.True(RunUntil(() => Text(HUD + "CountDown") == "3"));
-            Assert.Equal(5000 - 100, m_pServer.State.Money.Coins);
+            Assert.Equal(5000 - 300, m_pServer.State.Money.Coins);
             Assert.Null(Find(MATCHING.TrimEnd('/')));
         }
 
@@ -231,6 +234,18 @@ namespace Game.Tests
             Assert.Null(Click(ARENA + "BtnStart"));
             Assert.True(RunUntil(() => InGameCtrl.Instance != null && InGameCtrl.Instance.isStartCountDown, 20));
             Assert.True(RunUntil(() => GameHost.Execute("screen").Contains("InGame(Clone)/CountDown = 3")));
+        }
+
+        // a full rookie room pays its winner the reward its window shows (the others' fees less 15%), and the player his
+        // own fee back besides when he wins
+        [Fact]
+        public void RookieRoomsWinnerGetsTheRewardTheWindowShows()
+        {
+            StartRace(2, 3);
+            Assert.True(RunUntil(() => Find(RESULT + "item0/hide/reward") != null, 90));
+            Assert.Equal("765", Text(RESULT + "item0/hide/reward"));
+            bool bWon = AppConfig.g_pInfo.pCurrentReward[0].strRacerID == m_pServer.State.UserId;
+            Assert.Equal(5000 - 300 + (bWon ? 765 + 300 : 0), m_pServer.State.Money.Coins);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -43,6 +44,52 @@ namespace Game.Tests
             Assert.Equal(0, m_pServer.State.LotteryFree[0]);
             Assert.True(RunUntil(() => m_pServer.State.GuideFlags.Contains(10)));
             Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        // the friend guide of a player without friends (steps 17, 18 not passed): its first step brings c5admin's friend
+        // request, the third takes it, the fourth sends him a flower; both steps are passed on the server
+        [Fact]
+        public void FriendGuideMakesC5adminAFriendAndSendsHimAFlower()
+        {
+            m_pServer.State.GuideFlags.RemoveAll(f => f == 17 || f == 18);
+            m_pServer.State.Friends.Clear();
+            BootToMainMenu();
+            Assert.Null(Host.GameHost.Execute("open WindowID_TeachFriendFirst"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachFriendFirst(Clone)/btnMain") != null));
+            Assert.Null(Click(POPUP + "TeachFriendFirst(Clone)/btnMain"));
+            Assert.True(RunUntil(() => APP.AppConfig.g_pInfo.m_lstFriendMail.Any(m => m.strSenderID == "c5admin")));
+            Assert.Null(Click(POPUP + "TeachFriendSecond(Clone)/btnMain"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachFriendThird(Clone)/btnMain") != null));
+
+            Assert.Null(Click(POPUP + "TeachFriendThird(Clone)/btnMain"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachFriendForth(Clone)/btnMain") != null));
+            Assert.Contains("c5admin", m_pServer.State.Friends);
+            Assert.Null(Click(POPUP + "TeachFriendForth(Clone)/btnMain"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachCommon(Clone)/btnMain") != null));
+            Assert.Contains("c5admin", m_pServer.State.FlowersSent);
+            Assert.True(RunUntil(() => m_pServer.State.GuideFlags.Contains(17) && m_pServer.State.GuideFlags.Contains(18)));
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        // the race's guide (step 9 not passed, the tornado skill on): the skill first cools down, then its popup asks to
+        // use it; the step goes to the game server, which keeps it with the lobby's steps
+        [Fact]
+        public void RaceGuideStepIsKeptByTheServer()
+        {
+            const string ARENA = "UIRoot/UINormalWindowRoot/Arena(Clone)/";
+            m_pServer.State.GuideFlags.Remove(9);
+            m_pServer.State.Skills.ForEach(s => s.Using = s.Id != 2);
+            m_pServer.Handlers.Rivals = 1;
+            BootToMainMenu();
+            Assert.Null(Host.GameHost.Execute("open WindowID_Arena"));
+            Assert.True(RunUntil(() => Find(ARENA + "BtnStart") != null));
+            Assert.Null(Click(ARENA + "item/scrollview/Grid/NewUIArenaRommItem(Clone)/background"));
+            Assert.Null(Click(ARENA + "BtnStart"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachPropInGame(Clone)/btnMain") != null, 40));
+            Assert.Equal("对准前方车辆使用【龙卷风】，可攻击对方", Find(POPUP + "TeachPropInGame(Clone)/QiPao/Label").GetComponent<UILabel>().text);
+            Assert.True(RunUntil(() => m_pServer.State.GuideFlags.Contains(9)));
+            Assert.Null(Click(POPUP + "TeachPropInGame(Clone)/btnMain"));
+            Assert.Null(Find(POPUP + "TeachPropInGame(Clone)/btnMain"));
         }
     }
 }
