@@ -96,7 +96,7 @@ namespace Game.Tests
             Run(0.5f);
             Assert.True(m_pServer.Handlers.Room.Canceled);
             Assert.Equal(5000, m_pServer.State.Money.Coins);
-            Assert.Null(InGameCtrl.Instance);
+            Assert.True(InGameCtrl.Instance == null);   // as Unity compares: none, or one destroyed with an earlier test's race
         }
 
         // short of the room's coins, starting offers the coin-exchange package instead of matching
