@@ -113,6 +113,22 @@ namespace Game.Tests
             Assert.Null(m_pServer.Handlers.Room);
         }
 
+        // the chosen room's rewards show as icons; holding one shows its name and use, letting go hides them
+        [Fact]
+        public void HoldingARewardIconShowsWhatItIs()
+        {
+            BootToMainMenu();
+            ChooseRoom(2);
+            RunUntil(() => true);
+            Assert.Equal(new[] { "bj_2_0", "lj_chilun", "Jinbi" }, Array.ConvertAll(new[] { 0, 1, 2 },
+                i => Find(ARENA + "bottom/DwObj/Reward" + i + "/icon").GetComponent<UISprite>().spriteName));
+            Assert.Null(GameHost.Execute("press " + ARENA + "bottom/DwObj/Reward0/bg"));
+            Assert.Equal("白色悬挂", Text(ARENA + "intropanel/name-Label"));
+            Assert.Equal("提升赛车性能的悬挂", Text(ARENA + "intropanel/intro-Label"));
+            Assert.Null(GameHost.Execute("release " + ARENA + "bottom/DwObj/Reward0/bg"));
+            Assert.Null(Find(ARENA + "intropanel"));
+        }
+
         // J32: after the countdown the player's kart drives the lap with the HUD's buttons (touch control switched on):
         // a press moves it one lane, the road's edge stops it; it crosses the finish and waits for the others
         [Fact]

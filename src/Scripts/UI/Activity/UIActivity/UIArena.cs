@@ -242,6 +242,7 @@ namespace TinyFrameWork
             intropanel = GameUtility.FindDeepChild(gameObject, "intropanel");
             lbIntroPanelName = GameUtility.FindDeepChild<UILabel>(gameObject, "intropanel/name-Label");
             lbIntroPanelDes = GameUtility.FindDeepChild<UILabel>(gameObject, "intropanel/intro-Label");
+            listArenaItem.AddRange(GetComponentsInChildren<UIArenaItem>(true));   //右边的奖励图标
             scrollView = GameUtility.FindDeepChild<UIScrollView>(gameObject, "item/scrollview");
 
             itemsGrid = GameUtility.FindDeepChild(gameObject, "item/scrollview/Grid");
@@ -429,6 +430,8 @@ namespace TinyFrameWork
             }
 
             curIndex = index;
+
+            FillItem();
 
             UpdateEnterCost(Items[index].enterKey.nCnt, Items[index].enterCoinCnt);
         }
