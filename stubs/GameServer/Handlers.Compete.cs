@@ -3,14 +3,25 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using APP;
 
 namespace GameServer
 {
     public partial class Handlers
     {
+        /// <summary>How long a competition takes to fill a sign-up's room with AI players.</summary>
+        public int JoinDelayMs = 3000;
+        /// <summary>How long the other rooms of a round take to finish after the player's.</summary>
+        public int RoundWaitMs = 2000;
+        /// <summary>The competition the player signed up for (one player).</summary>
+        public CompeteRoom Compete { get; private set; }
+
         void RegisterCompete()
         {
+            Register(1009, JoinMatch);
+            Register(1012, StartMatch);
+            Register(1013, CancelJoin);
             Register(11129, CompetitionOnlineNum);
             Register(11127, BountyRemainNum);
             Register(11125, EnterCondition);
@@ -180,6 +191,270 @@ namespace GameServer
             }
             if (bUnlocked)
                 pSession.Send(11029, Records.AssetsChanged(p, eChanged));
+        }
+
+        static void AddOnline(PlayerState p, string strId, int n)
+        {
+            int nNow;
+            p.Compete.Online.TryGetValue(strId, out nNow);
+            p.Compete.Online[strId] = nNow + n;
+        }
+
+        // the entry fee and a bounty's try of today: taken on joining (1), given back on cancelling (-1)
+        void PayEntry(ParentTableData pMatch, int nSign)
+        {
+            PlayerState p = m_pServer.State;
+            p.Give(int.Parse(pMatch.EntryConsumptionID), -nSign * int.Parse(pMatch.EntryConsumption));
+            if (pMatch is BountyData && p.Compete.BountyRemain.ContainsKey(pMatch.Id))
+                p.Compete.BountyRemain[pMatch.Id] -= nSign;
+        }
+
+        // the value of a place in a table cell: group g (in a points match the room's size less two), place i; 0 past its end
+        static int Cell(string[][] pGroups, int g, int i)
+        {
+            string[] pPlaces = pGroups[Math.Max(0, Math.Min(g, pGroups.Length - 1))];
+            return i < pPlaces.Length ? int.Parse(pPlaces[i]) : 0;
+        }
+
+        static string[][] Places(string[] pCells)
+        {
+            return Array.ConvertAll(pCells, c => c.Split(','));
+        }
+
+        // AI rivals of a competition's race: Rivals, none when it is below 0; at random one to three, one or two in a
+        // points match (its tables go by rooms of two and three)
+        int CompeteRivals(ParentTableData pMatch)
+        {
+            return Rivals != 0 ? Math.Max(Rivals, 0) : m_pRandom.Next(1, pMatch.MatchType == 3 ? 3 : 4);
+        }
+
+        // a race of the competition with the player and AI rivals: 1002 state 0 now; when it is full, pfnFull, then state 1
+        RaceRoom NewRace(Session pSession, ParentTableData pMatch, MatchedRacerInfo pMe, Action pfnFull)
+        {
+            RaceRoom pRoom = new RaceRoom { Id = "r" + DateTime.UtcNow.Ticks + "#ai", Match = pMatch };
+            pRoom.Racers.Add(pMe);
+            Room = pRoom;
+            pSession.Send(1002, RoomRecord(pRoom, 0));
+            int nRivals = CompeteRivals(pMatch);
+            for (int i = 0; i < nRivals; i++)
+                pRoom.Racers.Add(AIRacer(i + 1, pMe));
+            Task.Delay(MatchDelayMs).ContinueWith(t =>
+            {
+                lock (m_pServer.State)
+                {
+                    if (pRoom.Canceled || Room != pRoom)
+                        return;
+                    if (pfnFull != null)
+                        pfnFull();
+                    pSession.Send(1002, RoomRecord(pRoom, 1));
+                }
+            });
+            return pRoom;
+        }
+
+        /// <summary>
+        /// 1000 for a tour stage or the free bounty (sent to the match server as an arena's): 1001 [0][why] when no try is
+        /// left today or the fee isn't reached; else a race room, as an arena's; the fee and the try are taken when it is
+        /// full. False: no such competition.
+        /// </summary>
+        bool MatchCompete(Session pSession, string strId, MatchedRacerInfo pMe)
+        {
+            ParentTableData pMatch = Matches().Find(m => m.Id == strId);
+            if (pMatch == null)
+                return false;
+            PlayerState p = m_pServer.State;
+            int nTries;
+            string strError = null;
+            if (pMatch is BountyData && (!p.Compete.BountyRemain.TryGetValue(strId, out nTries) || nTries <= 0))
+                strError = "今日次数已用完，明天再来吧！";
+            else if (Amount(p, int.Parse(pMatch.EntryConsumptionID)) < int.Parse(pMatch.EntryConsumption))
+                strError = "余额不足";
+            if (strError != null)
+            {
+                using (var ms = new MemoryStream_LittleEndian())
+                {
+                    ms.WriteByte(0);
+                    ms.WriteUTF8String(strError);
+                    pSession.Send(1001, ms.ToArray());
+                }
+                return true;
+            }
+            RaceRoom pRoom = null;
+            pRoom = NewRace(pSession, pMatch, pMe, () =>
+            {
+                PayEntry(pMatch, 1);
+                AddOnline(p, strId, pRoom.Racers.Count);
+            });
+            return true;
+        }
+
+        byte[] Joined(CompeteRoom c)
+        {
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteUTF8String(c.Id);
+                ms.WriteInt(Math.Max(c.Match.MaxPlayerNum - c.Players, 0));
+                ms.WriteByte((byte)(c.Started ? 1 : 0));
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// 1009 [match id][the player as a racer] → 1010 [room][players still wanted][0]: the sign-up takes the fee and a
+        /// bounty's try (the 11029 push); a moment later AI players fill the room and the match starts → 1010 [room][0][1].
+        /// </summary>
+        void JoinMatch(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            pSession.Role = "match";
+            string strId = pRequest.ReadUTF8String();
+            MatchedRacerInfo pMe = MatchedRacerInfo.Parse(pRequest);
+            ParentTableData pMatch = Matches().Find(m => m.Id == strId);
+            if (pMatch == null)
+                return;
+            PlayerState p = m_pServer.State;
+            PayEntry(pMatch, 1);
+            CompeteRoom c = new CompeteRoom { Id = "c" + DateTime.UtcNow.Ticks, Match = pMatch, Me = pMe, Session = pSession, Players = 1 };
+            Compete = c;
+            AddOnline(p, strId, 1);
+            pSession.Send(1010, Joined(c));
+            pSession.Send(11029, Records.AssetsChanged(p, Records.Changed.None));
+            Task.Delay(JoinDelayMs).ContinueWith(t =>
+            {
+                lock (m_pServer.State)
+                {
+                    if (c.Canceled || Compete != c)
+                        return;
+                    int nMore = Math.Max(pMatch.MaxPlayerNum - c.Players, 0);
+                    AddOnline(p, strId, nMore);
+                    c.Players += nMore;
+                    c.Started = true;
+                    c.Session.Send(1010, Joined(c));
+                }
+            });
+        }
+
+        /// <summary>1013 [room] → 1014 [1]: the sign-up is cancelled, its fee and try given back; [0] once the match started.</summary>
+        void CancelJoin(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            string strRoom = pRequest.ReadUTF8String();
+            CompeteRoom c = Compete;
+            bool bCanceled = c != null && c.Id == strRoom && !c.Started;
+            if (bCanceled)
+            {
+                c.Canceled = true;
+                PayEntry(c.Match, -1);
+                AddOnline(m_pServer.State, c.Match.Id, -c.Players);
+            }
+            pSession.Send(1014, new byte[] { (byte)(bCanceled ? 1 : 0) });
+        }
+
+        /// <summary>1012 [user][room][round] → the round's race: a room with the player and AI rivals, as an arena's; its end is EndRound's 2035.</summary>
+        void StartMatch(Session pSession, MemoryStream_LittleEndian pRequest)
+        {
+            pSession.Role = "match";
+            pRequest.ReadUTF8String();
+            string strRoom = pRequest.ReadUTF8String();
+            CompeteRoom c = Compete;
+            if (c == null || c.Id != strRoom || !c.Started || c.Ended)
+                return;
+            c.Race = NewRace(pSession, c.Match, c.Me, null);
+        }
+
+        byte[] RoundEnd(CompeteRoom c, int nRound, List<MatchedRacerInfo> lstOrder, bool bEnd)
+        {
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteUTF8String(c.Id);
+                ms.WriteInt(nRound);
+                ms.WriteUTF8String(c.Match.Id);
+                ms.WriteInt(lstOrder.Count);
+                foreach (MatchedRacerInfo r in lstOrder)
+                    ms.WriteUTF8String(r.strRacerID);
+                ms.WriteByte((byte)(bEnd ? 1 : 0));
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The end of a competition's race (finish order). A round of a sign-up: 2035 [room][round][match][racers][0]; the
+        /// first (of fewer than four) or first two go on, and get 2035 … [1] when the round's other rooms are done; the
+        /// fourth round is the final: 2035 … [1], the place's rewards (its row of Rewards, ExpNum, PointNum) and a record.
+        /// A tour stage or the free bounty: 2016, each racer's rewards by the room's size and place; the tour points go
+        /// to the tour's board, a bounty's place to the records.
+        /// </summary>
+        void EndRound(RaceRoom pRoom, List<MatchedRacerInfo> lstOrder)
+        {
+            PlayerState p = m_pServer.State;
+            ParentTableData pMatch = pRoom.Match;
+            int nRank = lstOrder.FindIndex(r => r.strRacerID == p.UserId);
+            CompeteRoom c = Compete;
+            if (c == null || c.Race != pRoom)
+            {
+                EndPointsRace(pRoom, lstOrder, nRank);
+                return;
+            }
+            int nRound = ++c.Round;
+            bool bFinal = nRound > 3;
+            bool bOn = nRank < (lstOrder.Count < 4 ? 1 : 2);
+            pRoom.Game.Send(2035, RoundEnd(c, nRound, lstOrder, bFinal));
+            if (!bFinal && bOn)
+            {
+                Task.Delay(RoundWaitMs).ContinueWith(t =>
+                {
+                    lock (m_pServer.State) pRoom.Game.Send(2035, RoundEnd(c, nRound, lstOrder, true));
+                });
+                return;
+            }
+            c.Ended = true;
+            AddOnline(p, pMatch.Id, -c.Players);
+            if (!bFinal)
+                return;
+            if (nRank < pMatch.Rewards.Length)
+                for (int j = 0; j < pMatch.Rewards[nRank].Length; j++)
+                    p.Give(int.Parse(pMatch.RewardsId[nRank][j]), int.Parse(pMatch.Rewards[nRank][j]));
+            int g = pMatch.MatchType == 3 ? lstOrder.Count - 2 : nRank;
+            int i = pMatch.MatchType == 3 ? nRank : 0;
+            p.Exp += Cell(Places(pMatch.ExpNum), g, i);
+            p.GrowPoints += Cell(Places(pMatch.PointNum), g, i);
+            p.Compete.Records.Add(new MatchRecord { Id = pMatch.Id, Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm"), Rank = nRank });
+        }
+
+        // 2016 of a tour stage or the free bounty: [n] n × [racer][ms][points][coins][exp][points]
+        void EndPointsRace(RaceRoom pRoom, List<MatchedRacerInfo> lstOrder, int nRank)
+        {
+            PlayerState p = m_pServer.State;
+            ParentTableData pMatch = pRoom.Match;
+            int g = lstOrder.Count - 2;
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteInt(lstOrder.Count);
+                for (int i = 0; i < lstOrder.Count; i++)
+                {
+                    bool bFinished = i < pRoom.Finished.Count;
+                    int nCoins = bFinished ? Cell(pMatch.Rewards, g, i) : 0;
+                    int nExp = bFinished ? Cell(Places(pMatch.ExpNum), g, i) : 0;
+                    int nPoints = bFinished ? Cell(Places(pMatch.PointNum), g, i) : 0;
+                    ms.WriteUTF8String(lstOrder[i].strRacerID);
+                    ms.WriteInt(bFinished ? pRoom.Finished[i].Value : 0);
+                    ms.WriteInt(nPoints);
+                    ms.WriteInt(nCoins);
+                    ms.WriteInt(nExp);
+                    ms.WriteInt(nPoints);
+                }
+                pRoom.Game.Send(2016, ms.ToArray());
+            }
+            if (nRank < pRoom.Finished.Count)
+            {
+                p.Give(Cell(pMatch.RewardsId, g, nRank), Cell(pMatch.Rewards, g, nRank));
+                p.Exp += Cell(Places(pMatch.ExpNum), g, nRank);
+                if (pMatch is TourMatchData)
+                    p.Scores["xunhuisai"] = Score(p, "xunhuisai") + Cell(Places(pMatch.PointNum), g, nRank);
+                else
+                    p.GrowPoints += Cell(Places(pMatch.PointNum), g, nRank);
+            }
+            if (pMatch is BountyData)
+                p.Compete.Records.Add(new MatchRecord { Id = pMatch.Id, Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm"), Rank = nRank });
+            AddOnline(p, pMatch.Id, -lstOrder.Count);
         }
 
         /// <summary>A grand prix reward of GrandPrixAward: its id, the tickets it asks for and what it gives.</summary>

@@ -14,6 +14,8 @@ namespace GameServer
     {
         public string Id;
         public ArenaItem Arena;
+        /// <summary>Instead of an arena, the competition this race is a round of.</summary>
+        public ParentTableData Match;
         public List<MatchedRacerInfo> Racers = new List<MatchedRacerInfo>();
         public int MapId;
         public string Banker = string.Empty;
@@ -134,6 +136,8 @@ namespace GameServer
             string strArena = pRequest.ReadUTF8String();
             MatchedRacerInfo pMe = MatchedRacerInfo.Parse(pRequest);
             ArenaItem pArena = Array.Find(Arenas(), a => a.strMatchMode == strArena);
+            if (pArena == null && MatchCompete(pSession, strArena, pMe))
+                return;
             PlayerState p = m_pServer.State;
             string strError = pArena == null ? "比赛场未开放" : p.Money.Coins < pArena.enterKey.nCnt ? "金币不足" : null;
             if (strError != null)
@@ -194,7 +198,7 @@ namespace GameServer
             MatchedRoomInfo pInfo = new MatchedRoomInfo();
             pInfo.strRoomID = pRoom.Id;
             pInfo.strSrvEndPt = m_pServer.TcpEndPoint;
-            pInfo.strArenaID = pRoom.Arena.strMatchMode;
+            pInfo.strArenaID = pRoom.Arena != null ? pRoom.Arena.strMatchMode : pRoom.Match.Id;
             pInfo.pRacers = nState > 0 ? pRoom.Racers.ToArray() : new[] { pRoom.Racers[0] };
             using (var ms = new MemoryStream_LittleEndian())
             {
@@ -234,7 +238,7 @@ namespace GameServer
             Room.Game = pSession;
             Room.Started = true;
             MatchedRacerInfo pBanker = Room.Racers.Find(r => r.IsAI());
-            if (Room.Arena.IsArenaRaiseable() && pBanker != null)
+            if (Room.Arena != null && Room.Arena.IsArenaRaiseable() && pBanker != null)
             {
                 Room.Banker = pBanker.strRacerID;
                 pSession.Send(2032, new byte[0]);
@@ -334,6 +338,11 @@ namespace GameServer
                 lstOrder.Add(pRoom.Racers.Find(r => r.strRacerID == f.Key));
             foreach (MatchedRacerInfo r in pRoom.Racers)
                 if (!lstOrder.Contains(r)) lstOrder.Add(r);
+            if (pRoom.Match != null)
+            {
+                EndRound(pRoom, lstOrder);
+                return;
+            }
 
             PlayerState p = m_pServer.State;
             int nFee = pRoom.Arena.enterKey.nCnt;

@@ -1,3 +1,4 @@
+using APP;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -24,29 +25,16 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J29: signing up for a challenge opens its entry, with my records and the prizes by rank; joining asks the match server
+        // J29, J30: signing up for a challenge opens its entry, with my records and the prizes by rank; joining takes the
+        // fee, the room fills and its four rounds are raced against the server's AI; the final's place gets its rewards
         [Fact]
-        public void SigningUpForAChallengeShowsItsEntryRecordsRewardsAndJoins()
+        public void AChallengeIsJoinedAndPlayedToItsFinal()
         {
-            string strJoined = null;
-            Session pMatch = null;
-            // the match server's answers (the race side's): joined, two more players to start; then the match starts
-            System.Action<int, byte> pfnJoined = (nMore, nStarted) =>
-            {
-                using (var o = new MemoryStream_LittleEndian())
-                {
-                    o.WriteUTF8String("room-1");
-                    o.WriteInt(nMore);
-                    o.WriteByte(nStarted);
-                    pMatch.Send(1010, o.ToArray());
-                }
-            };
-            m_pServer.Handlers.Register(1009, (s, ms) =>
-            {
-                strJoined = ms.ReadUTF8String();
-                pMatch = s;
-                pfnJoined(2, 0);
-            });
+            m_pServer.Handlers.JoinDelayMs = 1000;
+            m_pServer.Handlers.MatchDelayMs = 300;
+            m_pServer.Handlers.RoundWaitMs = 300;
+            AppConfig.g_pInfo.setFishLocalGuiFlg(9);
+            AppConfig.g_pInfo.setFishLocalGuiFlg(20);
             Assert.Null(Host.GameHost.Execute("open WindowID_ChallengeCompetition"));
             Assert.True(RunUntil(() => Find(CHALLENGE + "0/SignUpButton") != null));
             Assert.Equal("1元话费挑战赛", Text(CHALLENGE + "0/NameLabel"));
@@ -70,19 +58,53 @@ namespace Game.Tests
 
             Assert.Null(Click(ENTRY + "BtnEntry"));
             Assert.True(RunUntil(() => Find(ENTRY + "EntrySuccess") != null));
-            Assert.Equal("c5_tiaozhan_1", strJoined);
-            Assert.Equal("再进入[99ff66]2[-]人即可开赛...", Text(ENTRY + "EntrySuccess/LabelPeople"));
+            Assert.Equal("再进入[99ff66]5[-]人即可开赛...", Text(ENTRY + "EntrySuccess/LabelPeople"));
+            Assert.Equal(4500, m_pServer.State.Money.Coins);
+            Assert.Equal(5, m_pServer.State.Compete.Online["c5_tiaozhan_1"]);
+
+            // the room is full: the wait before the first round says how many go on
+            Assert.True(RunUntil(() => Find(POP + "EntryWait(Clone)/CountDown") != null));
+            Assert.Equal("获得前 3名可晋级下一轮比赛", Text(POP + "EntryWait(Clone)/LabelWait"));
+            Assert.Equal(10, m_pServer.State.Compete.Online["c5_tiaozhan_1"]);
             Assert.Empty(Debug.Errors);
 
-            // J30: the match starts: the wait before the first round says how many go on
-            pfnJoined(0, 1);
-            Assert.True(RunUntil(() => Find(POP + "EntryWait(Clone)/CountDown") != null));
-            Assert.Null(Find(ENTRY + "EntrySuccess"));
-            Assert.Equal("获得前 3名可晋级下一轮比赛", Text(POP + "EntryWait(Clone)/LabelWait"));
-            Assert.Equal("马上开始第 [FEB600FF]1[-]轮比赛", Text(POP + "EntryWait(Clone)/LabelPeople"));
-            Assert.Equal("5", Text(POP + "EntryWait(Clone)/CountDown"));
-            Run(1.1f);
-            Assert.Equal("4", Text(POP + "EntryWait(Clone)/CountDown"));
+            // the first three rounds raced alone (the first of a room under four goes on), the final against three rivals
+            m_pServer.Handlers.Rivals = -1;
+            const string SUCCESS = POP + "EntrySuccess(Clone)/";
+            Assert.True(RunUntil(() => m_pServer.Handlers.Compete.Round == 3, 120));
+            Assert.True(RunUntil(() => Text(POP + "EntryWait(Clone)/LabelPeople") == "马上开始第 [FEB600FF]4[-]轮比赛"));
+            Assert.Equal("恭喜您成功晋级", Text(POP + "EntryWait(Clone)/LabelWait"));
+            m_pServer.Handlers.Rivals = 3;
+            Assert.True(RunUntil(() => Find(SUCCESS + "BtnClose") != null, 120));
+            Assert.Equal(4, AppConfig.g_pInfo.pCurrentRoom.RacerCount);
+            MatchRecord pRecord = m_pServer.State.Compete.Records[2];
+            Assert.Equal("car_olx_shangjinjiesuan_" + (pRecord.Rank + 1), Find(SUCCESS + "Rank_Sprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal(4500 + new[] { 500, 300, 100, 0 }[pRecord.Rank], m_pServer.State.Money.Coins);
+            Assert.Equal(4, m_pServer.State.Compete.Online["c5_tiaozhan_1"]);
+
+            Assert.Null(Click(SUCCESS + "BtnClose"));
+            Assert.True(RunUntil(() => MainMenuShown() && Find(SUCCESS + "BtnClose") == null, 20));
+        }
+
+        // a match the server turns away (the free bounty's last try went meanwhile) closes the matching room; the lobby
+        // connection, closed for the match, comes back: the challenge list is answered again
+        [Fact]
+        public void TheLobbyAnswersAgainAfterARefusedMatch()
+        {
+            Assert.Null(Host.GameHost.Execute("open WindowID_RewardCoin"));
+            Assert.True(RunUntil(() => Find(POP + "RewardCoin(Clone)/BountyGrid/BountyItem1") != null));
+            Assert.Null(Click(POP + "RewardCoin(Clone)/BountyGrid/BountyItem0"));
+            Assert.True(RunUntil(() => Find(ENTRY + "BtnEntry") != null));
+            m_pServer.State.Compete.BountyRemain["c5_shangjin_1"] = 0;
+            Assert.Null(Click(ENTRY + "BtnEntry"));
+            Assert.True(RunUntil(() => Find("UIRoot/UINormalWindowRoot/Matching(Clone)") != null));
+            Assert.True(RunUntil(() => MainMenuShown() && Find("UIRoot/UINormalWindowRoot/Matching(Clone)") == null));
+            Assert.Null(m_pServer.Handlers.Room);
+
+            Assert.Null(Host.GameHost.Execute("open WindowID_ChallengeCompetition"));
+            Assert.True(RunUntil(() => Find(CHALLENGE + "0/SignUpButton") != null));
+            Assert.Null(Click(CHALLENGE + "1/SignUpButton"));
+            Assert.True(RunUntil(() => Text(BOX + "content-Label") == "仅限雷霆、幻影进入哦！"));
         }
 
         // the server turns a sign-up away for the kart, the level, the tries left today and the fee, each with its own answer

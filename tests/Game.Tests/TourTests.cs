@@ -83,52 +83,73 @@ namespace Game.Tests
             Assert.Equal(2, m_pServer.State.Compete.TourStage);
         }
 
-        // J30: after a race (as the race leaves it: its scene's item manager, the room, the results, the points the
-        // server added), the tour result, the eliminated (each time) and the final windows show the outcome and lead back to the menu
-        [Fact]
-        public void RaceEndWindowsShowTheOutcomeAndLeadBackToTheMenu()
+        // the server's delays kept short; past the newbie guide's race steps, whose popups are the tutorial's
+        void QuickRaces(int nRivals)
         {
-            AppConfig app = AppConfig.g_pInfo;
-            new GameObject("RoadItemManager").AddComponent<RoadItemManager>();
-            MatchedRacerInfo me = app.MkMyMatchInfo(null);
-            MatchedRacerInfo other = new MatchedRacerInfo { strRacerID = "100004", content = me.content };
-            other.content.strNickName = "风驰";
-            app.pCurrentRoom = new MatchedRoomInfo { strRoomID = "room-2", strArenaID = "xunhuisai_2", pRacers = new[] { other, me } };
-            app.pCurrentReward = new[]
-            {
-                new RewardData { strRacerID = "100004", nRacerIndexInRoom = 0, nMillisecond = 61250, nPoint = 60, nRewardExp = 30 },
-                new RewardData { strRacerID = me.strRacerID, nRacerIndexInRoom = 1, nMillisecond = 63500, nPoint = 40, nRewardExp = 20, nRewardType = 500 },
-            };
-            m_pServer.State.Scores["xunhuisai"] += 40;
+            m_pServer.Handlers.JoinDelayMs = 500;
+            m_pServer.Handlers.MatchDelayMs = 300;
+            m_pServer.Handlers.RoundWaitMs = 300;
+            m_pServer.Handlers.Rivals = nRivals;
+            AppConfig.g_pInfo.setFishLocalGuiFlg(9);
+            AppConfig.g_pInfo.setFishLocalGuiFlg(20);
+        }
+
+        // J30: a tour stage joined from its entry takes its fee, races against the server's AI and shows the tour result:
+        // each racer's points, my points added to the tour's board; it leads back to the menu
+        [Fact]
+        public void ATourStageIsRacedToItsResult()
+        {
+            QuickRaces(1);
+            Assert.Null(Host.GameHost.Execute("open WindowID_TourMatch"));
+            Assert.True(RunUntil(() => Find(TOUR + "BtnTour2") != null && Sprite(TOUR + "BtnTour2") == "car_olx_chengshi_anniu0"));
+            Assert.Null(Click(TOUR + "BtnTour2"));
+            Assert.True(RunUntil(() => Find(POP + "Entry(Clone)/BtnEntry") != null));
+            Assert.Null(Click(POP + "Entry(Clone)/BtnEntry"));
 
             const string RESULT = "UIRoot/UINormalWindowRoot/EntryTourMatchResult(Clone)/";
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_EntryTourMatchResult);
-            Assert.True(RunUntil(() => Text(RESULT + "LabelTotal") == "当前积分：  860   [FFB600FF]+40[-]"));
-            Assert.Equal("风驰", Text(RESULT + "Scroll View/Grid/Item0/Name_Label"));
-            Assert.Null(Find(RESULT + "Scroll View/Grid/Item0/Self_Sprite"));
-            Assert.Equal("40", Text(RESULT + "Scroll View/Grid/Item1/Score_Label"));
-            Assert.Equal("500", Text(RESULT + "Scroll View/Grid/Item1/Reward_Label"));
-            Assert.NotNull(Find(RESULT + "Scroll View/Grid/Item1/Self_Sprite"));
+            Assert.True(RunUntil(() => Find(RESULT + "LabelTotal") != null && Text(RESULT + "LabelTotal") != "", 90));
+            Assert.Equal("xunhuisai_2", AppConfig.g_pInfo.pCurrentRoom.strArenaID);
+            int nMine = System.Array.FindIndex(AppConfig.g_pInfo.pCurrentReward, r => r.strRacerID == m_pServer.State.UserId);
+            int nPoints = new[] { 3, 2 }[nMine];
+            Assert.Equal(860 + nPoints, m_pServer.State.Scores["xunhuisai"]);
+            Assert.Equal(string.Format("当前积分：  860   [FFB600FF]+{0}[-]", nPoints), Text(RESULT + "LabelTotal"));
+            Assert.Equal(nPoints.ToString(), Text(RESULT + "Scroll View/Grid/Item" + nMine + "/Score_Label"));
+            Assert.NotNull(Find(RESULT + "Scroll View/Grid/Item" + nMine + "/Self_Sprite"));
+            Assert.Equal(5000 - 400 + new[] { 1000, 500 }[nMine], m_pServer.State.Money.Coins);
+
             Assert.Null(Click(RESULT + "BtnClose"));
-            Assert.True(RunUntil(() => MainMenuShown() && Find(RESULT + "LabelTotal") == null));
+            Assert.True(RunUntil(() => MainMenuShown() && Find(RESULT + "LabelTotal") == null, 20));
+        }
 
-            for (int i = 0; i < 2; i++)
+        // J30: a round of an elimination match lost (only the first of a room under four goes on) shows the eliminated
+        // window, which leads back to the menu; the match is over for the player. The rounds are races against the AI:
+        // when the player wins them all, the final's window leads back and the player signs up again
+        [Fact]
+        public void ARoundLostShowsTheEliminatedWindowAndLeadsBackToTheMenu()
+        {
+            QuickRaces(2);
+            m_pServer.State.Money.Coins = 20000;
+            const string FAILED = "UIRoot/UINormalWindowRoot/EntryWaitFailed(Clone)";
+            const string SUCCESS = POP + "EntrySuccess(Clone)/BtnClose";
+            for (int i = 0; i < 5 && Find(FAILED) == null; i++)
             {
-                new GameObject("RoadItemManager").AddComponent<RoadItemManager>();
-                UIManager.GetInstance().ShowWindow(WindowID.WindowID_EntryWaitFailed);
-                Assert.Null(Click("UIRoot/UINormalWindowRoot/EntryWaitFailed(Clone)/BtnClose"));
-                Assert.True(RunUntil(() => MainMenuShown() && Find("UIRoot/UINormalWindowRoot/EntryWaitFailed(Clone)") == null));
+                Assert.Null(Host.GameHost.Execute("open WindowID_ActivityCompetition"));
+                Assert.True(RunUntil(() => Find(POP + "ActivityCompetition(Clone)/ActGrid/ActItem1/SignUpButton") != null));
+                Assert.Null(Click(POP + "ActivityCompetition(Clone)/ActGrid/ActItem1/SignUpButton"));
+                Assert.True(RunUntil(() => Find(POP + "Entry(Clone)/BtnEntry") != null));
+                Assert.Null(Click(POP + "Entry(Clone)/BtnEntry"));
+                Assert.True(RunUntil(() => Find(FAILED + "/BtnClose") != null || Find(SUCCESS) != null, 120));
+                if (Find(SUCCESS) != null)
+                {
+                    Assert.Null(Click(SUCCESS));
+                    Assert.True(RunUntil(() => MainMenuShown() && Find(SUCCESS) == null, 20));
+                }
             }
-
-            new GameObject("RoadItemManager").AddComponent<RoadItemManager>();
-            UIEntrySuccess success = UIManager.GetInstance().ShowWindow(WindowID.WindowID_EntrySuccess) as UIEntrySuccess;
-            success.Init(0, app.challengeMatchList[0]);
-            Assert.Equal("car_olx_shangjinjiesuan_1", Sprite(POP + "EntrySuccess(Clone)/Rank_Sprite"));
-            Assert.Equal("500", Text(POP + "EntrySuccess(Clone)/Num_Label2"));
-            Assert.Equal("经验: 50", Text(POP + "EntrySuccess(Clone)/Exp_Label"));
-            Assert.Null(Click(POP + "EntrySuccess(Clone)/BtnClose"));
-            Assert.True(RunUntil(() => MainMenuShown() && Find(POP + "EntrySuccess(Clone)") == null));
-            Assert.Empty(Debug.Errors);
+            Assert.True(m_pServer.Handlers.Compete.Ended);
+            Assert.True(m_pServer.Handlers.Compete.Round < 4);
+            Assert.Equal(6, m_pServer.State.Compete.Online["c5_huodongsai_2"]);
+            Assert.Null(Click(FAILED + "/BtnClose"));
+            Assert.True(RunUntil(() => MainMenuShown() && Find(FAILED) == null, 20));
         }
     }
 }

@@ -920,6 +920,8 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
         else
         {
             pRoomInfo = null;
+            closeAllSocket();
+            createConnection_Login();
         }
 
         if (this.onRoomMatched != null)
