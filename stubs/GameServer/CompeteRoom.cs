@@ -9,7 +9,6 @@ namespace GameServer
         public string Id;
         public ParentTableData Match;
         public MatchedRacerInfo Me;
-        public Session Session;
         /// <summary>The players in the room, the player and the AI who joined.</summary>
         public int Players;
         /// <summary>The rounds played; the race of the round now played.</summary>

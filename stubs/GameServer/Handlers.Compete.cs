@@ -313,7 +313,7 @@ namespace GameServer
                 return;
             PlayerState p = m_pServer.State;
             PayEntry(pMatch, 1);
-            CompeteRoom c = new CompeteRoom { Id = "c" + DateTime.UtcNow.Ticks, Match = pMatch, Me = pMe, Session = pSession, Players = 1 };
+            CompeteRoom c = new CompeteRoom { Id = "c" + DateTime.UtcNow.Ticks, Match = pMatch, Me = pMe, Players = 1 };
             Compete = c;
             AddOnline(p, strId, 1);
             pSession.Send(1010, Joined(c));
@@ -328,7 +328,7 @@ namespace GameServer
                     AddOnline(p, strId, nMore);
                     c.Players += nMore;
                     c.Started = true;
-                    c.Session.Send(1010, Joined(c));
+                    pSession.Send(1010, Joined(c));
                 }
             });
         }
