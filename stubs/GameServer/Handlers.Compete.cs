@@ -382,8 +382,10 @@ namespace GameServer
         /// A tour stage or the free bounty: 2016, each racer's rewards by the room's size and place; the tour points go
         /// to the tour's board, a bounty's place to the records.
         /// </summary>
-        void EndRound(RaceRoom pRoom, List<MatchedRacerInfo> lstOrder)
+        void EndRound(RaceRoom pRoom)
         {
+            List<MatchedRacerInfo> lstOrder = pRoom.Finished.ConvertAll(f => pRoom.Racers.Find(r => r.strRacerID == f.Key));
+            lstOrder.AddRange(pRoom.Racers.FindAll(r => !lstOrder.Contains(r)));
             PlayerState p = m_pServer.State;
             ParentTableData pMatch = pRoom.Match;
             int nRank = lstOrder.FindIndex(r => r.strRacerID == p.UserId);

@@ -333,16 +333,16 @@ namespace GameServer
             if (pRoom.Ended)
                 return;
             pRoom.Ended = true;
+            if (pRoom.Match != null)
+            {
+                EndRound(pRoom);
+                return;
+            }
             List<MatchedRacerInfo> lstOrder = new List<MatchedRacerInfo>();
             foreach (KeyValuePair<string, int> f in pRoom.Finished)
                 lstOrder.Add(pRoom.Racers.Find(r => r.strRacerID == f.Key));
             foreach (MatchedRacerInfo r in pRoom.Racers)
                 if (!lstOrder.Contains(r)) lstOrder.Add(r);
-            if (pRoom.Match != null)
-            {
-                EndRound(pRoom, lstOrder);
-                return;
-            }
 
             PlayerState p = m_pServer.State;
             int nFee = pRoom.Arena.enterKey.nCnt;
