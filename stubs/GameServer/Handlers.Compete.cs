@@ -379,7 +379,7 @@ namespace GameServer
         /// The end of a competition's race (finish order). A round of a sign-up: 2035 [room][round][match][racers][0]; the
         /// first (of fewer than four) or first two go on, and get 2035 … [1] when the round's other rooms are done; the
         /// fourth round is the final: 2035 … [1], the place's rewards (its row of Rewards, ExpNum, PointNum) and a record.
-        /// A tour stage or the free bounty: 2016, each racer's rewards by the room's size and place; the tour points go
+        /// A tour stage or the free bounty: 2016, each racer's rewards by place, exp and points by the room's size and place; the tour points go
         /// to the tour's board, a bounty's place to the records.
         /// </summary>
         void EndRound(RaceRoom pRoom)
@@ -411,14 +411,20 @@ namespace GameServer
             AddOnline(p, pMatch.Id, -c.Players);
             if (!bFinal)
                 return;
-            if (nRank < pMatch.Rewards.Length)
-                for (int j = 0; j < pMatch.Rewards[nRank].Length; j++)
-                    p.Give(int.Parse(pMatch.RewardsId[nRank][j]), int.Parse(pMatch.Rewards[nRank][j]));
+            GivePlace(p, pMatch, nRank);
             int g = pMatch.MatchType == 3 ? lstOrder.Count - 2 : nRank;
             int i = pMatch.MatchType == 3 ? nRank : 0;
             p.Exp += Cell(Places(pMatch.ExpNum), g, i);
             p.GrowPoints += Cell(Places(pMatch.PointNum), g, i);
             p.Compete.Records.Add(new MatchRecord { Id = pMatch.Id, Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm"), Rank = nRank });
+        }
+
+        // a place's rewards: its row of Rewards and RewardsId, as the entry's reward and success windows show them
+        static void GivePlace(PlayerState p, ParentTableData pMatch, int nRank)
+        {
+            if (nRank < pMatch.Rewards.Length)
+                for (int j = 0; j < pMatch.Rewards[nRank].Length; j++)
+                    p.Give(int.Parse(pMatch.RewardsId[nRank][j]), int.Parse(pMatch.Rewards[nRank][j]));
         }
 
         // 2016 of a tour stage or the free bounty: [n] n × [racer][ms][points][coins][exp][points]
@@ -433,7 +439,7 @@ namespace GameServer
                 for (int i = 0; i < lstOrder.Count; i++)
                 {
                     bool bFinished = i < pRoom.Finished.Count;
-                    int nCoins = bFinished ? Cell(pMatch.Rewards, g, i) : 0;
+                    int nCoins = bFinished && i < pMatch.Rewards.Length ? int.Parse(pMatch.Rewards[i][0]) : 0;
                     int nExp = bFinished ? Cell(Places(pMatch.ExpNum), g, i) : 0;
                     int nPoints = bFinished ? Cell(Places(pMatch.PointNum), g, i) : 0;
                     ms.WriteUTF8String(lstOrder[i].strRacerID);
@@ -447,7 +453,7 @@ namespace GameServer
             }
             if (nRank < pRoom.Finished.Count)
             {
-                p.Give(Cell(pMatch.RewardsId, g, nRank), Cell(pMatch.Rewards, g, nRank));
+                GivePlace(p, pMatch, nRank);
                 p.Exp += Cell(Places(pMatch.ExpNum), g, nRank);
                 if (pMatch is TourMatchData)
                     p.Scores["xunhuisai"] = Score(p, "xunhuisai") + Cell(Places(pMatch.PointNum), g, nRank);

@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(ENTRY + "BtnEntry") != null));
             m_pServer.State.Compete.BountyRemain["c5_shangjin_1"] = 0;
             Assert.Null(Click(ENTRY + "BtnEntry"));
-            Assert.True(RunUntil(() => Find("UIRoot/UINormalWindowRoot/Matching(Clone)") != null));
+            Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Matching(Clone)"));
             Assert.True(RunUntil(() => MainMenuShown() && Find("UIRoot/UINormalWindowRoot/Matching(Clone)") == null));
             Assert.Null(m_pServer.Handlers.Room);
 
