@@ -228,30 +228,6 @@ namespace GameServer
             return Rivals != 0 ? Math.Max(Rivals, 0) : m_pRandom.Next(1, pMatch.MatchType == 3 ? 3 : 4);
         }
 
-        // a race of the competition with the player and AI rivals: 1002 state 0 now; when it is full, pfnFull, then state 1
-        RaceRoom NewRace(Session pSession, ParentTableData pMatch, MatchedRacerInfo pMe, Action pfnFull)
-        {
-            RaceRoom pRoom = new RaceRoom { Id = "r" + DateTime.UtcNow.Ticks + "#ai", Match = pMatch };
-            pRoom.Racers.Add(pMe);
-            Room = pRoom;
-            pSession.Send(1002, RoomRecord(pRoom, 0));
-            int nRivals = CompeteRivals(pMatch);
-            for (int i = 0; i < nRivals; i++)
-                pRoom.Racers.Add(AIRacer(i + 1, pMe));
-            Task.Delay(MatchDelayMs).ContinueWith(t =>
-            {
-                lock (m_pServer.State)
-                {
-                    if (pRoom.Canceled || Room != pRoom)
-                        return;
-                    if (pfnFull != null)
-                        pfnFull();
-                    pSession.Send(1002, RoomRecord(pRoom, 1));
-                }
-            });
-            return pRoom;
-        }
-
         /// <summary>
         /// 1000 for a tour stage or the free bounty (sent to the match server as an arena's): 1001 [0][why] when no try is
         /// left today or the fee isn't reached; else a race room, as an arena's; the fee and the try are taken when it is
@@ -280,7 +256,7 @@ namespace GameServer
                 return true;
             }
             RaceRoom pRoom = null;
-            pRoom = NewRace(pSession, pMatch, pMe, () =>
+            pRoom = NewRace(pSession, new RaceRoom { Match = pMatch }, pMe, CompeteRivals(pMatch), () =>
             {
                 PayEntry(pMatch, 1);
                 AddOnline(p, strId, pRoom.Racers.Count);
@@ -357,7 +333,7 @@ namespace GameServer
             CompeteRoom c = Compete;
             if (c == null || c.Id != strRoom || !c.Started || c.Ended)
                 return;
-            c.Race = NewRace(pSession, c.Match, c.Me, null);
+            c.Race = NewRace(pSession, new RaceRoom { Match = c.Match }, c.Me, CompeteRivals(c.Match), null);
         }
 
         byte[] RoundEnd(CompeteRoom c, int nRound, List<MatchedRacerInfo> lstOrder, bool bEnd)

@@ -162,12 +162,23 @@ namespace GameServer
                 return;
             }
 
-            RaceRoom pRoom = new RaceRoom { Id = "r" + DateTime.UtcNow.Ticks + "#ai", Arena = pArena, MapId = 0 };
+            NewRace(pSession, new RaceRoom { Arena = pArena, MapId = 0 }, pMe, Rivals > 0 ? Rivals : m_pRandom.Next(1, 4), () =>
+            {
+                p.Money.Coins -= pArena.enterCoinCnt;
+                int nArena = pArena.GetID() - 1;
+                if (nArena < p.ArenaEnterCounts.Count)
+                    p.ArenaEnterCounts[nArena]++;
+            });
+        }
+
+        // a race room with the player and nRivals AI rivals: 1002 state 0 now; a moment later, unless cancelled, pfnFull
+        // (the fee), then state 1
+        RaceRoom NewRace(Session pSession, RaceRoom pRoom, MatchedRacerInfo pMe, int nRivals, Action pfnFull)
+        {
+            pRoom.Id = "r" + DateTime.UtcNow.Ticks + "#ai";
             pRoom.Racers.Add(pMe);
             Room = pRoom;
             pSession.Send(1002, RoomRecord(pRoom, 0));
-
-            int nRivals = Rivals > 0 ? Rivals : m_pRandom.Next(1, 4);
             for (int i = 0; i < nRivals; i++)
                 pRoom.Racers.Add(AIRacer(i + 1, pMe));
             Task.Delay(MatchDelayMs).ContinueWith(t =>
@@ -176,13 +187,12 @@ namespace GameServer
                 {
                     if (pRoom.Canceled || Room != pRoom)
                         return;
-                    p.Money.Coins -= pArena.enterCoinCnt;
-                    int nArena = pArena.GetID() - 1;
-                    if (nArena < p.ArenaEnterCounts.Count)
-                        p.ArenaEnterCounts[nArena]++;
+                    if (pfnFull != null)
+                        pfnFull();
                     pSession.Send(1002, RoomRecord(pRoom, 1));
                 }
             });
+            return pRoom;
         }
 
         // an AI rival: a kart of the table, about the player's level and rank
