@@ -165,7 +165,7 @@ namespace GameServer
             NewRace(pSession, new RaceRoom { Arena = pArena, MapId = 0 }, pMe, Rivals > 0 ? Rivals : m_pRandom.Next(1, 4), () =>
             {
                 p.Money.Coins -= pArena.enterCoinCnt;
-                int nArena = pArena.GetID() - 1;
+                int nArena = pArena.GetID();
                 if (nArena < p.ArenaEnterCounts.Count)
                     p.ArenaEnterCounts[nArena]++;
             });

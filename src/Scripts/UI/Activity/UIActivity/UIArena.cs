@@ -401,13 +401,13 @@ namespace TinyFrameWork
             farStart.GetComponent<TweenAlpha>().ResetToBeginning();
             farStart.GetComponent<TweenAlpha>().PlayForward();
 
-            if (index <= 4)
+            if (!Items[index].IsFriendPK() && !Items[index].IsGrandPrix())
             {
                 modeTransformRight.gameObject.SetActive(true);
                 rightObj.GetComponent<TweenPosition>().ResetToBeginning();
                 rightObj.GetComponent<TweenPosition>().PlayForward();
             }
-            else if (index == 5)
+            else if (Items[index].IsFriendPK())
             {
                 friendTransformRight.gameObject.SetActive(true);
                 rightObj.GetComponent<TweenPosition>().ResetToBeginning();
