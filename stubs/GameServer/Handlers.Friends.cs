@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
@@ -293,31 +294,49 @@ namespace GameServer
         }
 
         /// <summary>11071 [my racer, n, n × (friend id, server id)]: the online friends invited accept, and the room with
-        /// the player as banker and them in it comes as 11075 [banker, room state 0].</summary>
+        /// the player as banker and them in it comes as 11075 [banker, room state 0]; a moment later, unless another room
+        /// took its place, state 1 starts its race on this server as an arena room's. The friends' clients are not here:
+        /// the player's client drives them as it drives the arena's AI rivals (racer id "ai_" and the friend's id).</summary>
         void InviteFriendPK(Session pSession, MemoryStream_LittleEndian pRequest)
         {
             PlayerState p = m_pServer.State;
             pRequest.ReadInt();
             CompetitorInfoWithID me = CompetitorInfoWithID.Parse(pRequest);
-            var pRacers = new List<MatchedRacerInfo> { new MatchedRacerInfo { strRacerID = p.UserId, nPointName = "", content = me } };
+            var pRace = new RaceRoom { Id = "pk-" + p.UserId + "#ai", Arena = Array.Find(Arenas(), a => a.strMatchMode == FRIEND_PK_ARENA), MapId = 0 };
+            pRace.Racers.Add(new MatchedRacerInfo { strRacerID = p.UserId, nPointName = "", content = me });
             int n = pRequest.ReadInt();
             for (int i = 0; i < n; i++)
             {
                 OtherPlayer o = FindPlayer(pRequest.ReadUTF8String());
                 pRequest.ReadUTF8String();
-                if (o == null || o.State != -2 || !p.Friends.Contains(o.UserId) || pRacers.Count >= 4)
+                if (o == null || o.State != -2 || !p.Friends.Contains(o.UserId) || pRace.Racers.Count >= 4)
                     continue;
                 CompetitorInfoWithID friend = me;
                 friend.nRacerIcon = o.Icon; friend.strNickName = o.Nickname; friend.nLevel = o.Level;
                 friend.nCurrentSkillId = friend.nCurrentSkillLv = -1; friend.nEnterCnt = 0;
-                pRacers.Add(new MatchedRacerInfo { strRacerID = o.UserId, nPointName = "", content = friend });
+                pRace.Racers.Add(new MatchedRacerInfo { strRacerID = "ai_" + o.UserId, nPointName = "", content = friend });
             }
-            var pRoom = new MatchedRoomInfo { strRoomID = "pk-" + p.UserId, strSrvEndPt = m_pServer.TcpEndPoint, strArenaID = FRIEND_PK_ARENA, pRacers = pRacers.ToArray() };
+            Room = pRace;
+            pSession.Send(11075, FriendPKRoom(pRace, 0));
+            Task.Delay(MatchDelayMs).ContinueWith(t =>
+            {
+                lock (m_pServer.State)
+                {
+                    if (Room == pRace && !pRace.Canceled)
+                        pSession.Send(11075, FriendPKRoom(pRace, 1));
+                }
+            });
+        }
+
+        // 11075 [banker][the room in that state]
+        byte[] FriendPKRoom(RaceRoom pRace, int nState)
+        {
+            var pRoom = new MatchedRoomInfo { strRoomID = pRace.Id, strSrvEndPt = m_pServer.TcpEndPoint, strArenaID = FRIEND_PK_ARENA, pRacers = pRace.Racers.ToArray() };
             using (var ms = new MemoryStream_LittleEndian())
             {
-                ms.WriteUTF8String(p.UserId);
-                pRoom.Write(ms, 0);
-                pSession.Send(11075, ms.ToArray());
+                ms.WriteUTF8String(m_pServer.State.UserId);
+                pRoom.Write(ms, nState);
+                return ms.ToArray();
             }
         }
     }

@@ -347,7 +347,8 @@ namespace GameServer
 
         /// <summary>
         /// 2016, the results in finish order (those who didn't finish last): the winner gets the other racers' entry
-        /// fees less 15%, and his own back (200 coins in a free arena); experience and rank points by place.
+        /// fees less 15%, and his own back (200 coins in a free arena; none in a friend PK, whose flowers by place the
+        /// client reads from the arena table); experience and rank points by place.
         /// </summary>
         void EndRace(RaceRoom pRoom)
         {
@@ -374,7 +375,7 @@ namespace GameServer
                 {
                     MatchedRacerInfo r = lstOrder[i];
                     bool bFinished = i < pRoom.Finished.Count;
-                    int nCoins = !bFinished || i > 0 ? 0 : nFee == 0 ? 200 : nFee * (lstOrder.Count - 1) * 85 / 100;
+                    int nCoins = !bFinished || i > 0 || pRoom.Arena.IsFriendPK() ? 0 : nFee == 0 ? 200 : nFee * (lstOrder.Count - 1) * 85 / 100;
                     int nExp = bFinished ? Math.Max(10, 30 - 10 * i) : 0;
                     int nPoints = bFinished ? Math.Max(0, 10 - 5 * i) : 0;
                     ms.WriteUTF8String(r.strRacerID);

@@ -1,3 +1,4 @@
+using System.Linq;
 using APP;
 using Host;
 using UnityEngine;
@@ -53,9 +54,10 @@ namespace Game.Tests
         }
 
         // inviting to a race: an offline friend can't be picked, nobody picked is refused, the online friend picked
-        // joins the room the matching window shows
+        // joins the room the matching window shows (the friend PK room keeps its return button); the room's race is run,
+        // and the result window shows the friend PK's flowers by place
         [Fact]
-        public void InvitedOnlineFriendJoinsTheRoom()
+        public void InvitedOnlineFriendRacesThePlayer()
         {
             Assert.NotNull(Click(Row("漂移王") + "/SelectButton"));
             Assert.Null(Click(MENU + "InviteCompetition"));
@@ -71,6 +73,13 @@ namespace Game.Tests
             Assert.Equal("闪电", Find(ITEM + "1/hide/name").GetComponent<UILabel>().text);
             Assert.Null(Find(ITEM + "2/hide"));
             Assert.Equal(m_pServer.State.UserId, AppConfig.g_pInfo.pCurrentRoom.strBankerID);
+            Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Matching(Clone)/btnReturn"));
+
+            const string RESULT = "UIRoot/UINormalWindowRoot/NewUIMatchResult(Clone)/";
+            Assert.True(RunUntil(() => Find(RESULT + "friend_1/hide/reward") != null, 90), string.Join("; ", UnityEngine.Debug.Errors));
+            Assert.NotNull(Find(RESULT + "FriendRewardtitle"));
+            Assert.Equal(new[] { "3", "1" }, new[] { 0, 1 }.Select(i => Find(RESULT + "friend_" + i + "/hide/reward").GetComponent<UILabel>().text));
+            Assert.Contains("闪电", new[] { 0, 1 }.Select(i => Find(RESULT + "friend_" + i + "/hide/name").GetComponent<UILabel>().text));
         }
     }
 }
