@@ -1,3 +1,4 @@
+using System.Linq;
 using APP;
 using GameServer;
 using UnityEngine;
@@ -39,6 +40,10 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(CHALLENGE + "0/SignUpButton") != null));
             Assert.Equal("1元话费挑战赛", Text(CHALLENGE + "0/NameLabel"));
             Assert.Equal("在线人数：4", Text(CHALLENGE + "0/OnLineLabel"));
+            // each competition the server races has the AI rows its race reads
+            AppConfig a = AppConfig.g_pInfo;
+            foreach (ParentTableData m in a.challengeMatchList.Concat<ParentTableData>(a.activityMatchList).Concat(a.bountyList).Concat(a.tourMatchList))
+                Assert.True(a.m_PAiPropertyConfig.m_AiPropertys.ContainsKey(m.Id), m.Id);
 
             Assert.Null(Click(CHALLENGE + "0/SignUpButton"));
             Assert.True(RunUntil(() => Find(ENTRY + "LabelTitle") != null));
@@ -59,6 +64,7 @@ namespace Game.Tests
             Assert.Null(Click(ENTRY + "BtnEntry"));
             Assert.True(RunUntil(() => Find(ENTRY + "EntrySuccess") != null));
             Assert.Equal("再进入[99ff66]5[-]人即可开赛...", Text(ENTRY + "EntrySuccess/LabelPeople"));
+            Assert.Null(Click(ENTRY + "BtnEntry")); // again while it waits: no second fee nor room
             Assert.Equal(4500, m_pServer.State.Money.Coins);
             Assert.Equal(5, m_pServer.State.Compete.Online["c5_tiaozhan_1"]);
 
