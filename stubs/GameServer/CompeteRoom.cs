@@ -9,6 +9,8 @@ namespace GameServer
         public string Id;
         public ParentTableData Match;
         public MatchedRacerInfo Me;
+        /// <summary>The match connection of the last sign-up (1009), told when the room is full.</summary>
+        public Session Session;
         /// <summary>The players in the room, the player and the AI who joined.</summary>
         public int Players;
         /// <summary>The rounds played; the race of the round now played.</summary>

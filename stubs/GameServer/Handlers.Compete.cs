@@ -278,6 +278,7 @@ namespace GameServer
         /// <summary>
         /// 1009 [match id][the player as a racer] → 1010 [room][players still wanted][0]: the sign-up takes the fee and a
         /// bounty's try (the 11029 push); a moment later AI players fill the room and the match starts → 1010 [room][0][1].
+        /// A sign-up again while one waits gets that room, with no fee.
         /// </summary>
         void JoinMatch(Session pSession, MemoryStream_LittleEndian pRequest)
         {
@@ -288,8 +289,16 @@ namespace GameServer
             if (pMatch == null)
                 return;
             PlayerState p = m_pServer.State;
+            CompeteRoom c = Compete;
+            if (c != null && !c.Started && !c.Canceled)
+            {
+                // a sign-up still waiting: no second fee nor room, the waiting room is answered on this connection
+                c.Session = pSession;
+                pSession.Send(1010, Joined(c));
+                return;
+            }
             PayEntry(pMatch, 1);
-            CompeteRoom c = new CompeteRoom { Id = "c" + DateTime.UtcNow.Ticks, Match = pMatch, Me = pMe, Players = 1 };
+            c = new CompeteRoom { Id = "c" + DateTime.UtcNow.Ticks, Match = pMatch, Me = pMe, Session = pSession, Players = 1 };
             Compete = c;
             AddOnline(p, strId, 1);
             pSession.Send(1010, Joined(c));
@@ -304,7 +313,7 @@ namespace GameServer
                     AddOnline(p, strId, nMore);
                     c.Players += nMore;
                     c.Started = true;
-                    pSession.Send(1010, Joined(c));
+                    c.Session.Send(1010, Joined(c));
                 }
             });
         }
