@@ -25,10 +25,11 @@ public class UIListItem : MonoBehaviour
             IconSprite = GameUtility.FindDeepChild<UISprite>(gameObject, "Icon_Sprite");
     }
 
-    /// <summary>Shows the item; null clears it.</summary>
+    /// <summary>Shows the item; null clears and hides it (its list's rows are cleared before new data comes, or none).</summary>
     public virtual void InitData(Item data)
     {
         FindWidgets();
+        gameObject.SetActive(data != null);
         if (NameLabel != null)
             NameLabel.text = data == null ? string.Empty : data.labelName;
         if (ItemNameLabel != null)
