@@ -1,6 +1,7 @@
 // Replaces the NGUI plug-in (UIToggle): a check box, or one of a group of tabs (group != 0: turning one on turns the
 // others off, and a tap can't turn the one that is on off). onChange runs with UIToggle.current set, on each change
-// and once at Start with the starting value.
+// and once at Start with the starting value. A tab turned on before its group has started turns the others off, so
+// the caller's choice is the one that starts active.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,11 +37,11 @@ public class UIToggle : MonoBehaviour
 
     void Set(bool state)
     {
-        if (!mStarted) { startsActive = state; return; }
-        if (mIsActive == state) return;
+        if (mStarted && mIsActive == state) return;
         if (state && group != 0)
             foreach (UIToggle t in s_listActive.ToArray())
                 if (t != this && t.group == group) t.Set(false);
+        if (!mStarted) { startsActive = state; return; }
         mIsActive = state;
         UIToggle was = current;
         current = this;
