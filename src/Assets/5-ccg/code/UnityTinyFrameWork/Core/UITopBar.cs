@@ -105,9 +105,11 @@ namespace TinyFrameWork
 
         void Update()
         {
-            if (onLineTimeLabel == null)
+            if (onLineTimeLabel == null || AppConfig.g_pInfo == null)
                 return;
-            int nLeft = Mathf.Max(0, Mathf.CeilToInt(m_fOnLineEndTime - Time.time));
+            // the wait of the last online-reward update (11145: at login, after a claim), or a countdown given since
+            float fEndTime = Mathf.Max(m_fOnLineEndTime, AppConfig.g_pInfo.onLineUpdateTime + AppConfig.g_pInfo.onLineNeedTime);
+            int nLeft = Mathf.Max(0, Mathf.CeilToInt(fEndTime - Time.time));
             onLineTimeLabel.text = string.Format("{0:D2}:{1:D2}", nLeft / 60, nLeft % 60);
         }
     }
