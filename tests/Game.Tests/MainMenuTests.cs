@@ -9,7 +9,7 @@ namespace Game.Tests
         const string POPUP = "UIRoot/UIPopUpWindowRoot/";
 
         // J01: the buttons of table EventControl show unless the table closes them (the grand prix); each button opens
-        // its window, and the return comes back to the menu
+        // its window, and the return comes back to the menu, from the garage too, and from its shop to the garage
         [Fact]
         public void ButtonsOpenTheirWindows()
         {
@@ -20,6 +20,14 @@ namespace Game.Tests
             Assert.Null(Click(MENU + "Buttons/UIMail"));
             Assert.NotNull(Find("UIRoot/UINormalWindowRoot/UIMail(Clone)"));
             Assert.False(MainMenuShown());
+            Assert.Null(Click(POPUP + "TopBar(Clone)/ReturnButton"));
+            Assert.True(MainMenuShown());
+
+            Assert.Null(Click(MENU + "Windows/Carupgrade"));
+            Assert.Null(Click(POPUP + "TopBar(Clone)/Coin"));
+            Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Shop(Clone)"));
+            Assert.Null(Click(POPUP + "TopBar(Clone)/ReturnButton"));
+            Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Carupgrade(Clone)"));
             Assert.Null(Click(POPUP + "TopBar(Clone)/ReturnButton"));
             Assert.True(MainMenuShown());
 

@@ -66,13 +66,11 @@ public class UIMainMenu : UIBaseWindow
         }
     }
 
-    // the top bar stands over the lobby windows opened from here, with the return button that the arena and the garage
-    // hide (they are left through the race, which ends here)
+    // the top bar stands over the lobby windows opened from here, with the return button
     public override void ShowWindow()
     {
         base.ShowWindow();
         UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar);
-        UITopBar.Instance.changeButtonReturnState(true);
         onLineRewardButton.gameObject.SetActive(AppConfig.g_pInfo.onLineRewardIsOver);
         buttonGrid.repositionNow = true;
         OnUpdateFirstPackage(AppConfig.g_pInfo.IsBuyFirstPackage);

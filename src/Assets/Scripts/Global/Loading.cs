@@ -3,7 +3,8 @@ using TinyFrameWork;
 using UnityEngine;
 
 /// <summary>
-/// The loading screen: loads a scene, then shows the window GlobalManager has set as the next one, and goes.
+/// The loading screen: loads the lobby, then shows the top bar and the window GlobalManager has set as the next one,
+/// and goes.
 /// </summary>
 public class Loading : MonoBehaviour
 {
@@ -24,6 +25,7 @@ public class Loading : MonoBehaviour
                 progressBar.value = op.progress;
             yield return null;
         }
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar);     //the lobby's bar, over whichever window comes next
         UIManager.GetInstance().ShowWindow(GlobalManager.Instance.nextWindow);
         Destroy(gameObject);
     }

@@ -92,9 +92,10 @@ namespace TinyFrameWork
             returnButton.isEnabled = bEnable;
         }
 
+        // the garage and the arena call it as they show, right after saying where their return goes: the button stays
+        // for that return
         public void changeButtonReturnState(bool bShow)
         {
-            NGUITools.SetActive(returnButton.gameObject, bShow);
         }
 
         /// <summary>Counts down the time left to the next online reward.</summary>
