@@ -28,6 +28,24 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
+        // J34: a player past the first race (only step 0 passed) is led to the garage, which has no guide of its own: the
+        // step is passed as the menu's guide shows, and the garage's return brings the next guide
+        [Fact]
+        public void GarageGuidePassesItsStepAndLeadsToTheNext()
+        {
+            m_pServer.State.GuideFlags.RemoveAll(f => f != 0);
+            BootToMainMenu();
+            Assert.True(RunUntil(() => Find(POPUP + "TeachMainMneu2(Clone)/btnMain") != null));
+            Assert.Null(Click(POPUP + "TeachMainMneu2(Clone)/btnMain"));
+            Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Carupgrade(Clone)"));
+            Assert.True(RunUntil(() => m_pServer.State.GuideFlags.Contains(1)));
+
+            Assert.Null(Click(POPUP + "TopBar(Clone)/ReturnButton"));
+            Assert.True(RunUntil(() => Find(POPUP + "TeachSkillUnLock(Clone)/btnMain") != null));
+            Assert.Null(Find(POPUP + "TeachMainMneu2(Clone)/btnMain"));
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
         // the main menu leads a player without step 10 to the lottery, where its tutorial shows; its button draws the
         // platinum lottery, and the draw passes the step
         [Fact]

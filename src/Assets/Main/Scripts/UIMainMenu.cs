@@ -123,7 +123,8 @@ public class UIMainMenu : UIBaseWindow
 
     // the guide of the first step not done, in the order the steps need each other: the first race (step 0 is sent
     // when it ends), unlocking a kart (1), the skills (8), upgrading the kart (6), the lottery (10), a component (12),
-    // the friends (17); once for each showing, as the pop-ups shown over the menu ask again
+    // the friends (17); once for each showing, as the pop-ups shown over the menu ask again. The garage shown has no
+    // guide of its own: steps 1 and 6 are sent as their guides show
     void g_pInstance_onUpdateGuideStep(bool isGuideBack)
     {
         NetConnection.g_pInstance.onUpdateGuideStep -= g_pInstance_onUpdateGuideStep;
@@ -134,11 +135,17 @@ public class UIMainMenu : UIBaseWindow
         if (!pApp.IsFishGuideFlgExist(0))
             id = WindowID.WindowID_TeachMainMneu;
         else if (!pApp.IsFishGuideFlgExist(1))
+        {
             id = WindowID.WindowID_TeachMainMneu2;
+            NetConnection.g_pInstance.SetToSrvGuideFlg(1);
+        }
         else if (!pApp.IsFishGuideFlgExist(8))
             id = WindowID.WindowID_TeachSkillUnLock;
         else if (!pApp.IsFishGuideFlgExist(6) && pApp.GetSelectedKartInfo().IsUpgradeable())
+        {
             id = WindowID.WindowID_TeachUpgradeCar1;
+            NetConnection.g_pInstance.SetToSrvGuideFlg(6);
+        }
         else if (!pApp.IsFishGuideFlgExist(10))
             id = WindowID.WindowID_TeachGameFail;
         else if (!pApp.IsFishGuideFlgExist(12))
