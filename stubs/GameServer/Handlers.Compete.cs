@@ -247,12 +247,7 @@ namespace GameServer
                 strError = "余额不足";
             if (strError != null)
             {
-                using (var ms = new MemoryStream_LittleEndian())
-                {
-                    ms.WriteByte(0);
-                    ms.WriteUTF8String(strError);
-                    pSession.Send(1001, ms.ToArray());
-                }
+                RefuseMatch(pSession, strError);
                 return true;
             }
             RaceRoom pRoom = null;
@@ -367,10 +362,8 @@ namespace GameServer
         /// A tour stage or the free bounty: 2016, each racer's rewards by place, exp and points by the room's size and place; the tour points go
         /// to the tour's board, a bounty's place to the records.
         /// </summary>
-        void EndRound(RaceRoom pRoom)
+        void EndRound(RaceRoom pRoom, List<MatchedRacerInfo> lstOrder)
         {
-            List<MatchedRacerInfo> lstOrder = pRoom.Finished.ConvertAll(f => pRoom.Racers.Find(r => r.strRacerID == f.Key));
-            lstOrder.AddRange(pRoom.Racers.FindAll(r => !lstOrder.Contains(r)));
             PlayerState p = m_pServer.State;
             ParentTableData pMatch = pRoom.Match;
             int nRank = lstOrder.FindIndex(r => r.strRacerID == p.UserId);

@@ -331,11 +331,11 @@ namespace GameServer
         // 11075 [banker][the room in that state]
         byte[] FriendPKRoom(RaceRoom pRace, int nState)
         {
-            var pRoom = new MatchedRoomInfo { strRoomID = pRace.Id, strSrvEndPt = m_pServer.TcpEndPoint, strArenaID = FRIEND_PK_ARENA, pRacers = pRace.Racers.ToArray() };
             using (var ms = new MemoryStream_LittleEndian())
             {
                 ms.WriteUTF8String(m_pServer.State.UserId);
-                pRoom.Write(ms, nState);
+                byte[] pRoom = RoomRecord(pRace, nState);
+                ms.Write(pRoom, 0, pRoom.Length);
                 return ms.ToArray();
             }
         }

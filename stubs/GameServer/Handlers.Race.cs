@@ -153,12 +153,7 @@ namespace GameServer
             string strError = pArena == null ? "比赛场未开放" : p.Money.Coins < pArena.enterCoinCnt ? "金币不足" : null;
             if (strError != null)
             {
-                using (var ms = new MemoryStream_LittleEndian())
-                {
-                    ms.WriteByte(0);
-                    ms.WriteUTF8String(strError);
-                    pSession.Send(1001, ms.ToArray());
-                }
+                RefuseMatch(pSession, strError);
                 return;
             }
 
@@ -169,6 +164,17 @@ namespace GameServer
                 if (nArena < p.ArenaEnterCounts.Count)
                     p.ArenaEnterCounts[nArena]++;
             });
+        }
+
+        // 1001 [0][why]: no match
+        static void RefuseMatch(Session pSession, string strError)
+        {
+            using (var ms = new MemoryStream_LittleEndian())
+            {
+                ms.WriteByte(0);
+                ms.WriteUTF8String(strError);
+                pSession.Send(1001, ms.ToArray());
+            }
         }
 
         // a race room with the player and nRivals AI rivals: 1002 state 0 now; a moment later, unless cancelled, pfnFull
@@ -214,13 +220,14 @@ namespace GameServer
             return pAI;
         }
 
+        // the room and the racers in it now (a matched room's rivals join after its state 0)
         byte[] RoomRecord(RaceRoom pRoom, int nState)
         {
             MatchedRoomInfo pInfo = new MatchedRoomInfo();
             pInfo.strRoomID = pRoom.Id;
             pInfo.strSrvEndPt = m_pServer.TcpEndPoint;
             pInfo.strArenaID = pRoom.Arena != null ? pRoom.Arena.strMatchMode : pRoom.Match.Id;
-            pInfo.pRacers = nState > 0 ? pRoom.Racers.ToArray() : new[] { pRoom.Racers[0] };
+            pInfo.pRacers = pRoom.Racers.ToArray();
             using (var ms = new MemoryStream_LittleEndian())
             {
                 pInfo.Write(ms, nState);
@@ -355,16 +362,14 @@ namespace GameServer
             if (pRoom.Ended)
                 return;
             pRoom.Ended = true;
+            // the finishers in their order, then those who didn't finish
+            List<MatchedRacerInfo> lstOrder = pRoom.Finished.ConvertAll(f => pRoom.Racers.Find(r => r.strRacerID == f.Key));
+            lstOrder.AddRange(pRoom.Racers.FindAll(r => !lstOrder.Contains(r)));
             if (pRoom.Match != null)
             {
-                EndRound(pRoom);
+                EndRound(pRoom, lstOrder);
                 return;
             }
-            List<MatchedRacerInfo> lstOrder = new List<MatchedRacerInfo>();
-            foreach (KeyValuePair<string, int> f in pRoom.Finished)
-                lstOrder.Add(pRoom.Racers.Find(r => r.strRacerID == f.Key));
-            foreach (MatchedRacerInfo r in pRoom.Racers)
-                if (!lstOrder.Contains(r)) lstOrder.Add(r);
 
             PlayerState p = m_pServer.State;
             int nFee = pRoom.Arena.enterCoinCnt;
