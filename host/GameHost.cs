@@ -170,15 +170,19 @@ namespace Host
                         // the last two words are the move in pixels; the mouse goes down on the object at the screen's
                         // middle, moves that far over ten frames, and comes up
                         string[] words = strArg.Split(' ');
-                        if (words.Length < 3)
+                        float fDX = 0f, fDY = 0f;
+                        if (words.Length < 3
+                            || !float.TryParse(words[words.Length - 2], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                                System.Globalization.CultureInfo.InvariantCulture, out fDX)
+                            || !float.TryParse(words[words.Length - 1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                                System.Globalization.CultureInfo.InvariantCulture, out fDY))
                             return "usage: drag PATH DX DY";
                         string strPath = string.Join(" ", words, 0, words.Length - 2);
                         GameObject go = Find(strPath);
                         if (!UICamera.Press(go, true))
                             return "cannot press " + strPath;
                         Vector3 from = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-                        Vector3 by = new Vector3(float.Parse(words[words.Length - 2], System.Globalization.CultureInfo.InvariantCulture),
-                            float.Parse(words[words.Length - 1], System.Globalization.CultureInfo.InvariantCulture), 0f);
+                        Vector3 by = new Vector3(fDX, fDY, 0f);
                         Input.MouseButtons.Add(0);
                         for (int i = 0; i <= 10; i++)
                         {
@@ -193,8 +197,14 @@ namespace Host
                     WebCamTexture.Feed = strArg.Length == 0 ? null : QRPicture(strArg);
                     return null;
                 case "wait":
-                    Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture));
-                    return null;
+                    {
+                        float fSeconds;
+                        if (!float.TryParse(strArg, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                            System.Globalization.CultureInfo.InvariantCulture, out fSeconds))
+                            return "usage: wait SECONDS";
+                        Run(fSeconds);
+                        return null;
+                    }
                 case "quit":
                     Application.Quit();
                     return null;
