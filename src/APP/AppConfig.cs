@@ -448,9 +448,10 @@ namespace APP
                 return;
             }
             bool bException = true;
+            FileStream Fs = null;
             try
             {
-                using (FileStream Fs = new FileStream(strFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 1024, true))
+                Fs = new FileStream(strFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 1024, true);
                 {
                     Fs.BeginWrite(pData, nOffset, pData.Length - nOffset, new AsyncCallback((ar) =>
                     {
@@ -458,7 +459,6 @@ namespace APP
                         try
                         {
                             fs.EndWrite(ar);
-                            fs.Dispose();
                             bException = false;
                         }
                         catch (Exception e)
@@ -468,12 +468,22 @@ namespace APP
 
 
 
+                        fs.Dispose();
+                        if (onCompleted != null)
+                        {
+                            onCompleted(bException ? null : strFileName);
+                        }
                     }), Fs);
                 }
+                return;
             }
             catch (Exception e)
             {
 
+            }
+            if (Fs != null)
+            {
+                Fs.Dispose();
             }
             if (onCompleted != null)
             {
@@ -492,7 +502,7 @@ namespace APP
             }
 
             byte[] byteData = null;
-            using (FileStream fs = new FileStream(strFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1024, true))
+            FileStream fs = new FileStream(strFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1024, true);
             {
                 byteData = new byte[fs.Length];
                 fs.BeginRead(byteData, 0, byteData.Length, new AsyncCallback((ar) =>
@@ -4233,7 +4243,8 @@ namespace APP
                            int nRankOfPlayer = (int)item.TryGetDict("rank");//不要进行parseint
                            string strRecordRank = string.Empty;//match1n没有称号rank
                            int iconID = (int)(item.Keys.Contains("headIconId") ? item.TryGetDict("headIconId") : (JsonData)0);
-                           string strRegion = (string)userMetaData.TryGetDict("region");
+                           JsonData rslt = userMetaData.TryGetDict("region");
+                           string strRegion = rslt == null ? null : (string)rslt;
                            pRecordLst.Add(new TopLstRecord(strNickName, nLevel, strPlayerUUID, strRecords, nRankOfPlayer, strRecordRank, strRegion,iconID));
                        }
                    }
@@ -5054,6 +5065,11 @@ namespace APP
                 {
                     List<ResourceDetail> pLst;
                     parseResourceDetail(w.bytes, out pLst);
+                    if (pLst == null)
+                    {
+                        onBundelParsed(null, -2);
+                        yield break;
+                    }
                     //download respective config bundle
                     
                     int nCnt = 0;
