@@ -98,7 +98,10 @@ public class Rocket : RoadItem
 
 			percent = (percent - 1) * 1;
 			nowwpindex = (int)Mathf.Lerp(lastWPindex, wpIndex, percent);
-			percent = (float)(nowwpindex - lastWPindex) / 1 / (float)(wpIndex - lastWPindex);
+			if (wpIndex != lastWPindex)
+			{
+				percent = (float)(nowwpindex - lastWPindex) / 1 / (float)(wpIndex - lastWPindex);
+			}
 			if (percent < time)
 			{
 				s = Mathf.Lerp(1, 3, percent * 2);
