@@ -184,6 +184,10 @@ namespace TinyFrameWork
                 {
                     btnLingqu.gameObject.SetActive(true);
                 }
+                else
+                {
+                    btnLingqu.gameObject.SetActive(false);
+                }
             }
             else
             {
