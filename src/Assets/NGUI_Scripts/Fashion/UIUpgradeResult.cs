@@ -120,6 +120,8 @@ namespace TinyFrameWork
             int level,rank,framework,framework_max_lv,color;
             if (pComponent.GetIntFlg(out level, out rank, out framework, out framework_max_lv, out color))
             {
+                upItem.gameObject.SetActive(true);
+                btnNextIcon.gameObject.SetActive(true);
                 DrawStrength(pComponent);
                 lbCurConLevel.text = "LV" + level;
                 lbTitle.text = "等级提升";
