@@ -39,7 +39,7 @@ public class CheckWayPoint
         if (curdis >= disNextWP)
         {
             racer.wpIndex++;
-            FindNextWP(curdis, racer);
+            FindNextWP(disNextWP, racer);
         }
         else
         {
