@@ -169,6 +169,10 @@ public class UIChallengeCompetition :UIBaseWindow {
                         }
                     }
                 }
+                for (int j = index; j < challengeItemObjList.Count; j++)
+                {
+                    challengeItemObjList[j].gameObject.SetActive(false);
+                }
             }
             challengeGrid.repositionNow = true;
             challengeGrid.Reposition();
