@@ -240,7 +240,7 @@ public class UIGameCity : UIBaseWindow
         else
         {
             isShowResult = true;
-            if (stakeRewardAllItem != null )
+            if (stakeRewardAllItem != null && stakeRewardAllItem.Count >= stakeResultSprites.Length)
             {
                 
                 //显示结果，不用刷新倒计时
@@ -444,7 +444,7 @@ public class UIGameCity : UIBaseWindow
         totalIndex = 18;
         if (currentRollNum < 3)
         {
-            totalIndex = totalIndex + stakeSlots.Length - index + stakeAllResult[currentRollNum].itemId;
+            totalIndex = totalIndex + stakeSlots.Length - (isStartRoll ? index : 0) + stakeAllResult[currentRollNum].itemId;
         }
         isFinishRoll = true;
     }
