@@ -43,7 +43,8 @@ public class UIInterestPersion : MonoBehaviour {
                         interestpersionSlots[i].gameObject.SetActive(false);
                     }
                     //没有好友请求
-                    NetConnection.g_pInstance.FindInterestPlayerPlayer(0,8);
+                    if (c != 0)
+                        NetConnection.g_pInstance.FindInterestPlayerPlayer(0,8);
                 }
                 else
                 {
