@@ -46,7 +46,7 @@ public class UITeachFriendThird : UIBaseWindow
         {
             if (!AppConfig.g_pInfo.IsFishGuideFlgExist(17))
             {
-                NetConnection.g_pInstance.UpdatefriendGuide_Two(carfriendEmail.strSenderID);
+                NetConnection.g_pInstance.UpdatefriendGuide_Two(carfriendEmail != null ? carfriendEmail.strSenderID : "c5admin");
                 AppConfig.g_pInfo.m_lstFriendMail.Clear();
                 NetConnection.g_pInstance.SetToSrvGuideFlg(17);
             }
