@@ -74,6 +74,7 @@ public class UITeachInGame : UIBaseWindow
         else
         {
             tTitle.gameObject.SetActive(false);
+            lbContent.text = content;
             float pos = Mathf.Sign(cx);
         }
         //箭头
