@@ -144,6 +144,10 @@ public class UIRewardCoinCompetition : UIBaseWindow
                         }
                     }
                 }
+                for (; j < bountyItemObjList.Count; j++)
+                {
+                    bountyItemObjList[j].gameObject.SetActive(false);
+                }
             }
 
             bountyGrid.repositionNow = true;
