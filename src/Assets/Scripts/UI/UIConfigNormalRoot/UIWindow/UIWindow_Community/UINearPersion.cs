@@ -50,7 +50,8 @@ public class UINearPersion : MonoBehaviour
                         {
                             nearPersionSlots[i].gameObject.SetActive(false);
                         }
-                        NetConnection.g_pInstance.FindNearPlayer(0, 5);
+                        if (page != 0)
+                            NetConnection.g_pInstance.FindNearPlayer(0, 5);
                     }
                     else//服务器找到附近的人
                     {
