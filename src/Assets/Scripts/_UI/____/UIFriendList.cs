@@ -81,12 +81,13 @@ public class UIFriendList : MonoBehaviour
     }
 
     int childCount = friendGrid.transform.childCount;
-    for (int i = 0; i < friendLst.Count; i++)
+    for (int i = 0; i < Math.Max(friendLst.Count, childCount); i++)
     {
       if (friendLst.Count < childCount)
       {
-        if (i < childCount)
+        if (i < friendLst.Count)
         {
+          friendGrid.GetChild(i).gameObject.SetActive(true);
           friendGrid.GetChild(i).GetComponent<UIFriendSlot
             >().OnSetFriendSlotData(friendLst[i]);
         }
@@ -99,6 +100,7 @@ public class UIFriendList : MonoBehaviour
       {
         if (i < childCount)
         {
+          friendGrid.GetChild(i).gameObject.SetActive(true);
           friendGrid.GetChild(i).GetComponent<UIFriendSlot
           >().OnSetFriendSlotData(friendLst[i]);
         }
