@@ -138,6 +138,10 @@ public class UIActivityCompetition : UIBaseWindow
                         }
                     }
                 }
+                for (int j = index; j < actItemObjList.Count; j++)
+                {
+                    actItemObjList[j].gameObject.SetActive(false);
+                }
             }
             actGrid.repositionNow = true;
             actGrid.Reposition();
