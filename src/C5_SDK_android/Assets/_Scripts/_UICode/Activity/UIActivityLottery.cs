@@ -59,6 +59,11 @@ public class UIActivityLottery : MonoBehaviour
                     TalkingDataGA.OnEvent("GetLottory", data);
                 }
             }
+            else
+            {
+                isClickBtn = false;
+                UIConnectionWaiting.Instance.Hide("UILottery OnSuccess");
+            }
         }
     }
 
