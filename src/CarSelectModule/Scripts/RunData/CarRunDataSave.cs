@@ -131,7 +131,7 @@ public class CarRunDataSave {
         int count = 0;
         while (count < n)
         {
-            int num = (int)(UnityEngine.Random.Range(0.0f, 0.99f) * (max - min)) + min;
+            int num = UnityEngine.Random.Range(min, max + 1);
             bool flag = true;
             for (int j = 0; j < count; j++)
             {
