@@ -17,6 +17,8 @@ public class UIEntryWait : UIBaseWindow
 
 	private int round;
 
+	private Coroutine countDownRoutine;
+
 	public override void InitWindowOnAwake()
 	{
 		windowID = WindowID.WindowID_EntryWait;
@@ -47,7 +49,7 @@ public class UIEntryWait : UIBaseWindow
 
 	public void Init(string roomid, int round, int promotionNum = 0, bool end = false)
 	{
-        base.StopCoroutine("CountDown");
+        if (countDownRoutine != null) base.StopCoroutine(countDownRoutine);
 
 		this.roomId = roomid;
 		this.round = round;
@@ -60,7 +62,7 @@ public class UIEntryWait : UIBaseWindow
 
             tipLabel.text = string.Format("马上开始第 [FEB600FF]{0}[-]轮比赛", round + 1);
 
-            StartCoroutine(CountDown(5, round));
+            countDownRoutine = StartCoroutine(CountDown(5, round));
         }
         else
         {
@@ -70,7 +72,7 @@ public class UIEntryWait : UIBaseWindow
 
                 tipLabel.text = string.Format("马上开始第 [FEB600FF]{0}[-]轮比赛", round + 1);
 
-                StartCoroutine(CountDown(5, round));
+                countDownRoutine = StartCoroutine(CountDown(5, round));
             }
             else
             {
@@ -78,7 +80,7 @@ public class UIEntryWait : UIBaseWindow
 
                 tipLabel.text = "请等待其他玩家完成比赛";
 
-                StartCoroutine(CountDown(60, round));
+                countDownRoutine = StartCoroutine(CountDown(60, round));
 
                 Dictionary<string, object> dic = new Dictionary<string, object>();
 
