@@ -35,7 +35,7 @@ namespace TinyFrameWork
 			int minute = (int)( t / 60 );
 			int second = (int)t - minute * 60;
 			int msecond = (int)( ( t - (int)t ) * 1000 );
-			string strTime = string.Format( "{0:D2}:{1:D2}.{2:D2}" , minute , second , msecond );
+			string strTime = string.Format( "{0:D2}:{1:D2}.{2:D3}" , minute , second , msecond );
 			return strTime;
 		}
 	}
