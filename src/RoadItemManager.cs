@@ -162,6 +162,7 @@ public class RoadItemManager : MonoBehaviour
         string _name = name;
         if (pItemType == APP.RItemType.Lottery)
         {
+            MonoSingleton<MyPoolManager>.instance.Despawn(itemTrans);
             if (_startIndex == 2)           // 俯视图 2为center，1，0靠外，
             {
                 switch (itemNumIndex)
