@@ -259,7 +259,17 @@ public class CaltefenAsyncSocket
     {
         Dns.BeginGetHostAddresses(strHostName, result =>
         {
-            IPAddress[] IPS = Dns.EndGetHostAddresses(result);
+            IPAddress[] IPS;
+            try
+            {
+                IPS = Dns.EndGetHostAddresses(result);
+            }
+            catch (Exception ex)
+            {
+                UnityEngine.Debug.LogErrorFormat("caltefen: connect to host[{0}] failed!", strHostName);
+                onConnectionException(this, 1, ex, ex.ToString(), "resolve host error");
+                return;
+            }
             if (IPS != null && IPS.Length > 0)
             {
                 ConnectToSrv(IPS, nPort);
