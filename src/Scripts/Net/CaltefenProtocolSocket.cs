@@ -86,10 +86,10 @@ public class CaltefenProtocolSocket : CaltefenAsyncSocket
                 break;
 
             m_ReceiveMS.Position = 0;
-            short nLen = m_ReceiveMS.ReadShort();
+            int nLen = (ushort)m_ReceiveMS.ReadShort();
 
             // 计算包含头部的总长度
-            short nTLen = (short)(2 + nLen);
+            int nTLen = 2 + nLen;
             if (m_ReceiveMS.Length < nTLen)
                 break;
 
