@@ -86,6 +86,7 @@ namespace TinyFrameWork
 
             foreach (UIItem item in itemList)
             {
+                item.transform.parent = null;
                 Destroy(item.gameObject);
             }
             itemList.Clear();
