@@ -63,6 +63,8 @@ namespace TinyFrameWork
             isLackMat = false;
             Core.PlayAlphaAnimation(transform.gameObject);
             UITopBar.Instance.successCallBack = OnSuccess;
+            NetConnection.g_pInstance.onUpdateGuideStep -= new NetEvt_UpdateGuideStep(g_pInstance_onUpdateGuideStep);
+            NetConnection.g_pInstance.onUpdateGuideStep += new NetEvt_UpdateGuideStep(g_pInstance_onUpdateGuideStep);
             StartCoroutine(_ConponentUpgrade());
         }
 
