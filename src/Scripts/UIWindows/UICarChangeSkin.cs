@@ -206,6 +206,11 @@ public class UICarChangeSkin : UIBaseWindow
 
         }
 
+        if (buyType == 1)
+        {
+            checkIsBuyQi(carColorIndex);
+        }
+
         for (int i = 0; i < TiezhiGroup.childCount; i++)
         {
             Tiezhi[i] = TiezhiGroup.GetChild(i);
@@ -218,6 +223,11 @@ public class UICarChangeSkin : UIBaseWindow
             {
                 checkIsBuyTie(i);
             }
+        }
+
+        if (buyType == 2)
+        {
+            checkIsBuyTie(carTieColorIndex);
         }
 
 
