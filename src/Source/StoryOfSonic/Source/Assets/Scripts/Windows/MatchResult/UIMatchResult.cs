@@ -140,12 +140,13 @@ namespace TinyFrameWork
         {
             APP.AppConfig entity = APP.AppConfig.g_pInfo;
             RewardData[] rwd = entity.pCurrentReward;
-            if (rwd.Length == 2)
+            if (rwd != null && rwd.Length == 2)
             {
                 resultItemList[0].transform.localPosition = resultItemList[1].transform.localPosition;
                 resultItemList[1].transform.localPosition = resultItemList[2].transform.localPosition;
             }
-            topIconSprite.spriteName = "c5OL_pp_tx" + entity.GetRoomedRacerIcon(rwd[0].nRacerIndexInRoom, rwd[0].strRacerID);
+            if (rwd != null && rwd.Length > 0)
+                topIconSprite.spriteName = "c5OL_pp_tx" + entity.GetRoomedRacerIcon(rwd[0].nRacerIndexInRoom, rwd[0].strRacerID);
             if (rwd != null)
             {
                 int temp_bankerReward = 0;
