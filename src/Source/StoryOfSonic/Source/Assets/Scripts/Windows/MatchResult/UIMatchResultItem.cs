@@ -137,7 +137,7 @@ namespace TinyFrameWork
             int s = (int)t - (m * 60);
             int ms = (int)((t - (int)t) * 1000);
 
-            return string.Format("{0:D2}:{1:D2}.{2:D2}", m, s, ms);
+            return string.Format("{0:D2}:{1:D2}.{2:D3}", m, s, ms);
         }
 
         void OnAddFriend()
