@@ -132,7 +132,7 @@ public class UIFriendMenu : UIBaseWindow {
 						(UIToast.Instance as UIToast).SetText( "好友请求已发送！");
 					}
 				}
-				if (windowID == WindowID.WindowID_FriendMail)
+				if (UIFriendMail.instance != null && UIFriendMail.instance.gameObject.activeSelf)
 				{
 					UIFriendMail.instance.UpdateFriendMail();
 				}
@@ -150,7 +150,7 @@ public class UIFriendMenu : UIBaseWindow {
 			if (ok)
 			{
 				(UIToast.Instance as UIToast).SetText( "赠送成功！");
-				if (windowID == WindowID.WindowID_FriendMail)
+				if (UIFriendMail.instance != null && UIFriendMail.instance.gameObject.activeSelf)
 				{
 					UIFriendMail.instance.UpdateFriendMail();
 				}
