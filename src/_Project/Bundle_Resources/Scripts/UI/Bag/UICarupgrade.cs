@@ -114,6 +114,7 @@ public class UICarupgrade : UIBaseWindow
         base.ShowWindow();
         UITopBar.Instance.successCallBack = OnSuccess;
         kartInfo = APP.AppConfig.g_pInfo.GetSelectedKartInfo();
+        ResetCarInfo();
 
         bool bIsProgress = false;
         bool bIsResverce = false;
@@ -161,20 +162,6 @@ public class UICarupgrade : UIBaseWindow
     /// </summary>
     private void ShowCarInfo()
     {
-        if (kartInfo.IsLocked())
-        {
-            kartInfo = APP.AppConfig.g_pInfo.SelectBestUnlockKart();
-            var karts = AppConfig.g_pInfo.m_pKartInfo;
-            for (int i = 0; i < karts.Length; i++)
-            {
-                if (karts[i] == kartInfo)
-                {
-                    GarageCotroller.Instance.ShowCertainCar(i);
-                    break;
-                }
-            }
-
-        }
         var resinfo = kartInfo.GetResInfo();
 
         Level level = new Level();
