@@ -131,11 +131,20 @@ public class EffectManager : MonoSingleton<EffectManager>
         Transform effect1 = MyPoolManager.instance.Spawn("fang", "Default");
         effect1.name = "fang";
         setParams(effect1, parent, destroyTime);
-        effect1.transform.localScale = Vector3.zero;
+        effect1.transform.localScale = Vector3.one;
         effect1.transform.localPosition = Vector3.zero;
         effect1.transform.localEulerAngles = Vector3.zero;
 
-        DestroyObject(effect1.gameObject, 2.0f);
+        StartCoroutine(DespawnAfter(effect1, 2.0f));
+    }
+
+    private IEnumerator DespawnAfter(Transform t, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        if (t != null)
+        {
+            MyPoolManager.instance.Despawn(t, "Default");
+        }
     }
 
 
