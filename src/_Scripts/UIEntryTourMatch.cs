@@ -419,7 +419,9 @@ public class UIEntryTourMatch : UIBaseWindow
             StartCoroutine(DelayShowPoint(points5));
         }
 
-        unlockSprite.transform.localPosition = tourButton1.transform.localPosition + Vector3.up * 58f;
+        GameObject[] tourButtons = { tourButton1, tourButton2, tourButton3, tourButton4, tourButton5, tourButton6 };
+        GameObject unlockButton = index >= 0 && index < tourButtons.Length ? tourButtons[index] : tourButton1;
+        unlockSprite.transform.localPosition = unlockButton.transform.localPosition + Vector3.up * 58f;
 
         ResetTween(tourButton1, index == 0);
         ResetTween(tourButton2, index == 1);
