@@ -105,7 +105,7 @@ public class UIEntryTourMatchResult : UIBaseWindow
         int nMinut = (int)(t / 60.0f);
         int nSec = (int)t - nMinut * 60;
         int nMil = (int)((t - (int)t) * 1000);
-        String str = string.Format("{0:D2}:{1:D2}.{2:D2}", nMinut, nSec, nMil);
+        String str = string.Format("{0:D2}:{1:D2}.{2:D3}", nMinut, nSec, nMil);
         return str;
     }
 
