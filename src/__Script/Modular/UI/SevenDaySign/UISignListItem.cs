@@ -113,6 +113,10 @@ public class UISignListItem : UIListItem
                 this.signedState.SetActive(false);
                 this.signingState.SetActive(true);
                 signButton.isEnabled = true;
+                if (signButtonDel != null && !signButton.onClick.Contains(signButtonDel))
+                {
+                    signButton.onClick.Add(signButtonDel);
+                }
                 if (label != null)
                 {
                     label.text = "领取";
