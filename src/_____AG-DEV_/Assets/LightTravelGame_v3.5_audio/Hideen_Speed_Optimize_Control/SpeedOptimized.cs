@@ -185,7 +185,7 @@ public class SpeedOptimized : MonoBehaviour {
             setLabel(camera_speed_value, cameraSpeed);
             setSlider(camera_x_z_slider, camera_x_z_Speed, camera_x_z_SpeedMax, 0.1f, (float f) =>
             {
-                camera_x_z_Speed = f;
+                cam.cam_rotation_speed = f;
             });
             setLabel(camera_x_z_value, camera_x_z_Speed);
         }
@@ -197,7 +197,7 @@ public class SpeedOptimized : MonoBehaviour {
             });
             setLabel(cameraD_rotation_label, cameraD_rotation);
 
-            setSlider(cameraD_distance_slider, cameraD_distance, cameraD_distance_Max, 0, (float f) =>
+            setSlider(cameraD_distance_slider, cameraD_distance, cameraD_distance_Max - 4, cameraD_distance_Max, (float f) =>
             {
                 ThirdCameraRig.Instance.distanceValue = f;
             });
@@ -225,15 +225,12 @@ public class SpeedOptimized : MonoBehaviour {
         while (InGameCtrl.Instance == null)
         {
             yield return new WaitForSeconds(1f);
-            if (null != InGameCtrl.Instance)
-            {
-                car = InGameCtrl.Instance.carCtrl;
-                camCtl = InGameCtrl.Instance.cameraCtrl;
-                cam = InGameCtrl.Instance.autoCa;
-                Init();
-                DrawOperationGUI();
-            }
         }
+        car = InGameCtrl.Instance.carCtrl;
+        camCtl = InGameCtrl.Instance.cameraCtrl;
+        cam = InGameCtrl.Instance.autoCa;
+        Init();
+        DrawOperationGUI();
     }
     /// <summary>
     /// 初始化赋值
@@ -251,7 +248,7 @@ public class SpeedOptimized : MonoBehaviour {
 
     float get_rate(float factor, float max,float min)
     {
-        float rate = Mathf.Clamp(factor, min, max) / max;
+        float rate = Mathf.Clamp01((factor - min) / (max - min));
         return rate;
     }
     void setSlider(UISlider slider, float factor, float max,float min, Action<float> set_callback)
