@@ -36,6 +36,11 @@ namespace UnityEngine
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float fDelta = Repeat(b - a, 360f);
+            return a + (fDelta > 180f ? fDelta - 360f : fDelta) * Clamp01(t);
+        }
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;

@@ -103,7 +103,8 @@ public class ThirdCameraRig : MonoBehaviour
             {
 
                 Vector3 targetRotation = new Vector3(this.transform.eulerAngles.x, car.GetComponent<CarCtrl>().realeularAngle, 0);
-                this.transform.eulerAngles = Vector3.Lerp(this.transform.eulerAngles, targetRotation, Time.deltaTime);
+                Vector3 currentRotation = this.transform.eulerAngles;
+                this.transform.eulerAngles = new Vector3(Mathf.LerpAngle(currentRotation.x, targetRotation.x, Time.deltaTime), Mathf.LerpAngle(currentRotation.y, targetRotation.y, Time.deltaTime), Mathf.LerpAngle(currentRotation.z, targetRotation.z, Time.deltaTime));
                 this.transform.position = car.GetComponent<CarCtrl>().middlePoint;
             }
         }
