@@ -722,7 +722,7 @@ public class UIChatListItem : UIListItem
     {
         while (time > 0)
         {
-            time -= 0.1f;
+            time -= Mathf.Max(0.5f * (voiceSprite.Length - 1), 0.1f);
             for (int i = 1; i < voiceSprite.Length; i++)
             {
                 voiceSprite[i].enabled = true;
