@@ -425,7 +425,7 @@ public class NetConnection : MonoBehaviour, INetEvtHandler
         {
             return 0;
         }
-        return (int)(nMxValue - m_fNetDelta / mx);
+        return (int)(nMxValue * (mx - m_fNetDelta) / (mx - mn));
     }
     #endregion about delta of network
 
