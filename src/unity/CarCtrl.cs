@@ -1842,7 +1842,10 @@ public class CarCtrl : MonoBehaviour
                     dic.Add(key, "被龙卷风击中次数");
                     TalkingDataGA.OnEvent("tornadoAttack", dic);
 
-                    UIInGame.Instance.SetSpeedRate(pAttr.fCurrentActiveSkillBonus);
+                    if (pAttr != null)
+                    {
+                        UIInGame.Instance.SetSpeedRate(pAttr.fCurrentActiveSkillBonus);
+                    }
                 }
                 break;
             //路障
