@@ -74,6 +74,11 @@ public class UILottery : UIBaseWindow
             }
 
         }
+        else if (cmd == NetUpdateUICmd.Cmd_LotteryBought_Obj)
+        {
+            isClickBtn = false;
+            UIConnectionWaiting.Instance.Hide("UILottery OnSuccess");
+        }
     }
     void RewardWindowHideAction()
     {
