@@ -92,6 +92,20 @@ namespace Game.Tests
             Assert.Equal("小旋风", Text(SLOT + "1/NameLabel"));
         }
 
+        // with no strangers nearby, the near page is asked for once, not again and again
+        [Fact]
+        public void NoStrangersNearbyAsksOnce()
+        {
+            m_pServer.State.Players.Clear();
+            OpenFindFriend();
+            int nReplies = 0;
+            NetConnection.g_pInstance.onUpdateFriendUI += (sender, nFlg, obj1, obj2) => { if (nFlg == NetUpdateFriendUICmd.Cmd_UpdateFriendNearPlayer_int_int) nReplies++; };
+            Assert.Null(Click(FIND + "NearPersionToggle"));
+            Assert.True(RunUntil(() => nReplies > 0));
+            Run(2f);
+            Assert.Equal(1, nReplies);
+        }
+
         // an interesting player opens on the right and is asked to be a friend
         [Fact]
         public void AskingAnInterestingPlayer()
