@@ -37,6 +37,8 @@ namespace Game.Tests
             Assert.Null(Click(SKIN + "DuihuanBtn"));
             Assert.True(RunUntil(() => kart.ClrCurrentIndex_Paint == 1));
             Assert.False(paint.Islocked());
+            Assert.Null(Find(SKIN + "DuihuanBtn/buy"));
+            Assert.NotNull(Find(SKIN + "DuihuanBtn/change"));
             Assert.Null(Find(SKIN + "ColorGroup/lingt1/LockbgBlack"));
             Assert.Equal("您当前的金花数量:" + (nFlowers - paint.nPrice), Label(SKIN + "GoldRose/num"));
             Kart k = m_pServer.State.Karts[0];
