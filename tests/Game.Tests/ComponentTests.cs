@@ -60,7 +60,8 @@ namespace Game.Tests
             Assert.Empty(Debug.Errors);
         }
 
-        // the equip window lists the slot's free components; equipping one takes the old one off the kart
+        // the equip window lists the slot's free components, from the grid's start when opened again; equipping one takes
+        // the old one off the kart
         [Fact]
         public void EquippingAComponentSwapsItIntoTheSlot()
         {
@@ -69,6 +70,10 @@ namespace Game.Tests
             Assert.Null(Click(UPGRADE + "btnIcon"));
             const string EQUIP = "UIRoot/UINormalWindowRoot/UIEquip(Clone)/";
             Assert.Equal("绿色引擎", Label(EQUIP + "scrollview/Grid/NewUIEquipItem(Clone)/Name_Label"));
+            Assert.Null(Click("UIRoot/UIPopUpWindowRoot/TopBar(Clone)/ReturnButton"));
+            Assert.Null(Click(UPGRADE + "btnIcon"));
+            Run(0.2f);
+            Assert.Equal(Vector3.zero, Find(EQUIP + "scrollview/Grid/NewUIEquipItem(Clone)").transform.localPosition);
 
             Assert.Null(Click(EQUIP + "btnEquip"));
             Assert.True(RunUntil(() => Find(UPGRADE + "btnIcon/intro-Label") != null && Label(UPGRADE + "btnIcon/intro-Label") == "绿色引擎"));
