@@ -222,6 +222,22 @@ namespace Game.Tests
             Assert.False(tornado.gameObject.activeSelf);
         }
 
+        // a rival's rocket flies its arc before it drops
+        [Fact]
+        public void ARivalsRocketFliesItsArc()
+        {
+            StartRace(1, 1);
+            int nRival = 1 - InGameCtrl.Instance.myRacerID;
+            long itemId = GlobalItemID.GetIDWithUser(RoadItemManager.Instance.index++, 20000);
+            int nWp = InGameCtrl.Instance.carTab[nRival].aiCarCtrl.wpIndex;
+            RoadItemManager.Instance.OtherFireRocket(InGameCtrl.Instance.DoWhileNum, nRival, itemId, nWp, 0);
+            Assert.True(RunUntil(() => RoadItemManager.Instance.roadItemDict.ContainsKey(itemId)));
+            Transform rocket = GameUtility.FindDeepChild(RoadItemManager.Instance.roadItemDict[itemId].gameObject, "rocket");
+            float fFired = Time.time;
+            Assert.True(RunUntil(() => !rocket.gameObject.activeSelf));
+            Assert.InRange(Time.time - fFired, 0.6f, 1f);
+        }
+
         // J33: the results list every racer in finish order; Return leads back to the lobby, where the coins show the
         // reward the player's row showed
         [Fact]
