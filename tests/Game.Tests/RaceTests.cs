@@ -136,6 +136,11 @@ namespace Game.Tests
         {
             StartRace(1, 1);
             CarCtrl car = InGameCtrl.Instance.carCtrl;
+            // each lottery box on the road is one the road items' manager tracks
+            Transform pool = PathologicalGames.PoolManager.Pools["Default"].group;
+            foreach (Transform t in pool)
+                if (t.name.StartsWith("Lottery") && t.gameObject.activeSelf)
+                    Assert.True(RoadItemManager.Instance.roadItemDict.ContainsValue(t), t.name + " left on the road untracked");
             Assert.Null(Find(HUD + "BtnTurnRight"));
             Assert.Null(Click(HUD + "BtnCtrMode"));
             RunUntil(() => true);
@@ -151,6 +156,11 @@ namespace Game.Tests
             }
             Assert.Equal(fLane - car.offsetStep, car.offsetAim, 3);
             Assert.True(RunUntil(() => Mathf.Abs(car.offset - car.offsetAim) < 0.05f));
+            // the perfect start's release effect shows, then goes back to the pool
+            Assert.True(RunUntil(() => car.effectTransform.Find("fang") != null));
+            Transform fang = car.effectTransform.Find("fang");
+            Assert.Equal(Vector3.one, fang.localScale);
+            Assert.True(RunUntil(() => fang.parent == pool && !fang.gameObject.activeSelf));
 
             Assert.True(RunUntil(() => car.isHitEndLine, 60));
             Assert.True(RunUntil(() => Find(HUD + "waiting/Success") != null));
