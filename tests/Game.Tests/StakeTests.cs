@@ -79,6 +79,22 @@ namespace Game.Tests
             Assert.Equal(1, pRound.Units[1]);
         }
 
+        // the roll stops on the first drawn slot, also from the second round on, when the draw comes before the roll starts
+        [Fact]
+        public void EachRoundStopsOnTheDrawnSlot()
+        {
+            m_pServer.Handlers.StakeBetSeconds = 2;
+            m_pServer.Handlers.StakeSettleSeconds = 3;
+            OpenCity();
+            GameObject pResult0 = UIGameCity.instance.stakeResultSprites[0].gameObject;
+            for (int nRound = 0; nRound < 2; nRound++)
+            {
+                Assert.True(RunUntil(() => !pResult0.activeSelf, 40));
+                Assert.True(RunUntil(() => pResult0.activeSelf && !UIGameCity.instance.isFinishRoll, 60));
+                Assert.Equal(m_pServer.Handlers.CurrentStake.Results[0] % 18, UIGameCity.instance.index);
+            }
+        }
+
         // with less than a unit of coins a bet is not sent; the player is offered diamonds for coins, and after the
         // exchange the bet goes
         [Fact]
