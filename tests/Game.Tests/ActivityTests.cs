@@ -12,6 +12,7 @@ namespace Game.Tests
         const string REWARD = "UIRoot/UIPopUpWindowRoot/Reward(Clone)/";
         const string COINS = "UIRoot/UIPopUpWindowRoot/TopBar(Clone)/Coin/Label";
         const string LOTTERY = ACT + "LotteryPage/LotteryGameObject/";
+        const string WAIT = "UIRoot/UIConnectionWaiting(Clone)";
 
         void OpenPage(string strTab)
         {
@@ -136,7 +137,8 @@ namespace Game.Tests
         }
 
         // J13/J06: the violet-gold draw costs more coins than the player has: the top-up offer exchanges diamonds for
-        // coins, then the draw pays, shows its prize, and closing it comes back to the lottery page
+        // coins, then the draw pays, shows its prize, and closing it comes back to the lottery page; a draw the server
+        // refuses hides the waiting, and the button draws again
         [Fact]
         public void LotteryPageTopsUpCoinsThenDraws()
         {
@@ -160,6 +162,15 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(LOTTERY + "btnVioletgold") != null));
             Assert.Equal("[00D4FFFF]再夺宝[-][FFC300FF]9[-][00D4FFFF]次，必得[-][FFC300FF]金色部件[-]", Text(LOTTERY + "tipzijin-Label"));
             Assert.True(Find(ACT + "Tabs/Lottery").GetComponent<UIToggle>().value);
+
+            m_pServer.State.LotteryFree[0] = 0;
+            m_pServer.State.Money.Diamonds = 0;
+            Assert.Null(Click(LOTTERY + "btnPlatina"));
+            Assert.NotNull(Find(WAIT));
+            Assert.True(RunUntil(() => Find(WAIT) == null, 5));
+            m_pServer.State.LotteryFree[0] = 1;
+            Assert.Null(Click(LOTTERY + "btnPlatina"));
+            Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
         }
 
         // J13: the lottery window's free platinum draw gives a prize of its pool; after it the draw is paid
