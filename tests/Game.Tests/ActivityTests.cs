@@ -173,7 +173,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
         }
 
-        // J13: the lottery window's free platinum draw gives a prize of its pool; after it the draw is paid
+        // J13: the lottery window's free platinum draw gives a prize of its pool; after it the draw is paid, one the
+        // server refuses hides the waiting, and the button draws again
         [Fact]
         public void LotteryWindowFreeDraw()
         {
@@ -193,6 +194,15 @@ namespace Game.Tests
             Assert.Null(Click(REWARD + "Continue_Button"));
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") == null));
             Assert.Equal("C5OL_DB_DBYC", Find(WIN + "btnPlatina/name").GetComponent<UISprite>().spriteName);
+
+            Assert.True(RunUntil(() => Find(WAIT) == null));
+            m_pServer.State.Money.Diamonds = 0;
+            Assert.Null(Click(WIN + "btnPlatina"));
+            Assert.NotNull(Find(WAIT));
+            Assert.True(RunUntil(() => Find(WAIT) == null, 5));
+            m_pServer.State.Money.Diamonds = nDiamonds;
+            Assert.Null(Click(WIN + "btnPlatina"));
+            Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
