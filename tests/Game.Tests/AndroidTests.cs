@@ -46,7 +46,8 @@ namespace Game.Tests
             Assert.Equal(nDiamonds, m_pServer.State.Money.Diamonds);
         }
 
-        // J23: the voice button held for two seconds records, and the message shows in the world chat with its length
+        // J23: the voice button held for two seconds records, and the message shows in the world chat with its length;
+        // playing it animates its waves for about the clip's length, then stops
         [Fact]
         public void VoiceMessageReachesTheWorldChat()
         {
@@ -59,6 +60,12 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(CHAT + "World_Chat_Scroll_View/Grid/ChatItem1") != null));
             Assert.Equal("小五车手:", Text(CHAT + "World_Chat_Scroll_View/Grid/ChatItem1/Name_Label"));
             Assert.Equal("2''", Text(CHAT + "World_Chat_Scroll_View/Grid/ChatItem1/VoiceBtn/Label"));
+
+            string strWave = CHAT + "World_Chat_Scroll_View/Grid/ChatItem1/VoiceBtn/Background/Wave1";
+            Assert.Null(Click(CHAT + "World_Chat_Scroll_View/Grid/ChatItem1/VoiceBtn"));
+            Assert.True(RunUntil(() => Find(strWave).GetComponent<UISprite>().enabled, 1f));
+            Run(3f);
+            Assert.False(Find(strWave).GetComponent<UISprite>().enabled);
         }
     }
 }
