@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using APP;
 
 namespace GameServer
 {
@@ -13,7 +14,7 @@ namespace GameServer
 
     public partial class Handlers
     {
-        const int MAIL_FRIEND_REQUEST = 1, MAIL_FLOWER = 3;
+        const int MAIL_FLOWER = 3;
         const string FRIEND_PK_ARENA = "c5_haoyoupk";
         /// <summary>The game's own account, the friend the friend guide makes (UITeachFriendThird, UITeachFriendForth).</summary>
         const string GUIDE_FRIEND = "c5admin";
@@ -26,7 +27,7 @@ namespace GameServer
             Register(11065, AddFriend);
             Register(11067, FriendList);
             Register(11071, InviteFriendPK);
-            Register(11080, HandleFriendMail);
+            Register(CodeProtocol16P.HandleFriendEmail_F, HandleFriendMail);
             Register(11082, SearchPlayer);
             Register(11087, PostFlower);
             Register(11090, FriendTalk);
@@ -103,7 +104,7 @@ namespace GameServer
                     OtherPlayer o = FindPlayer(m.SenderId);
                     ms.WriteInt(m.Type); ms.WriteUTF8String(m.SenderId); ms.WriteUTF8String(o != null ? o.Nickname : m.SenderId);
                     ms.WriteInt(o != null ? o.Icon : 1); ms.WriteUTF8String(m.Content); Records.WriteLong(ms, m.Time); ms.WriteByte(0);
-                    if (m.Type != MAIL_FRIEND_REQUEST && m.Type != MAIL_FLOWER) m.Handled = true;
+                    if (m.Type != FriendEmail.EmailType_BeFriendReq && m.Type != MAIL_FLOWER) m.Handled = true;
                 }
                 return ms.ToArray();
             }
@@ -128,7 +129,7 @@ namespace GameServer
             if (FindPlayer(GUIDE_FRIEND) == null)
                 p.Players.Add(new OtherPlayer { UserId = GUIDE_FRIEND, Nickname = "C5小助手", Level = 1, Icon = 1, State = -2 });
             if (!p.Friends.Contains(GUIDE_FRIEND))
-                p.FriendMails.Add(new FriendMail { Type = MAIL_FRIEND_REQUEST, SenderId = GUIDE_FRIEND, Content = "想加你为好友，一起比赛吧！" });
+                p.FriendMails.Add(new FriendMail { Type = FriendEmail.EmailType_BeFriendReq, SenderId = GUIDE_FRIEND, Content = "想加你为好友，一起比赛吧！" });
             m_setMailedSessions.Add(pSession);
             pSession.Send(11084, FriendMails());
         }
@@ -139,7 +140,7 @@ namespace GameServer
         {
             string strId = pRequest.ReadUTF8String();
             PlayerState p = m_pServer.State;
-            p.FriendMails.FindAll(m => m.Type == MAIL_FRIEND_REQUEST && m.SenderId == strId).ForEach(m => m.Handled = true);
+            p.FriendMails.FindAll(m => m.Type == FriendEmail.EmailType_BeFriendReq && m.SenderId == strId).ForEach(m => m.Handled = true);
             if (!p.Friends.Contains(strId) && FindPlayer(strId) != null)
                 p.Friends.Add(strId);
         }
@@ -170,7 +171,7 @@ namespace GameServer
             bool bAccept = pRequest.ReadByte() != 0;
             string strId = pRequest.ReadUTF8String();
             PlayerState p = m_pServer.State;
-            List<FriendMail> pRequests = p.FriendMails.FindAll(m => m.Type == MAIL_FRIEND_REQUEST && m.SenderId == strId && !m.Handled);
+            List<FriendMail> pRequests = p.FriendMails.FindAll(m => m.Type == FriendEmail.EmailType_BeFriendReq && m.SenderId == strId && !m.Handled);
             if (pRequests.Count == 0)
             {
                 pSession.Send(11081, Result("该请求已处理"));
