@@ -306,9 +306,9 @@ namespace GameServer
         {
             short nCells = pRequest.ReadShort();
             PlayerState p = m_pServer.State;
-            if (nCells > 0 && p.Money.Diamonds >= 5 * nCells)
+            if (nCells > 0 && p.Money.Diamonds >= AppConfig.g_nStoreCellUnlockDiamondCnt * nCells)
             {
-                p.Money.Diamonds -= 5 * nCells;
+                p.Money.Diamonds -= AppConfig.g_nStoreCellUnlockDiamondCnt * nCells;
                 p.StoreCells += nCells;
             }
             using (var ms = new MemoryStream_LittleEndian())
