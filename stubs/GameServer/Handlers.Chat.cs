@@ -28,7 +28,7 @@ namespace GameServer
         void Relay(Session pSession, MemoryStream_LittleEndian pRequest, string strRole, short nMsgId, string strSender)
         {
             byte[] pRelayed = Relayed(pRequest, strSender);
-            if (pRelayed[0] == 1) SpendVoiceTalk(pSession);
+            if (pRelayed[0] == MessageType.MessageType_Audio) SpendVoiceTalk(pSession);
             m_pServer.Push(strRole, nMsgId, pRelayed, pRelayed[0] == 0 ? null : pSession);
         }
 
