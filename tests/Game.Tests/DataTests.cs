@@ -13,13 +13,13 @@ namespace Game.Tests
             AppConfig app = AppConfig.g_pInfo;
             KartInfo kart = app.FindKartById(100201);
             Assert.Equal("猎豹", kart.carName);
-            Assert.Equal(100002, kart.buyTokenId);
+            Assert.Equal(IKartMaterial.PrefabTypeID_Coin, kart.buyTokenId);
             Assert.Equal(20000, kart.price);
             SignConfig.SignReward day2 = app.m_pSignCfg.Get30DaySignCfg()[1];
             Assert.Equal(2, day2.nDay);
-            Assert.Equal(new IDCntPair(100002, 800), day2.reward.reward);
+            Assert.Equal(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, 800), day2.reward.reward);
             ILottery lottery = app.GetLotteryConfig(ILottery.Type.Component2);
-            Assert.Equal(new IDCntPair(100002, 20000), lottery.GetPrice(2));
+            Assert.Equal(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, 20000), lottery.GetPrice(2));
         }
 
         // J01/J05: the 11001 reply fills the player: name, money, karts, mails
