@@ -56,7 +56,7 @@ namespace PathologicalGames
 
         Transform NewInstance(PrefabPool pp)
         {
-            Transform t = ((GameObject)Instantiate(pp.prefab.gameObject)).transform;
+            Transform t = Instantiate(pp.prefab.gameObject).transform;
             t.name = pp.prefab.name;
             t.parent = group;
             return t;

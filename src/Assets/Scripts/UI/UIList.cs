@@ -30,7 +30,7 @@ public class UIList : MonoBehaviour
             itemTemplate.SetActive(false);
             while (m_listPool.Count < value)
             {
-                GameObject go = Instantiate(itemTemplate, parent) as GameObject;
+                GameObject go = Instantiate(itemTemplate, parent);
                 go.name = itemTemplate.name + m_listPool.Count;
                 m_listPool.Add(go.GetComponent<UIListItem>());
             }

@@ -78,7 +78,7 @@ namespace TinyFrameWork
                 Debug.LogError("UIManager: no prefab for " + id);
                 return null;
             }
-            GameObject go = Instantiate(prefab, UINormalWindowRoot) as GameObject;
+            GameObject go = Instantiate(prefab, UINormalWindowRoot);
             window = go.GetComponent<UIBaseWindow>();
             if (window == null)
             {
