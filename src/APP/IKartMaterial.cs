@@ -148,9 +148,9 @@ namespace APP
             {
                 return nResult;
             }
-            int a, b, c, d, nQuality, nOtherQuality;
-            GetIntFlg(out a, out b, out c, out d, out nQuality);
-            pOther.GetIntFlg(out a, out b, out c, out d, out nOtherQuality);
+            int nQuality, nOtherQuality;
+            GetIntFlg(out _, out _, out _, out _, out nQuality);
+            pOther.GetIntFlg(out _, out _, out _, out _, out nOtherQuality);
             return nQuality.CompareTo(nOtherQuality);
         }
     }

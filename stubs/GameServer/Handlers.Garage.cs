@@ -34,8 +34,8 @@ namespace GameServer
             string[] pFiles = Directory.GetFiles(strDir, Path.GetFileName(strPath) + ".*");
             using (GameDataTableParser p = new GameDataTableParser())
             {
-                int nLine, nCol;
-                if (pFiles.Length > 0 && p.ReadTableFromBytes(File.ReadAllBytes(pFiles[0]), out nLine, out nCol, false))
+                int nLine;
+                if (pFiles.Length > 0 && p.ReadTableFromBytes(File.ReadAllBytes(pFiles[0]), out nLine, out _, false))
                     for (int i = 0; i < nLine; i++) pRow(p, i);
             }
         }

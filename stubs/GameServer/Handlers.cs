@@ -44,8 +44,7 @@ namespace GameServer
         GameDataTableParser ConfigTable(string strBundle, string strName, out int nLine)
         {
             GameDataTableParser p = new GameDataTableParser();
-            int nCol;
-            p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", strBundle, strName + ".txt")), out nLine, out nCol, false);
+            p.ReadTableFromBytes(File.ReadAllBytes(Path.Combine(m_pServer.ResPath, "configBundles", strBundle, strName + ".txt")), out nLine, out _, false);
             return p;
         }
 
