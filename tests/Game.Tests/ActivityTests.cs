@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // the activity window's pages: online reward (J09), recharge rewards (J08), lottery (J13), lucky wheel (J14)
+    // the activity window's pages: online reward, recharge rewards, lottery, lucky wheel
     public class ActivityTests : BootTest
     {
         const string ACT = "UIRoot/UINormalWindowRoot/Activity(Clone)/";
@@ -29,7 +29,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J09: the ready reward rains its coins; the cell turns to taken and the top bar counts to the next
+        // the ready reward rains its coins; the cell turns to taken and the top bar counts to the next
         [Fact]
         public void OnLineRewardRainsItsCoins()
         {
@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // J09: a reward not yet reached is refused: a toast, and the coins stay
+        // a reward not yet reached is refused: a toast, and the coins stay
         [Fact]
         public void OnLineRewardNotReachedIsRefused()
         {
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Null(Find("UIRoot/UIConnectionWaiting(Clone)"));
         }
 
-        // J09: a reward waited for turns ready on the page when its wait is over
+        // a reward waited for turns ready on the page when its wait is over
         [Fact]
         public void OnLineRewardTurnsReadyWhenItsWaitIsOver()
         {
@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Text(ACT + "OnLinePage/Grid/OnLineItem0/State") == "可领取", 5f));
         }
 
-        // J08: a cumulative reward reached is collected once: the popup shows it, the coins rise, the row turns to collected
+        // a cumulative reward reached is collected once: the popup shows it, the coins rise, the row turns to collected
         [Fact]
         public void CumulativeRechargeRewardIsCollectedOnce()
         {
@@ -102,7 +102,7 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // J08: a single recharge made is collected; one not made only offers to recharge, which sends no payment here
+        // a single recharge made is collected; one not made only offers to recharge, which sends no payment here
         [Fact]
         public void SingleRechargeRewardAndGoingToRecharge()
         {
@@ -123,7 +123,7 @@ namespace Game.Tests
             Assert.Empty(m_pServer.State.Recharge.SingleCanGet);
         }
 
-        // J08: when the server refuses a reward (here the sum fell short meanwhile), no reward pops up
+        // when the server refuses a reward (here the sum fell short meanwhile), no reward pops up
         [Fact]
         public void RefusedRechargeRewardShowsNoReward()
         {
@@ -136,7 +136,7 @@ namespace Game.Tests
             Assert.Equal(5000, AppConfig.g_pInfo.CoinCnt);
         }
 
-        // J13/J06: the violet-gold draw costs more coins than the player has: the top-up offer exchanges diamonds for
+        // the violet-gold draw costs more coins than the player has: the top-up offer exchanges diamonds for
         // coins, then the draw pays, shows its prize, and closing it comes back to the lottery page; a draw the server
         // refuses hides the waiting, and the button draws again
         [Fact]
@@ -173,7 +173,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
         }
 
-        // J13: the lottery window's free platinum draw gives a prize of its pool; after it the draw is paid, one the
+        // the lottery window's free platinum draw gives a prize of its pool; after it the draw is paid, one the
         // server refuses hides the waiting, and the button draws again
         [Fact]
         public void LotteryWindowFreeDraw()
@@ -206,7 +206,7 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // J14: the wheel slows down and stops on the slot the server drew, then shows its prize; with no spin left it only tells how to get one
+        // the wheel slows down and stops on the slot the server drew, then shows its prize; with no spin left it only tells how to get one
         [Fact]
         public void WheelStopsOnTheSlotWonAndGivesItsPrize()
         {

@@ -24,7 +24,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J01: the SDK signs this device in, and the game logs in under the id it answered
+        // the SDK signs this device in, and the game logs in under the id it answered
         [Fact]
         public void SdkSignInReachesTheMainMenu()
         {
@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.Equal(strDevice + "&1002", AppConfig.g_pInfo.DevId);
         }
 
-        // J06: a diamond pack for cash goes to the payment SDK, which answers unpaid: the game says so, no diamonds come
+        // a diamond pack for cash goes to the payment SDK, which answers unpaid: the game says so, no diamonds come
         [Fact]
         public void CashPurchaseAnsweredUnpaidGivesNoDiamonds()
         {
@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(nDiamonds, m_pServer.State.Money.Diamonds);
         }
 
-        // J23: the voice button held for two seconds records, and the message shows in the world chat with its length;
+        // the voice button held for two seconds records, and the message shows in the world chat with its length;
         // playing it animates its waves for about the clip's length, then stops
         [Fact]
         public void VoiceMessageReachesTheWorldChat()

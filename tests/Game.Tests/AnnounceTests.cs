@@ -21,7 +21,7 @@ namespace Game.Tests
             return Find(strPath).GetComponent<UILabel>().text;
         }
 
-        // J12: the announcements the server pushed page one by one, each with its type's picture; after the last, the
+        // the announcements the server pushed page one by one, each with its type's picture; after the last, the
         // sign window opens while the seven-day sign waits
         [Fact]
         public void AnnouncementsPageThenTheSignWindowOpens()
@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.True(AppConfig.g_pInfo.isShowSign);
         }
 
-        // J12: shown again, the announcements start from the first; the sign window opens only the first time
+        // shown again, the announcements start from the first; the sign window opens only the first time
         [Fact]
         public void ShownAgainTheAnnouncementsStartOver()
         {

@@ -30,7 +30,7 @@ namespace Game.Tests
             input.Submit();
         }
 
-        // J23: a line with an emote goes to the world chat and comes back under the player's name, the emote drawn in it
+        // a line with an emote goes to the world chat and comes back under the player's name, the emote drawn in it
         [Fact]
         public void WorldChatLineComesBackWithItsEmote()
         {

@@ -26,7 +26,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J29, J30: signing up for a challenge opens its entry, with my records and the prizes by rank; joining takes the
+        // signing up for a challenge opens its entry, with my records and the prizes by rank; joining takes the
         // fee, the room fills and its four rounds are raced against the server's AI; the final's place gets its rewards
         [Fact]
         public void AChallengeIsJoinedAndPlayedToItsFinal()

@@ -30,7 +30,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(strPath) != null));
         }
 
-        // J26: the engine's upgrade spends its cost, shows the result (the speed before and after this upgrade) and comes
+        // the engine's upgrade spends its cost, shows the result (the speed before and after this upgrade) and comes
         // back to the upgraded engine; the next upgrade lacks a material and sends nothing
         [Fact]
         public void UpgradingTheEngineSpendsItsCostAndShowsTheResult()

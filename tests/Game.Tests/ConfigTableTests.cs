@@ -31,7 +31,7 @@ namespace Game.Tests
             }
         }
 
-        // J16 (missions): the task table of dt_cfg2 gives the achievements with their chain and rewards.
+        // missions: the task table of dt_cfg2 gives the achievements with their chain and rewards.
         [Fact]
         public void TaskTableGivesAchievementsWithTheirNextMissionAndReward()
         {
@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Equal(10, AchievementData.achievements[2].reward_Num);
         }
 
-        // J01 (start): the main menu buttons of EventControl, in table order, with their switches.
+        // start: the main menu buttons of EventControl, in table order, with their switches.
         [Fact]
         public void EventControlGivesTheMainMenuButtons()
         {

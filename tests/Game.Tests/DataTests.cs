@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.Equal(new IDCntPair(IKartMaterial.PrefabTypeID_Coin, 20000), lottery.GetPrice(2));
         }
 
-        // J01/J05: the 11001 reply fills the player: name, money, karts, mails
+        // the 11001 reply fills the player: name, money, karts, mails
         [Fact]
         public void LoginReplyFillsThePlayer()
         {

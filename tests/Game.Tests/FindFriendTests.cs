@@ -23,7 +23,7 @@ namespace Game.Tests
             return GameHost.Find(path).GetComponent<UILabel>().text;
         }
 
-        // J21: a player is found by his id and asked to be a friend; an unknown id is told
+        // a player is found by his id and asked to be a friend; an unknown id is told
         [Fact]
         public void FindByIdAndAsk()
         {

@@ -31,7 +31,7 @@ namespace Game.Tests
             return null;
         }
 
-        // J22: the friend request is agreed to; its row says so, and once the mail closes the new friend is in the list
+        // the friend request is agreed to; its row says so, and once the mail closes the new friend is in the list
         [Fact]
         public void AgreeingToARequestMakesAFriend()
         {

@@ -27,7 +27,7 @@ namespace Game.Tests
             return null;
         }
 
-        // J20: my friendship and activation are the server's; the friends are listed, online first; a flower to one turns
+        // my friendship and activation are the server's; the friends are listed, online first; a flower to one turns
         // his row to "sent", and the server keeps it for the day: after a restart the row still says sent
         [Fact]
         public void AFlowerGoesOnceADay()

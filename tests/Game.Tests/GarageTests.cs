@@ -22,7 +22,7 @@ namespace Game.Tests
             return Find(path).GetComponent<UILabel>().text;
         }
 
-        // J25: browsing to a locked kart and buying it spends its price, plays the unlock celebration and comes back to
+        // browsing to a locked kart and buying it spends its price, plays the unlock celebration and comes back to
         // the kart unlocked
         [Fact]
         public void BuyingALockedKartSpendsItsPriceAndCelebrates()

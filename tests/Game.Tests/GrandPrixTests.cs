@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(REWARD + "Continue_Button") != null));
         }
 
-        // J31: the grand prix ranks the tickets and shows mine; each reward my tickets reach is collected in turn, the
+        // the grand prix ranks the tickets and shows mine; each reward my tickets reach is collected in turn, the
         // button goes when none is left; joining asks the match server for the grand prix arena
         [Fact]
         public void TicketsRankAndCollectEachRewardTheyReach()

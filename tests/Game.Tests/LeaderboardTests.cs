@@ -14,7 +14,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J24: the power board opens with the best first and my place; the wealth tab ranks my coins; the friends tab lists my friends
+        // the power board opens with the best first and my place; the wealth tab ranks my coins; the friends tab lists my friends
         [Fact]
         public void BoardsRankThePlayersAndShowMyPlace()
         {

@@ -18,7 +18,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(ITEM) != null));
         }
 
-        // J05: the first mail is shown; its collect button raises the coins by its reward, and the mail turns to collected
+        // the first mail is shown; its collect button raises the coins by its reward, and the mail turns to collected
         [Fact]
         public void CollectingAMailRaisesTheCoinsByItsReward()
         {

@@ -8,7 +8,7 @@ namespace Game.Tests
         const string MENU = "UIRoot/UINormalWindowRoot/MainMenu(Clone)/";
         const string POPUP = "UIRoot/UIPopUpWindowRoot/";
 
-        // J01: the buttons of table EventControl show unless the table closes them (the grand prix); each button opens
+        // the buttons of table EventControl show unless the table closes them (the grand prix); each button opens
         // its window, and the return comes back to the menu, from the garage too, and from its shop to the garage
         [Fact]
         public void ButtonsOpenTheirWindows()
@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.NotNull(Find("UIRoot/UINormalWindowRoot/Settings(Clone)/Music_Toggle"));
         }
 
-        // J07: while the first-charge package is open and not bought, its button shows the package; once bought it is gone
+        // while the first-charge package is open and not bought, its button shows the package; once bought it is gone
         [Fact]
         public void FirstChargeButtonShowsThePackageUntilBought()
         {
@@ -51,7 +51,7 @@ namespace Game.Tests
             Assert.Null(Find(MENU + "FirstPackageButton"));
         }
 
-        // J34: a new player (no guide step done) is led from the main menu to the arena and its first match
+        // a new player (no guide step done) is led from the main menu to the arena and its first match
         [Fact]
         public void NewPlayerIsLedToTheArena()
         {

@@ -23,7 +23,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J16: a finished daily task is claimed with its button: the coins rise by its reward, the reward popup shows it,
+        // a finished daily task is claimed with its button: the coins rise by its reward, the reward popup shows it,
         // and the task turns to taken
         [Fact]
         public void ClaimingAFinishedTaskGivesItsReward()

@@ -26,7 +26,7 @@ namespace Game.Tests
             return Find(PACKAGE + "/" + path).GetComponent<UILabel>().text;
         }
 
-        // J07: a large exchange package shows the coins its diamonds buy; buying it spends them, raises the coins and closes it
+        // a large exchange package shows the coins its diamonds buy; buying it spends them, raises the coins and closes it
         [Fact]
         public void BuyingALargeExchangePackageTradesDiamondsForCoins()
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J32 (race): road items and effects come from MyPoolManager's pool and go back to it.
+    // race: road items and effects come from MyPoolManager's pool and go back to it.
     public class PoolTests : GameTest
     {
         public PoolTests() { PoolManager.Pools.Clear(); }

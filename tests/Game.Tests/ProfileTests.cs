@@ -23,7 +23,7 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
-        // J17: the profile shows the player; its rename button opens the name box, and the new name is the player's
+        // the profile shows the player; its rename button opens the name box, and the new name is the player's
         [Fact]
         public void ProfileShowsThePlayerAndRenames()
         {

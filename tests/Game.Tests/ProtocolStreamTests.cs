@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J01 (log in): what the protocol stream writes is what the client's socket parsers read.
+    // log in: what the protocol stream writes is what the client's socket parsers read.
     public class ProtocolStreamTests : GameTest
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J28 arena and matching, J32 race, J33 results: from the lobby as a player goes, against the server's AI rivals
+    // arena and matching, race, results: from the lobby as a player goes, against the server's AI rivals
     public class RaceTests : BootTest
     {
         const string ARENA = "UIRoot/UINormalWindowRoot/Arena(Clone)/";
@@ -48,7 +48,7 @@ namespace Game.Tests
                 string.Join("; ", UnityEngine.Debug.Errors));
         }
 
-        // J28: the rookie room's card shows its fee, rules and who races in it; starting matches a room that fills with the
+        // the rookie room's card shows its fee, rules and who races in it; starting matches a room that fills with the
         // server's rivals, a rival takes the bank, the fee shown is taken, the race scene loads with a kart for each racer
         // and the countdown starts
         [Fact]
@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.Null(Find(ARENA + "intropanel"));
         }
 
-        // J32: after the countdown the player's kart drives the lap with the HUD's buttons (touch control switched on):
+        // after the countdown the player's kart drives the lap with the HUD's buttons (touch control switched on):
         // a press moves it one lane, the road's edge stops it; it crosses the finish and waits for the others
         [Fact]
         public void ThePlayersKartDrivesToTheFinish()
@@ -248,7 +248,7 @@ namespace Game.Tests
             Assert.InRange(Time.time - fFired, 0.6f, 1f);
         }
 
-        // J33: the results list every racer in finish order; Return leads back to the lobby, where the coins show the
+        // the results list every racer in finish order; Return leads back to the lobby, where the coins show the
         // reward the player's row showed
         [Fact]
         public void ResultsShowAndReturnLeadsToTheLobbyWithTheReward()

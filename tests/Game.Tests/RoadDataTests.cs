@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J32 (race): the track's waypoints are read from res/Resources and made into road segments the cars drive along.
+    // race: the track's waypoints are read from res/Resources and made into road segments the cars drive along.
     public class RoadDataTests : GameTest
     {
         [Fact]

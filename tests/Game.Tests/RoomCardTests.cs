@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J28 (arena): the chosen room card slides out (UIClickMove, UIClickMoveManager), the one chosen before slides back.
+    // arena: the chosen room card slides out (UIClickMove, UIClickMoveManager), the one chosen before slides back.
     public class RoomCardTests : GameTest
     {
         static GameObject Rooms()

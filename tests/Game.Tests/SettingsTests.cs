@@ -41,7 +41,7 @@ namespace Game.Tests
             return Find(strPath).GetComponent<UILabel>().text;
         }
 
-        // J10: a code the server knows gives its rewards once; used again, or unknown, it brings the server's reason
+        // a code the server knows gives its rewards once; used again, or unknown, it brings the server's reason
         [Fact]
         public void ExchangeCodeGivesItsRewardsOnce()
         {
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(nCoins + 1000, AppConfig.g_pInfo.CoinCnt);
         }
 
-        // J10: redeemed in the code window, the rewards show in the reward popup, and closing it leads to the settings
+        // redeemed in the code window, the rewards show in the reward popup, and closing it leads to the settings
         [Fact]
         public void CodeWindowShowsTheRewardsThenTheSettings()
         {
@@ -77,7 +77,7 @@ namespace Game.Tests
             Assert.NotNull(Find(SETTINGS));
         }
 
-        // J10: feedback goes from the settings to the server; a second one within ten minutes is turned down
+        // feedback goes from the settings to the server; a second one within ten minutes is turned down
         [Fact]
         public void FeedbackIsTakenOnceInTenMinutes()
         {
@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Equal(WindowID.WindowID_Code, UIManager.GetInstance().curWindowID);
         }
 
-        // J19: the switches turned in the settings are saved when the window closes, and shown so at the next start
+        // the switches turned in the settings are saved when the window closes, and shown so at the next start
         [Fact]
         public void SwitchesAreKeptAcrossARestart()
         {
@@ -123,7 +123,7 @@ namespace Game.Tests
             Assert.False(Find(SETTINGS + "Bind_Button").GetComponent<UIToggle>().value);
         }
 
-        // J19: the agreement, help and about buttons show their texts; the about text names the version and the service QQ
+        // the agreement, help and about buttons show their texts; the about text names the version and the service QQ
         [Fact]
         public void AgreementHelpAndAboutShowTheirTexts()
         {
@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.NotNull(Find(PROTOCOL + "CultureTexture"));
         }
 
-        // J19: the quit box: cancel closes it and leaves the lobby as it was; OK ends the program
+        // the quit box: cancel closes it and leaves the lobby as it was; OK ends the program
         [Fact]
         public void QuitBoxCancelsOrEndsTheProgram()
         {

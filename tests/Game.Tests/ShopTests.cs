@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J06: the shop: diamonds bought with money, coins exchanged for diamonds, the offer to top up when money is short
+    // the shop: diamonds bought with money, coins exchanged for diamonds, the offer to top up when money is short
     public class ShopTests : BootTest
     {
         const string ACT = "UIRoot/UINormalWindowRoot/Activity(Clone)/";

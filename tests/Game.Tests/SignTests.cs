@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.False(pReward.gameObject.activeSelf);
         }
 
-        // J11: today's cell of the month signs in: its reward is given and shown, and the cell turns signed
+        // today's cell of the month signs in: its reward is given and shown, and the cell turns signed
         [Fact]
         public void DailySignGivesTodaysReward()
         {
@@ -62,7 +62,7 @@ namespace Game.Tests
             Assert.False(Find(SIGN + "Tab1/RedDot").GetComponent<UISprite>().enabled);
         }
 
-        // J11: only the chosen tab's page shows; an accumulated reward is taken once the month's signed days reach it;
+        // only the chosen tab's page shows; an accumulated reward is taken once the month's signed days reach it;
         // one not reached is refused
         [Fact]
         public void AccumulatedRewardWaitsForItsDays()
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1 }, m_pServer.State.Sign.Accumulated);
         }
 
-        // J11: the seven-day sign's next day is taken from its tab with the day's rewards, once a day
+        // the seven-day sign's next day is taken from its tab with the day's rewards, once a day
         [Fact]
         public void SevenDaySignTakesTheNextDayOnce()
         {

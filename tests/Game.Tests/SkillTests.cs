@@ -31,7 +31,7 @@ namespace Game.Tests
             return AppConfig.g_pInfo.m_pMySkills.First(s => s.TypeID == nId);
         }
 
-        // J18: the skill tab lists the skills; upgrading one spends its skill books, equipping a race skill takes the
+        // the skill tab lists the skills; upgrading one spends its skill books, equipping a race skill takes the
         // place of the other
         [Fact]
         public void SkillIsUpgradedAndAnotherEquipped()

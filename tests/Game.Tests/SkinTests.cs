@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Find(SKIN + "ColorGroup/lingt0") != null));
         }
 
-        // J27: a locked paint is bought with golden flowers, then the kart wears it; its look goes on the kart
+        // a locked paint is bought with golden flowers, then the kart wears it; its look goes on the kart
         [Fact]
         public void BuyingAPaintSpendsGoldenFlowersAndTheKartWearsIt()
         {

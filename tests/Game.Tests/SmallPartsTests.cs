@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J35 (small parts): the components on the program's layouts, the JSON helper and the analytics counter
+    // small parts: the components on the program's layouts, the JSON helper and the analytics counter
     public class SmallPartsTests : BootTest
     {
         class Racer { public string name; public int lap; }

@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Stake.g_pInfo.isStakeOk));
         }
 
-        // J15: a bet on the apples spends a unit of coins and shows on its button, in this period's stake and in all stakes
+        // a bet on the apples spends a unit of coins and shows on its button, in this period's stake and in all stakes
         [Fact]
         public void BettingSpendsCoinsAndShowsTheStake()
         {

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class StartTests : BootTest
     {
-        // J01: cover → resource check and download → config → login → main menu with the player's money
+        // cover → resource check and download → config → login → main menu with the player's money
         [Fact]
         public void BootsThroughDownloadAndLoginToTheMainMenu()
         {
@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.False(UICover.upNum > 0);
         }
 
-        // J02: the server drops the connection; the dialog's button logs in again and the main menu comes back
+        // the server drops the connection; the dialog's button logs in again and the main menu comes back
         [Fact]
         public void ReconnectsAfterTheServerDropsTheConnection()
         {
@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => m_pServer.SessionCount > 0 && !GlobalManager.Instance.NeedAutoConnection() && MainMenuShown()));
         }
 
-        // J03: a forced update notice shows on the cover, and closing it quits
+        // a forced update notice shows on the cover, and closing it quits
         [Fact]
         public void ForcedUpdateNoticeQuits()
         {

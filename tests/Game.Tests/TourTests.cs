@@ -26,7 +26,7 @@ namespace Game.Tests
             return Find(path).GetComponent<UISprite>().spriteName;
         }
 
-        // J30: the city tour opens from the activity list on the stage my points reach; that stage enters its match, the
+        // the city tour opens from the activity list on the stage my points reach; that stage enters its match, the
         // others don't; the score board ranks the tour points, the rewards go by rank
         [Fact]
         public void TourOpensOnTheStageMyPointsReach()
@@ -94,7 +94,7 @@ namespace Game.Tests
             AppConfig.g_pInfo.setFishLocalGuiFlg(20);
         }
 
-        // J30: a tour stage joined from its entry takes its fee, races against the server's AI and shows the tour result:
+        // a tour stage joined from its entry takes its fee, races against the server's AI and shows the tour result:
         // each racer's points, my points added to the tour's board; it leads back to the menu
         [Fact]
         public void ATourStageIsRacedToItsResult()
@@ -121,7 +121,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => MainMenuShown() && Find(RESULT + "LabelTotal") == null, 20));
         }
 
-        // J30: a round of an elimination match lost (only the first of a room under four goes on) shows the eliminated
+        // a round of an elimination match lost (only the first of a room under four goes on) shows the eliminated
         // window, which leads back to the menu; the match is over for the player. The rounds are races against the AI:
         // when the player wins them all, the final's window leads back and the player signs up again
         [Fact]

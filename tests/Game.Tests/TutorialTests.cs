@@ -7,7 +7,7 @@ namespace Game.Tests
     {
         const string POPUP = "UIRoot/UIPopUpWindowRoot/";
 
-        // J34: the main menu leads a player without step 8 to the profile, which shows the skill tutorial; its button
+        // the main menu leads a player without step 8 to the profile, which shows the skill tutorial; its button
         // closes it and the step is passed on the server
         [Fact]
         public void ProfileGuideShowsSkillTutorialAndPassesStep()
@@ -28,7 +28,7 @@ namespace Game.Tests
             Assert.Empty(UnityEngine.Debug.Errors);
         }
 
-        // J34: a player past the first race (only step 0 passed) is led to the garage, which has no guide of its own: the
+        // a player past the first race (only step 0 passed) is led to the garage, which has no guide of its own: the
         // step is passed as the menu's guide shows, and the garage's return brings the next guide
         [Fact]
         public void GarageGuidePassesItsStepAndLeadsToTheNext()

@@ -11,7 +11,7 @@ namespace Game.Tests
             BootToMainMenu();
         }
 
-        // J04: a common message box shows its text; its button runs the callback, which closes it
+        // a common message box shows its text; its button runs the callback, which closes it
         [Fact]
         public void MessageBoxShowsTextAndItsButtonRunsTheCallback()
         {
