@@ -135,16 +135,7 @@ public class EffectManager : MonoSingleton<EffectManager>
         effect1.transform.localPosition = Vector3.zero;
         effect1.transform.localEulerAngles = Vector3.zero;
 
-        StartCoroutine(DespawnAfter(effect1, 2.0f));
-    }
-
-    private IEnumerator DespawnAfter(Transform t, float delay)
-    {
-        yield return new WaitForSeconds(delay);
-        if (t != null)
-        {
-            MyPoolManager.instance.Despawn(t, "Default");
-        }
+        effect1.gameObject.AddComponent<AutoDespawn>().InitDuration(2.0f);
     }
 
 
