@@ -128,6 +128,12 @@ namespace Host
             return picture;
         }
 
+        // a number as float.Parse reads it (invariant culture), false when it is none
+        static bool ParseFloat(string str, out float f)
+        {
+            return float.TryParse(str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out f);
+        }
+
         /// <summary>Carries out one command line; what it prints, or null.</summary>
         public static string Execute(string strLine)
         {
@@ -170,12 +176,8 @@ namespace Host
                         // the last two words are the move in pixels; the mouse goes down on the object at the screen's
                         // middle, moves that far over ten frames, and comes up
                         string[] words = strArg.Split(' ');
-                        float fDX = 0f, fDY = 0f;
-                        if (words.Length < 3
-                            || !float.TryParse(words[words.Length - 2], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
-                                System.Globalization.CultureInfo.InvariantCulture, out fDX)
-                            || !float.TryParse(words[words.Length - 1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
-                                System.Globalization.CultureInfo.InvariantCulture, out fDY))
+                        float fDX, fDY;
+                        if (words.Length < 3 || !ParseFloat(words[words.Length - 2], out fDX) || !ParseFloat(words[words.Length - 1], out fDY))
                             return "usage: drag PATH DX DY";
                         string strPath = string.Join(" ", words, 0, words.Length - 2);
                         GameObject go = Find(strPath);
@@ -199,8 +201,7 @@ namespace Host
                 case "wait":
                     {
                         float fSeconds;
-                        if (!float.TryParse(strArg, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
-                            System.Globalization.CultureInfo.InvariantCulture, out fSeconds))
+                        if (!ParseFloat(strArg, out fSeconds))
                             return "usage: wait SECONDS";
                         Run(fSeconds);
                         return null;
