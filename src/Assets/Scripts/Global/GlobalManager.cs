@@ -57,8 +57,8 @@ public class GlobalManager : MonoBehaviour
 		"ck_pinjie",//白
 		"ty_pj_lv",//绿
 		"ty_pj_lan",//蓝
-		"ty_pj_cheng",//橙
 		"ty_pj_zi",//紫
+		"ty_pj_cheng",//橙
 	};
 	
 	// 装备名字颜色配置
