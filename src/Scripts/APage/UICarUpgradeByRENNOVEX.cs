@@ -235,8 +235,8 @@ public class UICarUpgradeByRENNOVEX : UIBaseWindow
         if (UITopBar.Instance != null)
         {
             TinyFrameWork.UITopBar.Instance.changeButtonReturnState(false);
+            TinyFrameWork.UITopBar.Instance.successCallBack = this.OnSuccess;
         }
-        TinyFrameWork.UITopBar.Instance.successCallBack = this.OnSuccess;
         Debug.Log("王小明：赛车顺序，当前第几个赛车");
         this.growPointLabel.text = AppConfig.g_pInfo.growPoint.ToString();
         this.kartInfoData = AppConfig.g_pInfo.GetSelectedKartInfo();
