@@ -46,6 +46,7 @@ namespace TinyFrameWork
             yilingqu = GameUtility.FindDeepChild(this.gameObject, "yilingqu");
             btnLingqu = GameUtility.FindDeepChild(this.gameObject, "btnLingqu");
             btnDelete = GameUtility.FindDeepChild(this.gameObject, "btnDelete");
+            messageBox = GameUtility.FindDeepChild<UIMessageBoxLabelIcon>(this.gameObject, "Sign_Info_Panel");
             UIEventListener.Get(btnDelete.gameObject).onClick = delegate (GameObject a)
             {
             };
