@@ -266,7 +266,8 @@ public class UICarUpgradeByRENNOVEX : UIBaseWindow
     public override void HideWindow(Action action = null)
     {
         instance = null;
-        TinyFrameWork.UITopBar.Instance.successCallBack = null;
+        if (UITopBar.Instance != null)
+            TinyFrameWork.UITopBar.Instance.successCallBack = null;
         base.HideWindow(action);
     }
 
